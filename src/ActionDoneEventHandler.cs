@@ -1,0 +1,4 @@
+/// <summary>
+/// Action done.
+/// </summary>
+public delegate void ActionDoneEventHandler(IHistorable origin);

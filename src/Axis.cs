@@ -1,0 +1,9 @@
+/// <summary>
+/// Possible axis of rotation
+/// </summary>
+public enum Axis
+{
+    x,
+    y,
+    z
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using Com.QuaneMex.Utils;
+
+public class CreateRoomButton : DelayButton {
+
+	// Use this for initialization
+	protected override void Start () {
+        base.Start();
+	}
+
+    protected override void ColliderTouchUpHandler(ObserverTouch touch)
+    {
+        base.ColliderTouchUpHandler(touch);
+        
+        
+    }
+
+    protected override void PostDelayAction()
+    {
+        base.PostDelayAction();
+        StartGame();
+    }
+
+    private void StartGame()
+    {
+        GameController.Instance.StartGame();
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Figure begin placing eventh handler.
+/// </summary>
+public delegate void FigureBeginPlacingEventHandler();

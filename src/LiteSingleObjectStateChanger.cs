@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LiteSingleObjectStateChanger : LiteObjectStateChanger {
+	protected override void SetState() {
+		gameObject.active = StateCondition();
+	}
+}

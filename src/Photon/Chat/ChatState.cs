@@ -1,0 +1,9 @@
+namespace Photon.Chat
+{
+    public enum ChatState
+    {
+        disabled,
+        hidden,
+        showed
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+/// <summary>
+/// Delegate player droped.
+/// </summary>
+public delegate void PlayerDroped(string PlayerDisplayName);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Delegate post delay action handler.
+/// </summary>
+public delegate void PostDelayActionHandler();

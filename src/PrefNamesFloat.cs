@@ -1,0 +1,4 @@
+public enum PrefNamesFloat
+{
+    editDelay = 0
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SendMailButton : DelayButton {
+
+	protected override void PostDelayAction()
+	{
+		SocialManager.Instance.SendMail();
+	}
+}

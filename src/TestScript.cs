@@ -1,0 +1,51 @@
+using UnityEngine;
+using Photon.BaseMessages;
+using Photon.Gameplan;
+
+public class TestScript : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+    {        
+	}
+	
+	// Update is called once per frame
+	void Update () 
+    {
+	
+	}
+
+    void OnGUI()
+    {
+        if (GUILayout.Button("go to menu"))
+        {
+            Helper.instance.myMainCamera.gameObject.active = true;
+            Helper.instance.myMainCamera.gameObject.GetComponent<AudioListener>().enabled = true;
+            MenuGUI tempMenu = (MenuGUI)MenuGUI.instance;
+            tempMenu.ShowNormalMenu();
+            Application.LoadLevel("PhotonMenu");
+        }
+
+        if (GUILayout.Button("show chooser"))
+        {
+            MenuGUI tempMenu = (MenuGUI)MenuGUI.instance;
+            tempMenu.ShowAsyncWindowInGame();
+        }
+        if (GUILayout.Button("close chooser"))
+        {
+            MenuGUI tempMenu = (MenuGUI)MenuGUI.instance;
+            tempMenu.CloseAsyncWindowInGame();
+        }
+        if (GUILayout.Button("gameplan Test"))
+        {
+            GamePlanMessagesClasses.instance.EventUniqueID += new DelegateMessageUniqueID(instance_EventAddGameplanUniqueID);
+            new MessageUniqueID();
+
+        }
+    }
+
+    void instance_EventAddGameplanUniqueID(MessageUniqueID Message)
+    {
+        Debug.Log(Message.uniqueID);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Tool button tapped handler.
+/// </summary>
+public delegate void ToolButtonTappedHandler(ObserverTouch touch);

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TweetButton : DelayButton
+{
+	protected override void PostDelayAction()
+	{
+		base.PostDelayAction();
+		SocialManager.Instance.Tweet();
+	}
+}

@@ -1,0 +1,6 @@
+using System;
+
+/// <summary>
+/// Delegate void bool.
+/// </summary>
+public delegate void VoidBoolDelegate(bool state);

@@ -1,0 +1,6 @@
+using System;
+
+/// <summary>
+/// Delegate for a void method.
+/// </summary>
+public delegate void VoidDelegate();

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Delegate for void vector function.
+/// </summary>
+public delegate void VoidVectorDelegate(Vector3 position);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Waypoint begin placing event handler.
+/// </summary>
+public delegate void WaypointBeginPlacingEventHandler();
