@@ -7,16 +7,6 @@ using Photon.Chat;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
-public enum AditionalWindowDisplay
-{
-    None,
-    ReconectingQuestion,
-    ReconectingUnsuccesfull,
-    ReconectingNotPossible
-}
-
-public delegate void DelegateMenuMessage();
-
 public class BaseMenuGUI : MonoBehaviour
 {
     public Material ColorMaterial;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Solsavik;
 
 public class ComboBox : Button
 {

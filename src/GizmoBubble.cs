@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Solsavik;
 
 public class GizmoBubble : Bubble 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Com.QuaneMex.Utils;
 
 public class JoinSelectedRoomButton : DelayButton {
 

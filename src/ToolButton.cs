@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void ToolButtonTappedHandler(ObserverTouch touch);
 
 public class ToolButton : Button
 {	

@@ -3,50 +3,6 @@ using UnityEngine;
 
 namespace Photon.Gameplan
 {
-	public enum MessageType
-	{ 
-		sendInit = 102,				//Init game, one player host world parameters, others exchange names (and maybe colors)
-		playerData = 103,			//Request for playerlist with data
-		playerDataUpdate = 104,		//Player data
-
-		clearLayer = 110,			//Clear all gameplan
-
-		stroke = 111,				//Free drawing messages
-		figure = 112,				//Figure placing message
-		text = 113,					//Text placing message
-		icon = 114,					//Icon placing message
-		waypointStart = 115,		//Waypoint drawing start
-		waypoint = 116,				//Waypoint drawing continue
-		waypointFinish = 117,		//Waypoint drawing finish
-		editObject = 118,			//Update of exsiting objects
-		removeObject = 119,			//Remove object message
-
-		historyChange = 120,		//If player changes the history
-		colorChangedRequest = 121,
-		colorChanged = 122,
-		gameStateRequest = 123,
-		gameStateRequestConfirm = 124,
-		gameState = 125,
-		newMap = 126,
-		newMapConfirm = 127,
-		uniqueID = 128,
-
-		//Navegador messages
-		start = 150,				//Navegador beginning
-		settingPlayers = 151,
-		rondel = 152,				//When rondel is open/closed
-		navegador = 153,
-		resetOK = 155,
-		playerInfo = 156,
-		colonyPrices = 157,
-		rondelMove = 158,			//When rondel is being clicked
-		build = 160,
-		sailing = 161,
-		workers = 162,
-		market = 163,
-		pasoTurn = 164,
-		ping = 209
-	}
 
 	public class MessageColorChangeRequest: GameplanMessage
 	{

@@ -3,28 +3,6 @@ using System.Collections;
 
 namespace Photon.Navegador
 {
-	public enum MessageType
-	{
-		start = 150, // start beginning
-		settingPlayers = 151, //number of players is chosen from big model button, then everyone is on setting player screen, 
-			//beginnning of new game and creating a new gameobject
-		sendInit = 102, //Init game, one player host world parameters, others exchange names and colors
-
-		rondel = 152, //when rondel is open/closed
-		navegador = 153,
-
-		resetOK = 155, // resetGame confirm from ready player
-
-		playerInfo = 156, // playerInfo from changed player
-		colonyPrices = 157, // wave colony tiles clicked
-
-		rondelMove = 158, // when rondel is being clicked
-		build = 160, // building clicked
-		sailing = 161, // ship moved between islands
-		workers = 162, // colony worker add/removed
-		market = 163, // sell prcess setting(for positive price)/or + or - adding to amount of selling goods in table, ok button when players set their reary with selling
-		pasoTurn = 164
-	}
 	
 	public abstract class NavegadorMessage
 	{
