@@ -202,7 +202,6 @@ namespace UnityEngine
 			foreach (Transform t in transform.GetComponentsInChildren<Transform>(true))
 			{
 				GameObject go = t.gameObject;
-				if (nowActive && go.activeInHierarchy) go.Awaken();
 				foreach (Component c in go.components.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
@@ -211,6 +210,8 @@ namespace UnityEngine
 					else if (!nowActive) mb.Call("OnDisable");
 				}
 			}
+			// the ones waking now get Awake and OnEnable once, from Wake
+			if (nowActive) Awaken();
 		}
 		internal void Awaken()
 		{
