@@ -31,8 +31,6 @@ public class DropDown : Button
 		InitElements();
 		CalculateBounds();
 		UpdateBubble();
-		if(elements.Count> 0)
-		elements[selected].GetComponent<ObserverCollider>().TouchUp+=HandleColliderSelect;
 		SetColliderState(false);
 		submenu.StateChange += HandleSubmenuStateChange;
 
