@@ -126,6 +126,7 @@ public class BaseMenuGUI : MonoBehaviour
             PhotonMessageClasses.instance.EventSaveGamesDebugGetList += IncomeSaveList;
 
             this.EventGameRoomScreenOn += RequestRoomParameters;
+            this.EventGameRoomScreenOn += ShowRoomChat;
             this.EventGameLobbyScreenOn += EnteringLobby;
         }
     }
@@ -784,8 +785,8 @@ public class BaseMenuGUI : MonoBehaviour
         {
             window = AditionalWindowDisplay.None;
 
-            PlayerPrefs.DeleteKey("PhotonLastRoomName");
-            PlayerPrefs.DeleteKey("PhotonLastRoomID");
+            PlayerPrefs.DeleteKey("photonLastRoomName");
+            PlayerPrefs.DeleteKey("photonLastRoomID");
         }
         GUILayout.EndHorizontal();
         GUILayout.EndVertical();
@@ -800,8 +801,8 @@ public class BaseMenuGUI : MonoBehaviour
         {
             window = AditionalWindowDisplay.None;
 
-            PlayerPrefs.DeleteKey("PhotonLastRoomName");
-            PlayerPrefs.DeleteKey("PhotonLastRoomID");
+            PlayerPrefs.DeleteKey("photonLastRoomName");
+            PlayerPrefs.DeleteKey("photonLastRoomID");
         }
         GUILayout.EndHorizontal();
         GUILayout.EndVertical();
@@ -815,8 +816,8 @@ public class BaseMenuGUI : MonoBehaviour
         if (GUILayout.Button("Ok", GUILayout.MinWidth(ButtonsSize.x), GUILayout.MinHeight(ButtonsSize.y)))
         {
             window = AditionalWindowDisplay.None;
-            PlayerPrefs.DeleteKey("PhotonLastRoomName");
-            PlayerPrefs.DeleteKey("PhotonLastRoomID");
+            PlayerPrefs.DeleteKey("photonLastRoomName");
+            PlayerPrefs.DeleteKey("photonLastRoomID");
         }
         GUILayout.EndHorizontal();
         GUILayout.EndVertical();
@@ -904,6 +905,11 @@ public class BaseMenuGUI : MonoBehaviour
         }
     }
 
+    private void ShowRoomChat()
+    {
+        chat.chatState = ChatState.hidden;
+    }
+
     private void EnteringLobby()
     {
         currentRoomParameters = null;
@@ -926,10 +932,10 @@ public class BaseMenuGUI : MonoBehaviour
     }
     public virtual void ReconnectNotAllowed(string PlayerName, int PlayerServerID, string ReconnectNotAllowedDescription)
     {
-        PlayerPrefs.DeleteKey("PhotonLastRoomName");
-        PlayerPrefs.DeleteKey("PhotonLastRoomID");
+        PlayerPrefs.DeleteKey("photonLastRoomName");
+        PlayerPrefs.DeleteKey("photonLastRoomID");
 
-        NetworkController.instance.JoinLobby("Game");
+        NetworkController.instance.JoinLobby("game");
         menuState = MenuGUIState.GameLobby;
         ReconectingUnsuccesfullActivate(ReconnectNotAllowedDescription);
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Text;
 using Photon.BaseMessages;
@@ -65,7 +66,6 @@ public class MenuGUI : BaseMenuGUI
         EventPlayerDetailsOn +=new DelegateMenuMessage(MenuGUI_EventPlayerDetailsOn);
         EventNoneOn += new DelegateMenuMessage(MenuGUI_EventNoneOn);
     
-        PhotonMessageClasses.instance.EventRegisterResponce += new DelegateRegisterResponce(IncomeRegisterResponce);
         PhotonMessageClasses.instance.EventGetAsyncGameData += new DelegateGetAsyncGameData(instance_EventGetAsyncGameData);
     }
 
@@ -390,6 +390,7 @@ public class MenuGUI : BaseMenuGUI
 
     public void ButtonLogout()
     {
+        new MessageLogout();
         menuState = MenuGUIState.LoginScreen;
     }
 

@@ -59,7 +59,7 @@ public class MessageList : ScalingList
 	
 	private void HandleInputBoxTextChanged (string text)
 	{
-		if (NetworkController.instance.photonClient.State != PhotonClient.ClientState.InRoom) 
+		if (NetworkController.instance.photonClient.State != Photon.LoadBalancing.ClientState.InRoom) 
 		{
 			return;
 		}

@@ -57,22 +57,22 @@ public class PhotonMessageClasses
             switch (applicationType)
             {
                 case ApplicationType.Alhambra:
-                    new AlhambraMessagesClasses();
+                    //issue8: new AlhambraMessagesClasses();
                     break;
                 case ApplicationType.Navegador:
-                    new NavegadorMessagesClasses();
+                    //issue8: new NavegadorMessagesClasses();
                     break;
                 case ApplicationType.Airlines:
-                    new AirlinesMessagesClasses();
+                    //issue8: new AirlinesMessagesClasses();
                     break;
                 case ApplicationType.Gameplan:
-                    new GamePlanMessagesClasses();
+                    //issue6: new GamePlanMessagesClasses();
                     break;
                 case ApplicationType.RushBros:
-                    new RushBrosMessageClasses();
+                    //issue8: new RushBrosMessageClasses();
                     break;
                 case ApplicationType.Razzia:
-                    new RazziaMessagesClasses();
+                    //issue8: new RazziaMessagesClasses();
                     break;
                 default:
                     Debug.LogError("Applications Server name is not set!!");
@@ -192,22 +192,22 @@ public class PhotonMessageClasses
                 switch (applicationType)
                 {
                     case ApplicationType.Alhambra:
-                        AlhambraMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        //issue8: AlhambraMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Navegador:
-                        NavegadorMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        //issue8: NavegadorMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Airlines:
-                        AirlinesMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        //issue8: AirlinesMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Gameplan:
-                        GamePlanMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        //issue6: GamePlanMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.RushBros:
-                        RushBrosMessageClasses.instance.StartEvent(EventCode, EventHashtable);
+                        //issue8: RushBrosMessageClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Razzia:
-                        RazziaMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        //issue8: RazziaMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.none:
                         Debug.LogError("Application type in PhotonMessageClasses not set");

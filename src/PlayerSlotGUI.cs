@@ -50,6 +50,7 @@ public class PlayerSlotGUI : MonoBehaviour {
         if (slot.SlotPlayer != null) {
 
             var parameters = new Dictionary<PlayerParameter, string>();
+            parameters.Add(PlayerParameter.color, ColorID + string.Empty);
 
             slot.SlotPlayer.parameters.UpdateParameters(parameters);
         }
@@ -191,7 +192,7 @@ public class PlayerSlotGUI : MonoBehaviour {
             RoomSlot slot = NetworkController.instance.Room.slots[slotID];
 
             /* If player deactivated the state (reduce slots amount) disable it in main room */
-            if (slotID >= ServerSetup.instance.MaxSlots && slot != null && slot.slotState != SlotState.closed) {
+            if (slotID >= ServerSetup.instance.MaxSlots && slot != null && slot.slotState != SlotState.disabled) {
                 Debug.Log(slotID);
                 Debug.Log("Slot disabled");
                 slot.slotState = SlotState.disabled;

@@ -32,7 +32,7 @@ public class Room : BaseRoom
         int MaxPlayers = ServerSetup.instance.MaxPlayers;
         int MaxCombatants = Convert.ToInt32(roomParameters.GetStringParameter(RoomsParameters.maxPlayers));
         
-        if (slots[0].slotState == SlotState.notSet)
+        if (slots[0].slotState == SlotState.disabled)
         {
             for (int i = 0; i < MaxPlayers; i++)
             {
@@ -147,7 +147,7 @@ public class Room : BaseRoom
             SetupPlayers();
         }
 
-        if (PlayerSlotsControllerGUI.instance != null && photonClient.ActorNumbersInRoom.Length < previousPlayersAmount)
+        if (PlayerSlotsControllerGUI.instance != null && photonClient.ActorNumbersInRoom.Length != previousPlayersAmount)
         {
             foreach (PlayerSlotGUI ps in PlayerSlotsControllerGUI.instance.playersSlotsList)
             {

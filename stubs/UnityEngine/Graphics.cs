@@ -127,6 +127,8 @@ namespace UnityEngine
 		public float length;
 	}
 
+	public class AudioListener : Behaviour { }
+
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;

@@ -79,7 +79,7 @@ namespace Photon.BaseMessages
         public MessageRegisterResponce(Hashtable MessageHashtable)
         {
             MessageBody = MessageHashtable;
-            messageType = BaseMessageType.login;
+            messageType = BaseMessageType.registerResponce;
             UnpackParametersToHashtable();
         }
 
@@ -392,7 +392,7 @@ namespace Photon.BaseMessages
         public MessageRequestPlayerParameters(Hashtable MessageHashtable)
         {
             MessageBody = MessageHashtable;
-            messageType = BaseMessageType.setPlayerParameters;
+            messageType = BaseMessageType.requestPlayerParameters;
             UnpackParametersToHashtable();
         }
 
