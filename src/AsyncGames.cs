@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The async games the server listed last, asked for when the async lobby (all games) or my async games screen comes up,
-/// shown like NetworkLobby's rooms: a button per game named by its id, which the menu's ButtonJoinAsyncRoom reads.
+/// shown like NetworkLobby's rooms on the screen that asked: a button per game named by its id, which the menu's ButtonJoinAsyncRoom reads.
 /// </summary>
 public class AsyncGames : MonoBehaviour
 {
@@ -12,11 +12,13 @@ public class AsyncGames : MonoBehaviour
 
     public List<AsyncGame> asyncGamesList = new List<AsyncGame>();
 
-    public Transform GamesParent;               // where the game buttons go
+    public Transform AllGamesParent;            // where the game buttons go in the async lobby
+    public Transform MyGamesParent;             // and in my async games
     public Transform GamePrefab;                // a button with a SpriteText and a UIButton
     public MonoBehaviour scriptWithMethodToInvoke;
 
     private List<GameObject> gameButtons = new List<GameObject>();
+    private Transform gamesParent;
 
     void Awake()
     {
@@ -32,11 +34,13 @@ public class AsyncGames : MonoBehaviour
 
     void RequestAllGames()
     {
+        gamesParent = AllGamesParent;
         new MessageGetMyAsyncGameList(NetworkController.instance.MyPlayer.playerDisplayName, true);
     }
 
     void RequestMyGames()
     {
+        gamesParent = MyGamesParent;
         new MessageGetMyAsyncGameList(NetworkController.instance.MyPlayer.playerDisplayName, false);
     }
 
@@ -51,12 +55,12 @@ public class AsyncGames : MonoBehaviour
         foreach (AsyncGame game in asyncGamesList)
         {
             Debug.Log(game);
-            if (GamePrefab == null)
+            if (GamePrefab == null || gamesParent == null)
             {
                 continue;
             }
             Transform clone = Instantiate(GamePrefab) as Transform;
-            clone.parent = GamesParent;
+            clone.parent = gamesParent;
             clone.localPosition = new Vector3(0, -9 * gameButtons.Count, 0);
             clone.name = game.uniqueGameID.ToString();
             clone.GetComponent<SpriteText>().Text = game.name + " (" + game.host + ")";

@@ -370,6 +370,10 @@ public class BaseMenuGUI : MonoBehaviour
         {
             new MessageAddFriend(playerName, playerName2);
         }
+        if (GUILayout.Button("Back"))
+        {
+            menuState = MenuGUIState.GameLobby;
+        }
         GUILayout.EndVertical();
         GUILayout.EndHorizontal();
         GUILayout.EndArea();
@@ -445,6 +449,10 @@ public class BaseMenuGUI : MonoBehaviour
         if (GUILayout.Button("Create Button", GUILayout.MinWidth(ButtonsSize.x), GUILayout.MinHeight(ButtonsSize.y)))
         {
             NetworkController.instance.JoinRoom(NewRoomName);
+        }
+        if (GUILayout.Button("Async Games", GUILayout.MinWidth(ButtonsSize.x), GUILayout.MinHeight(ButtonsSize.y)))
+        {
+            menuState = MenuGUIState.CreateAsyncGame;
         }
 
         GUILayout.EndVertical();

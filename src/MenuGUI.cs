@@ -66,6 +66,7 @@ public class MenuGUI : BaseMenuGUI
         EventPlayerDetailsOn +=new DelegateMenuMessage(MenuGUI_EventPlayerDetailsOn);
         EventNoneOn += new DelegateMenuMessage(MenuGUI_EventNoneOn);
     
+        PhotonMessageClasses.instance.EventRegisterResponce += new DelegateRegisterResponce(RegisterResponceIncome);
         PhotonMessageClasses.instance.EventGetAsyncGameData += new DelegateGetAsyncGameData(instance_EventGetAsyncGameData);
     }
 

@@ -312,9 +312,9 @@ namespace UnityEngine
 		{
 			if (destroyed) return;
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
-			foreach (Component c in components.ToArray()) c.DestroyNow();
+			foreach (Component c in components.ToArray()) if (!(c is Transform)) c.DestroyNow();
 			if (transform.parent != null) transform.parent.children.Remove(transform);
-			destroyed = true;
+			destroyed = transform.destroyed = true;
 			all.Remove(this);
 		}
 	}
