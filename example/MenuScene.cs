@@ -52,6 +52,8 @@ public static class MenuScene
 		gui.GameSceneName = "game";
 		gui.MenuSceneName = "menu";
 		gui.ButtonsSize = new Vector2(100, 40);
+		// the menu waits on the disconnected screen until its lobby is joined, however soon that is
+		gui.menuState = MenuGUIState.ServerDisconected;
 		if (imgui)
 		{
 			gui.colorsList = new Color[] { Color.blue, Color.cyan, Color.green, Color.magenta, Color.red, Color.yellow };
