@@ -1,0 +1,8 @@
+/// <summary>
+/// Hashtable keys of the Razzia messages, as Photon.Razzia.ParametrType names them
+/// </summary>
+public class RazziaParameterCodes
+{
+    public const byte StackNumber = 155;
+    public const byte CheckId = 156;
+}
