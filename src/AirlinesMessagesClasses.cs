@@ -8,10 +8,14 @@ public class AirlinesMessagesClasses: ApplicationClass
 
     #region evets
     public event DelegateMessageIncomeInit EventIncomeInit;
-    public event DelegateTakeCard EventTakeCard;
-    public event DelegateBuyPlane EventBuyPlane;
-    public event DelegateBonus EventBonus;
-    public event DelegateSetupPhase EventSetupPhase;
+    public event DelegateMessageTakeCard EventTakeCard;
+    public event DelegateMessageBuyPlane EventBuyPlane;
+    public event DelegateMessageBonus EventBonus;
+    public event DelegateMessageSetupPhase EventSetupPhase;
+    public event DelegateMessageActivateCard EventActivateCard;
+    public event DelegateMessageChangeToAirArbaccus EventChangeToAirArbaccus;
+    public event DelegateMessageTakeMoney EventTakeMoney;
+    public event DelegateMessageEndTurn EventEndTurn;
     #endregion
     #region functions
     public int GetMyID()
@@ -70,6 +74,22 @@ public class AirlinesMessagesClasses: ApplicationClass
                 {
                     EventBonus(new MessageBonus(eventHash));
                 }
+                break;
+            case MessageType.activateCard:
+                if (EventActivateCard == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                else { EventActivateCard(new MessageActivateCard(eventHash)); }
+                break;
+            case MessageType.changeForAirAbaccus:
+                if (EventChangeToAirArbaccus == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                else { EventChangeToAirArbaccus(new MessageChangeToAirArbaccus(eventHash)); }
+                break;
+            case MessageType.takeMoney:
+                if (EventTakeMoney == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                else { EventTakeMoney(new MessageTakeMoney(eventHash)); }
+                break;
+            case MessageType.endTurn:
+                if (EventEndTurn == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                else { EventEndTurn(new MessageEndTurn(eventHash)); }
                 break;
             #region other
             case MessageType.setupPhase:

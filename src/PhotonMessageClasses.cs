@@ -57,22 +57,22 @@ public class PhotonMessageClasses
             switch (applicationType)
             {
                 case ApplicationType.Alhambra:
-                    //issue8: new AlhambraMessagesClasses();
+                    new AlhambraMessagesClasses();
                     break;
                 case ApplicationType.Navegador:
-                    //issue8: new NavegadorMessagesClasses();
+                    new NavegadorMessagesClasses();
                     break;
                 case ApplicationType.Airlines:
-                    //issue8: new AirlinesMessagesClasses();
+                    new AirlinesMessagesClasses();
                     break;
                 case ApplicationType.Gameplan:
                     //issue6: new GamePlanMessagesClasses();
                     break;
                 case ApplicationType.RushBros:
-                    //issue8: new RushBrosMessageClasses();
+                    new RushBrosMessageClasses();
                     break;
                 case ApplicationType.Razzia:
-                    //issue8: new RazziaMessagesClasses();
+                    new RazziaMessagesClasses();
                     break;
                 default:
                     Debug.LogError("Applications Server name is not set!!");
@@ -192,22 +192,22 @@ public class PhotonMessageClasses
                 switch (applicationType)
                 {
                     case ApplicationType.Alhambra:
-                        //issue8: AlhambraMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        AlhambraMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Navegador:
-                        //issue8: NavegadorMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        NavegadorMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Airlines:
-                        //issue8: AirlinesMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        AirlinesMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Gameplan:
                         //issue6: GamePlanMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.RushBros:
-                        //issue8: RushBrosMessageClasses.instance.StartEvent(EventCode, EventHashtable);
+                        RushBrosMessageClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Razzia:
-                        //issue8: RazziaMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        RazziaMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.none:
                         Debug.LogError("Application type in PhotonMessageClasses not set");

@@ -1,3 +1,5 @@
+using Photon.RushBros;
+
 namespace Photon.Airlines
 {
     /// <summary>

@@ -221,7 +221,7 @@ namespace Photon.Alhambra
         public MessageMoveBought(Hashtable MessageHashtable)
         {
             MessageBody = MessageHashtable;
-            messageType = MessageType.clipboardOut;
+            messageType = MessageType.moveBought;
             UnpackParametersToHashtable();
         }
 
