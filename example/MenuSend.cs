@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 
@@ -13,10 +12,15 @@ public static class MenuSend
 {
 	static object printed; // the message-classes object the printer is subscribed to
 
-	[ModuleInitializer]
-	internal static void Register()
+	// after MenuScene.Register: the menu scene, once built (its NetworkController has made the game's message set), gets the printer
+	public static void Register()
 	{
 		Host.Commands["send"] = Send;
+		Action menu = Host.Scenes["menu"];
+		Host.Scenes["menu"] = () => {
+			menu();
+			Attach();
+		};
 	}
 
 	// The running game's message-classes object (AlhambraMessagesClasses.instance...), by the name PhotonMessageClasses gives its ApplicationType.
@@ -39,7 +43,7 @@ public static class MenuSend
 		return null;
 	}
 
-	// Subscribes a printer to every event of the game's message set, once; called each frame by the scene's MessagePrinter.
+	// Subscribes a printer to every event of the game's message set, once.
 	public static void Attach()
 	{
 		object game = Game();

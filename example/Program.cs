@@ -16,6 +16,7 @@ public static partial class Host
 	public static int Main(string[] args)
 	{
 		MenuScene.Register();
+		MenuSend.Register();
 		if (args.Length == 0 || args[0].StartsWith("--")) {
 			Console.Error.WriteLine("usage: example <scene> [--app NAME] [--server HOST:PORT] [--prefs FILE] [--input FILE]; scenes: " + string.Join(", ", Scenes.Keys));
 			return 2;
