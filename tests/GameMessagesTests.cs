@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Photon.BaseMessages;
@@ -14,23 +12,14 @@ using Xunit;
 // the server relays to B, whose events go to the same PhotonMessageClasses dispatch as in a real second client.
 public class GameMessagesTests : IDisposable
 {
-	Process server;
+	StandInServer server;
 	ChatPhotonClient a = new ChatPhotonClient(), b = new ChatPhotonClient();
 	List<object> received = new List<object>();
 
 	public GameMessagesTests()
 	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.slnx"))) {
-			dir = Path.GetDirectoryName(dir);
-		}
-		string build = Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(AppContext.BaseDirectory))); // bin/<Configuration>/<framework>/
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(dir, "stubs", "PhotonServer", "bin", build, "net10.0", "PhotonServer.dll") + " --port 0");
-		start.RedirectStandardInput = true;
-		start.RedirectStandardOutput = true;
-		server = Process.Start(start);
-		string first = server.StandardOutput.ReadLine();
-		string address = first.Substring(first.LastIndexOf(' ') + 1);
+		server = new StandInServer();
+		string address = "127.0.0.1:" + server.Port;
 		PhotonMessageClasses.instance = null;
 		AlhambraMessagesClasses.instance = null;
 		AirlinesMessagesClasses.instance = null;
@@ -49,15 +38,14 @@ public class GameMessagesTests : IDisposable
 	{
 		a.peer.Disconnect();
 		b.peer.Disconnect();
-		server.StandardInput.Close();
-		server.WaitForExit(5000);
+		server.Dispose();
 	}
 
 	void Pump(Func<bool> done)
 	{
 		DateTime end = DateTime.Now.AddSeconds(10);
 		while (!done()) {
-			Assert.True(DateTime.Now < end, "timed out: " + a.State + " " + b.State + " " + a.peer.PeerState);
+			Assert.True(DateTime.Now < end, "timed out");
 			System.Threading.Thread.Sleep(5);
 			a.Service();
 			b.Service();
