@@ -69,7 +69,7 @@ public class PhotonMessageClasses
                     //issue6: new GamePlanMessagesClasses();
                     break;
                 case ApplicationType.RushBros:
-                    new RushBrosMessageClasses();
+                    new AirlinesMessagesClasses();
                     break;
                 case ApplicationType.Razzia:
                     new RazziaMessagesClasses();
@@ -204,7 +204,7 @@ public class PhotonMessageClasses
                         //issue6: GamePlanMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.RushBros:
-                        RushBrosMessageClasses.instance.StartEvent(EventCode, EventHashtable);
+                        AirlinesMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Razzia:
                         RazziaMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
