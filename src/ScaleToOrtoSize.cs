@@ -15,10 +15,10 @@ public class ScaleToOrtoSize : MonoBehaviour {
 		float baseSize 		= 1.0f;
 		
 		//if we scale the width we have to use sceenWidth, if we scale the height we have to use screenHeight
-		float stupidValue = (int)screenAxis == (int)Axis.X ? (Config.SCREEN_WIDTH)  : (Config.SCREEN_HEIGHT);
+		float stupidValue = (int)screenAxis == (int)Axis.x ? (Config.SCREEN_WIDTH)  : (Config.SCREEN_HEIGHT);
 		
 		//convert to wideScreenformat (fullHD, wide?), width is the factor, in normal format height is 1
-		float wideScreenConvert = (int)screenAxis == (int)Axis.X ? (Config.SCREEN_WIDTH / Config.SCREEN_HEIGHT) : 1.0f;
+		float wideScreenConvert = (int)screenAxis == (int)Axis.x ? (Config.SCREEN_WIDTH / Config.SCREEN_HEIGHT) : 1.0f;
 		
 		//width or height of orthocamera
 		float camAxisSize 	= GUICamera.Instance.camera.orthographicSize * 2.0f * wideScreenConvert;

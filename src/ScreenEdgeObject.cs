@@ -10,9 +10,9 @@ public class ScreenEdgeObject : MonoBehaviour {
 	
 	private	System.Collections.Generic.Dictionary<ScreenEdge, SpriteText.Anchor_Pos> edgeAnchorMap = new System.Collections.Generic.Dictionary<ScreenEdge, SpriteText.Anchor_Pos>() {
 		{ScreenEdge.Top, SpriteText.Anchor_Pos.Upper_Center},
-		{ScreenEdge.Right, SpriteText.Anchor_Pos.Mid_Right},
+		{ScreenEdge.Right, SpriteText.Anchor_Pos.Middle_Right},
 		{ScreenEdge.Bottom, SpriteText.Anchor_Pos.Lower_Center},
-		{ScreenEdge.Left, SpriteText.Anchor_Pos.Mid_Left}
+		{ScreenEdge.Left, SpriteText.Anchor_Pos.Middle_Left}
 	};
 	
 	private float[] rotations = {0, 90, 180, 270};

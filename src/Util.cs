@@ -62,6 +62,15 @@ public class Util
 		return camera.ScreenToWorldPoint(screenPosition);
 	}
 
+	// Whether a position in the GUI camera's world is over the map (as the main camera shows it).
+	public static bool ContainsOnMap(Vector3 guiPosition)
+	{
+		Vector3 world = Camera.main.ScreenToWorldPoint(GUICamera.Instance.camera.WorldToScreenPoint(guiPosition));
+		Vector3 center = Map.Instance.transform.position;
+		Vector2 half = Map.Instance.Size / 2;
+		return Mathf.Abs(world.x - center.x) <= half.x && Mathf.Abs(world.y - center.y) <= half.y;
+	}
+
 	public static void MoveToLayer(Transform root, int layer)
 	{
 		root.gameObject.layer = layer;

@@ -103,7 +103,7 @@ public class WaypointLine : VectorLine
             for (int i = this.drawLimit; i < this.pointsObjects.Count; i++)
             {
                 DragObserver.Instance.RemoveClient(this.pointsObjects[i].Collider);
-                Destroy(this.pointsObjects[i].gameObject);
+                Object.Destroy(this.pointsObjects[i].gameObject);
             }
 
             this.pointsObjects.RemoveRange(this.drawLimit, this.pointsObjects.Count - this.drawLimit);

@@ -9,6 +9,7 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
+		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
 		public Mesh() { name = "Mesh"; }
@@ -116,6 +117,13 @@ namespace UnityEngine
 				}
 			}
 			return false;
+		}
+		// Pixels set one by one are kept (the picture's bytes are not re-encoded).
+		public Color[] pixels;
+		public void SetPixel(int x, int y, Color color)
+		{
+			if (pixels == null) pixels = new Color[width * height];
+			if (x >= 0 && x < width && y >= 0 && y < height) pixels[y * width + x] = color;
 		}
 		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }

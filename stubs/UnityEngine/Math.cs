@@ -98,6 +98,11 @@ namespace UnityEngine
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+		public float this[int i]
+		{
+			get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : w; }
+			set { if (i == 0) x = value; else if (i == 1) y = value; else if (i == 2) z = value; else w = value; }
+		}
 		public static Quaternion AngleAxis(float degrees, Vector3 axis)
 		{
 			axis = axis.normalized;

@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class TextData : ToolData
+{
+	public List<TextSerializable> texts;
+}
