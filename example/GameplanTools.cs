@@ -25,6 +25,10 @@ public static partial class GameplanScene
 		HistoryPanel history = app.AddComponent<HistoryPanel>();
 		ToolSubmenu tools = app.AddComponent<ToolSubmenu>();
 		MainCamera.gameObject.AddComponent<CameraControl>();
+		// the network side, offline until a session connects
+		NetworkController network = Make("Network", null, Vector3.zero, 0).AddComponent<NetworkController>();
+		network.applicationType = Photon.BaseMessages.ApplicationType.Gameplan;
+		network.connectOnStart = false;
 
 		Make("Map", null, new Vector3(0, 0, 5), 0).AddComponent<Map>();
 		Make("Lines", null, new Vector3(0, 0, 4), 0).AddComponent<RenderLine>();
@@ -159,7 +163,7 @@ public static partial class GameplanScene
 		GridOverlay grid = root.AddComponent<GridOverlay>();
 		grid.pixelElement = Quad("Pixel", root.transform, Vector3.zero, 0.1f, 0.1f).GetComponent<MeshFilter>();
 		grid.pixelElement.gameObject.layer = Config.NO_RENDER_LAYER;
-		grid.textElement = Make("Label", root.transform, Vector3.zero, Config.NO_RENDER_LAYER).AddComponent<SpriteText>();
+		grid.textElement = Make("Label", root.transform, Vector3.zero).AddComponent<SpriteText>();
 		foreach (Submenu submenu in SidebarMenu.submenus) {
 			Transform colours = submenu.transform.Find("Grid Colours");
 			if (colours != null) {
@@ -190,6 +194,10 @@ public static partial class GameplanScene
 		Compass compass = c as Compass;
 		if (compass != null) {
 			return "orientation=" + compass.MapOrient;
+		}
+		CameraControl view = c as CameraControl;
+		if (view != null) {
+			return "view size=" + view.camera.orthographicSize.ToString("0.#") + " turned=" + view.transform.eulerAngles.z.ToString("0");
 		}
 		ToolSubmenu tools = c as ToolSubmenu;
 		if (tools != null) {

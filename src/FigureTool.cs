@@ -55,6 +55,7 @@ public class FigureTool : ToolBase {
     protected override void Start() {
         base.Start();
         ObjectParent.name = "_FigureParent";
+        Init();
     }
 
     public override void Init() {

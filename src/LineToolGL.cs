@@ -208,9 +208,9 @@ public class LineToolGL : ToolBase {
 	/// </summary>
 	private void HandleDrawingFinish()
 	{
-		PrepareLineFinish();
 		Vector3 pointerPos = Util.GetPointerPosition(Camera.main);
 		RegisterTouch(pointerPos);
+		PrepareLineFinish();
 		OnStrokeEnd(pointerPos);
 	}
 

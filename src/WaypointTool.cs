@@ -658,7 +658,7 @@ public class WaypointTool : ToolBase
         else
         {
             index--;
-            if (index > 0)
+            if (index >= 0)
             {
                 var prevEdit = this.waypoints[index].GetComponent<EditWaypoint>();
                 if (this.currentLine != null && prevEdit.Line == this.currentLine)

@@ -122,11 +122,18 @@ namespace UnityEngine
 			current.active = true;
 			return current;
 		}
-		// What the host does: type a text and close the keyboard with "done".
+		bool closing;
+		// What the host does: type a text, which the scripts see for a frame, and close the keyboard with "done" at the frame's end.
 		public static void Type(string typed)
 		{
 			if (current == null || !current.active) { Debug.Log("(no keyboard is open)"); return; }
 			current.text = typed;
+			current.closing = true;
+		}
+		internal static void EndOfFrame()
+		{
+			if (current == null || !current.closing) return;
+			current.closing = false;
 			current.done = true;
 			current.active = false;
 		}

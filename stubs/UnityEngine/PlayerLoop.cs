@@ -38,6 +38,7 @@ namespace UnityEngine
 			{
 				if (d.Value <= Time.time) { destroyQueue.Remove(d); d.Key.DestroyNow(); }
 			}
+			TouchScreenKeyboard.EndOfFrame();
 			Input.NextFrame();
 		}
 
