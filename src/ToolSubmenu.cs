@@ -62,7 +62,8 @@ public class ToolSubmenu : MonoBehaviour
 		return null;
 	}
 
-	// Opens the named list to the right of the button, as high as the given height, centred on the button.
+	// Opens the named list to the right of the button, level with it. height is the tools list's height, which the plainest
+	// reading leaves unused: each list keeps the size the scene gives it.
 	public void Enable(string name, Transform button, float height)
 	{
 		Disable(null);
@@ -71,13 +72,7 @@ public class ToolSubmenu : MonoBehaviour
 			return;
 		}
 		SlideList slide = list.GetComponent<SlideList>();
-		float width = 0;
-		if (slide != null) {
-			Vector3 size = slide.ColliderSize;
-			size.y = height;
-			slide.ColliderSize = size;
-			width = size.x;
-		}
+		float width = slide == null ? 0 : slide.ColliderSize.x;
 		Vector3 position = button.position;
 		position.x += button.lossyScale.x * (button.GetComponent<ObserverCollider>().ColliderSize.x / 2) + listSpacing + width / 2;
 		position.z -= 1;

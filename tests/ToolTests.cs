@@ -366,6 +366,7 @@ public class ToolTests
 	{
 		Scene(false);
 		Assert.Equal("GamePlan v1.0", Find<Version>(v => true).text.Text);
+		Assert.Equal(1, PlayerPrefs.GetInt(PrefNamesInt.installSent.ToString()));
 		Assert.True(LicenseCheck.Instance.IsLite);
 		Assert.NotNull(GameObject.Find("Unlock"));
 		Assert.Null(GameObject.Find("Full Only"));
