@@ -397,16 +397,19 @@ public class ToolTests
 			TcpListener daytime = new TcpListener(IPAddress.Loopback, 13);
 			daytime.Start();
 			Thread server = new Thread(() => {
-				using (TcpClient client = daytime.AcceptTcpClient()) {
-					StreamWriter w = new StreamWriter(client.GetStream());
-					w.Write("\n60000 " + DateTime.UtcNow.ToString("yy-MM-dd HH:mm:ss") + " 00 0 0 0.0 UTC(NIST) *\n");
-					w.Flush();
+				try {
+					using (TcpClient client = daytime.AcceptTcpClient()) {
+						StreamWriter w = new StreamWriter(client.GetStream());
+						w.Write("\n60000 " + DateTime.UtcNow.ToString("yy-MM-dd HH:mm:ss") + " 00 0 0 0.0 UTC(NIST) *\n");
+						w.Flush();
+					}
+				} catch (SocketException) {
 				}
 			});
 			server.Start();
 			Scene(false, true);
-			server.Join();
 			daytime.Stop();
+			server.Join(5000);
 			Assert.StartsWith("Beta period ended", Popup.Instance.text.Text);
 			Tap(Find<ObserverCollider>(c => c.name == "Tools Button"));
 			Frames(30);
