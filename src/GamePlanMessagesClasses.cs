@@ -162,6 +162,7 @@ public class GamePlanMessagesClasses:  ApplicationClass
 
 				} catch (Exception e) {
 					Popup.Instance.DisplayMessage(string.Format(PopupText.GAME_QUEUE_ERROR, e.Message));
+					return;
 				}
 
 				if(message.requestID == ignoreID)

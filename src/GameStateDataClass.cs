@@ -149,6 +149,95 @@ public class ToolStateData
 		this.playerID = playerID;
 	}
 	
+    /// <summary>
+    /// The joiner's side of CreateToolData: clears the tool's layer, places every element again (moved and deleted as here)
+    /// and restores the tools', edits' and history's indices.
+    /// </summary>
+    public void ApplyToolData(ToolManager tool)
+    {
+        History toolHistory = tool.GetComponent<History>();
+        toolHistory.UndoAndClear();
+        tool.ToolSettings.ToolColor = color;
+
+        foreach (LineSerializable line in lines.lines)
+        {
+            tool.Draw.PrepareNewLine(line);
+            foreach (Vector2 point in line.points)
+            {
+                tool.Draw.RegisterTouch(point);
+            }
+            tool.Draw.PrepareLineFinish();
+            // the anchor stands at the first point: moved with the line by the line's offset
+            EditObject anchor = tool.Draw.Elements[tool.Draw.Elements.Count - 1];
+            tool.Draw.Lines[tool.Draw.Lines.Count - 1].Position = Vector3.zero;
+            anchor.ChangeCorePosition(anchor.Position + new Vector3(line.position.x, line.position.y, 0));
+        }
+        for (int i = 0; i < waypoints.lines.Count; i++)
+        {
+            LineSerializable line = waypoints.lines[i];
+            tool.Waypoint.RemoteCreateLine(i);
+            foreach (Vector2 point in line.points)
+            {
+                tool.Waypoint.RemoteCreatePoint(i, new Vector3(point.x, point.y, 0) + line.position);
+            }
+            if (line.isFinished)
+            {
+                tool.Waypoint.RemoteFinishLine(i);
+            }
+            if (line.isDeleted)
+            {
+                tool.Waypoint.Lines[i].IsDeleted = true;
+            }
+        }
+        foreach (FigureLineSerializable figure in figures.figures)
+        {
+            tool.Figure.RemotePlaceFigure(figure.shape, figure.position, figure.size);
+            ApplyDeleted(tool.Figure, figure.isDeleted);
+        }
+        foreach (IconSerializable icon in icons.icons)
+        {
+            tool.Icon.PlaceIcon(icon.iconId, icon.position);
+            ApplyDeleted(tool.Icon, icon.isDeleted);
+        }
+        foreach (TextSerializable text in texts.texts)
+        {
+            tool.Text.PlaceText(text.text, text.position);
+            ApplyDeleted(tool.Text, text.isDeleted);
+        }
+        for (int i = 0; i < lines.lines.Count; i++)
+        {
+            tool.Draw.Elements[i].ChangeDeletedState(lines.lines[i].isDeleted);
+        }
+
+        ApplyIndices(tool.Draw, lines);
+        ApplyIndices(tool.Waypoint, waypoints);
+        ApplyIndices(tool.Figure, figures);
+        ApplyIndices(tool.Icon, icons);
+        ApplyIndices(tool.Text, texts);
+        toolHistory.Actions = new List<int>(history.actions);
+        toolHistory.HistoryIndex = history.index;
+    }
+
+    private void ApplyDeleted(ToolBase tool, bool isDeleted)
+    {
+        if (isDeleted)
+        {
+            tool.Elements[tool.Elements.Count - 1].ChangeDeletedState(true);
+        }
+    }
+
+    private void ApplyIndices(ToolBase tool, ToolData data)
+    {
+        tool.SetHistoryIndex(data.toolIndex);
+        List<Edit.Action> actions = new List<Edit.Action>();
+        foreach (ActionSerializable action in data.actions)
+        {
+            actions.Add(action.isMove ? new Edit.EditAction(action.elementId, action.before, action.after) : new Edit.Action(action.elementId));
+        }
+        tool.Edit.Actions = actions;
+        tool.Edit.HistoryIndex = data.actionIndex;
+    }
+
     private void CreateHistoryData(ToolManager tool)
     {
         this.history = new HistorySerializable();

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// A line's state as a game state carries it: whether it shows, is deleted or sectioned, and where it is.
+// A line's state as a game state carries it: whether it shows, is deleted, sectioned or finished, where it is, and its points.
 [Serializable]
 public class LineSerializable
 {
@@ -9,6 +9,8 @@ public class LineSerializable
 	public bool isDeleted;
 	public bool isSectioned;
 	public Vector3 position;
+	public bool isFinished;
+	public Vector2[] points;
 
 	public LineSerializable()
 	{
@@ -20,5 +22,7 @@ public class LineSerializable
 		isDeleted = line.IsDeleted;
 		isSectioned = line.IsSectioned;
 		position = line.Position;
+		isFinished = line.IsFinished;
+		points = (Vector2[])line.Points.Clone();
 	}
 }

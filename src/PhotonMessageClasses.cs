@@ -66,7 +66,7 @@ public class PhotonMessageClasses
                     new AirlinesMessagesClasses();
                     break;
                 case ApplicationType.Gameplan:
-                    //issue6: new GamePlanMessagesClasses();
+                    new GamePlanMessagesClasses();
                     break;
                 case ApplicationType.RushBros:
                     new RushBrosMessageClasses();
@@ -201,7 +201,7 @@ public class PhotonMessageClasses
                         AirlinesMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.Gameplan:
-                        //issue6: GamePlanMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
+                        GamePlanMessagesClasses.instance.StartEvent(EventCode, EventHashtable);
                         break;
                     case ApplicationType.RushBros:
                         RushBrosMessageClasses.instance.StartEvent(EventCode, EventHashtable);
