@@ -1,5 +1,5 @@
 // The gameplan scene as its Unity scene file would hold it: the cameras, touch dispatch, the sidebar menu with the settings submenu,
-// a sliding list, the popup and the delete button. The drawing tools and the map store add theirs in BuildTools and BuildStore.
+// a sliding list, the popup and the delete button. The drawing tools, the map store and the sessions add theirs in BuildTools, BuildStore and BuildSession.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,6 +16,7 @@ public static partial class GameplanScene
 
 	static partial void BuildTools();
 	static partial void BuildStore();
+	static partial void BuildSession();
 
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void Register()
@@ -73,6 +74,7 @@ public static partial class GameplanScene
 
 		BuildTools();
 		BuildStore();
+		BuildSession();
 		foreach (GameObject root in roots) {
 			root.SetActive(true);
 		}
@@ -127,6 +129,7 @@ public static partial class GameplanScene
 		ComboBox lobby = Control("Show In Lobby", container, Vector3.zero, 6, 3, 2).gameObject.AddComponent<ComboBox>();
 		lobby.prefName = PrefNamesInt.showInLobby;
 		lobby.stateCount = 2;
+		lobby.defaultValue = 1;
 		lobby.StateChanged += state => Debug.Log("Show In Lobby: state " + state);
 		advanced.gameObject.AddComponent<AdvancedSettings>().submenu = settings;
 	}

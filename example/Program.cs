@@ -130,7 +130,7 @@ public static partial class Host
 			break;
 		case "type":
 			TouchScreenKeyboard.Type(rest);
-			Frames(1);
+			Frames(2);
 			break;
 		case "field":
 			GUI.typed[w[1]] = w.Count > 2 ? string.Join(" ", w.GetRange(2, w.Count - 2)) : "";

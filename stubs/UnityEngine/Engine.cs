@@ -122,13 +122,18 @@ namespace UnityEngine
 			current.active = true;
 			return current;
 		}
-		// What the host does: type a text and close the keyboard with "done".
+		static TouchScreenKeyboard closing;
+		// What the host does: type a text and press "done"; the keyboard stays open (and its text read) until the end of the next frame.
 		public static void Type(string typed)
 		{
 			if (current == null || !current.active) { Debug.Log("(no keyboard is open)"); return; }
 			current.text = typed;
 			current.done = true;
-			current.active = false;
+			closing = current;
+		}
+		internal static void EndOfFrame()
+		{
+			if (closing != null) { closing.active = false; closing = null; }
 		}
 	}
 

@@ -34,6 +34,7 @@ namespace UnityEngine
 			GUI.clicks.Clear();
 			foreach (Coroutine c in endOfFrame.ToArray()) { c.endOfFrame = false; Step(c); }
 			endOfFrame.Clear();
+			TouchScreenKeyboard.EndOfFrame();
 			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
 			{
 				if (d.Value <= Time.time) { destroyQueue.Remove(d); d.Key.DestroyNow(); }

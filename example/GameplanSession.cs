@@ -1,0 +1,218 @@
+// The sessions' part of the gameplan scene, as its Unity scene file would hold it: the network controller (Gameplan, --server),
+// the server and player services, the session submenu (name and room boxes, refresh, game list with its filters, create, join by
+// name, close), the player list, the chat submenu and the test script's IMGUI buttons; and the host's `session` lines.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Photon.BaseMessages;
+using UnityEngine;
+
+public static partial class GameplanScene
+{
+	static Transform models;
+	static GameList gameList;
+	static MessageList chat;
+	static InputBox joinBox;
+
+	static partial void BuildSession()
+	{
+		Host.Describers.Add(DescribeSession);
+		Host.Commands["session"] = Session;
+
+		GameObject network = Make("Network", null, Vector3.zero, 0);
+		NetworkController net = network.AddComponent<NetworkController>();
+		net.applicationType = ApplicationType.Gameplan;
+		net.connectOnStart = false;
+		string server;
+		if (Host.Options.TryGetValue("server", out server)) {
+			net.serverAddress = server;
+		}
+		ServerSetup setup = network.AddComponent<ServerSetup>();
+		setup.MaxPlayers = 8;
+		setup.MaxSlots = 8;
+		network.AddComponent<PhotonServerService>();
+		network.AddComponent<PhotonPlayersService>();
+		Make("Test Script", null, Vector3.zero, 0).AddComponent<TestScript>();
+
+		// the list elements' models, under a root that never becomes active
+		models = Make("Session Models", null, Vector3.zero, Config.NO_RENDER_LAYER).transform;
+		roots.Remove(models.gameObject);
+
+		Submenu session = SidebarSubmenu("Session", 6);
+		Transform t = session.transform;
+		InputBox name = MakeInputBox("Username", t, new Vector3(0, 14, 0), PrefNames.username);
+		name.gameObject.AddComponent<NickValidator>();
+		name.gameObject.AddComponent<NameChangeBlock>();
+		MakeInputBox("Room Name", t, new Vector3(0, 10, 0), PrefNames.roomname);
+		Control("Create Room", t, new Vector3(0, 6, 0), 10, 3, 2).gameObject.AddComponent<CreateRoomButton>();
+		joinBox = MakeInputBox("Join Name", t, new Vector3(0, 2, 0), PrefNames.empty);
+		JoinSelectedRoomButton join = Control("Join By Name", t, new Vector3(10, 2, 0), 6, 3, 2).gameObject.AddComponent<JoinSelectedRoomButton>();
+		join.inputBox = joinBox;
+		join.roomSubmenu = session;
+		Control("Close Session", t, new Vector3(0, -2, 0), 10, 3, 2).gameObject.AddComponent<CloseSessionButton>();
+		Control("Refresh", t, new Vector3(14, 14, 0), 6, 3, 2).gameObject.AddComponent<RefreshButton>().submenu = session;
+		string[] filters = Enum.GetNames(typeof(GameList.Filter));
+		for (int i = 0; i < filters.Length; i++) {
+			FilterButton filter = Control("Sort " + filters[i], t, new Vector3(22 + i * 6, 14, 0), 5, 3, 2).gameObject.AddComponent<FilterButton>();
+			filter.filter = (GameList.Filter)i;
+		}
+
+		GameObject games = Make("Game List", t, new Vector3(34, -4, 0));
+		Make("Slider", games.transform, Vector3.zero);
+		gameList = games.AddComponent<GameList>();
+		SetSlide(games.GetComponent<SlideList>(), new Vector3(30, 30, 1));
+		gameList.listElement = GameElementModel();
+		gameList.additionPosition = ScalingList.AdditionPosition.Above;
+
+		GameObject players = Make("Players", null, new Vector3(44, -10, 10), Config.GUI_LAYER);
+		Make("Slider", players.transform, Vector3.zero);
+		PlayerList playerList = players.AddComponent<PlayerList>();
+		SetSlide(players.GetComponent<SlideList>(), new Vector3(14, 20, 1));
+		playerList.listElement = PlayerElementModel();
+		playerList.additionPosition = ScalingList.AdditionPosition.Above;
+
+		Submenu chatMenu = SidebarSubmenu("Chat", -6);
+		GameObject messages = Make("Messages", chatMenu.transform, new Vector3(0, 4, 0));
+		Make("Slider", messages.transform, Vector3.zero);
+		SetSlide(messages.AddComponent<SlideList>(), new Vector3(30, 20, 1));
+		SpriteText line = Control("Chat Line", models, Vector3.zero, 30, 2).gameObject.AddComponent<SpriteText>();
+		InputBox say = MakeInputBox("Say", chatMenu.transform, new Vector3(0, -10, 0), PrefNames.empty);
+		say.gameObject.AddComponent<MessageValidator>();
+		chat = messages.AddComponent<MessageList>();
+		chat.listElement = line;
+		chat.inputBox = say;
+		chat.additionPosition = ScalingList.AdditionPosition.Below;
+
+		roots.Find(r => r.name == "Gameplan").GetComponent<GameController>().messageList = chat;
+	}
+
+	static void SetSlide(SlideList slide, Vector3 size)
+	{
+		slide.orientation = SlideList.Orientation.Vertical;
+		slide.direction = SlideList.Direction.Substractive;
+		slide.colliderSize = size;
+	}
+
+	// A text box that opens the keyboard when tapped, with its text under it.
+	static InputBox MakeInputBox(string name, Transform parent, Vector3 position, PrefNames pref)
+	{
+		ObserverCollider box = Control(name, parent, position, 10, 3);
+		Make("Text", box.transform, new Vector3(0, 0, -0.5f)).AddComponent<SpriteText>();
+		InputBox input = box.gameObject.AddComponent<InputBox>();
+		input.prefName = pref;
+		return input;
+	}
+
+	// A game of the list: room, host, map and game names, players and their limit, and a join button.
+	static GameElement GameElementModel()
+	{
+		ObserverCollider row = Control("Game", models, Vector3.zero, 30, 4);
+		GameElement element = row.gameObject.AddComponent<GameElement>();
+		element.background = row.renderer;
+		element.title = Make("Room", row.transform, new Vector3(-12, 0, -0.5f)).AddComponent<SpriteText>();
+		element.host = Make("Host", row.transform, new Vector3(-6, 0, -0.5f)).AddComponent<SpriteText>();
+		element.map = Make("Map", row.transform, new Vector3(0, 0, -0.5f)).AddComponent<SpriteText>();
+		element.gameName = Make("Name", row.transform, new Vector3(6, 0, -0.5f)).AddComponent<SpriteText>();
+		element.playersCount = Make("Players", row.transform, new Vector3(9, 0, -0.5f)).AddComponent<SpriteText>();
+		element.playersMax = Make("Limit", row.transform, new Vector3(10, 0, -0.5f)).AddComponent<SpriteText>();
+		JoinRoomButton join = Control("Join", row.transform, new Vector3(13, 0, -1), 3, 3, 2).gameObject.AddComponent<JoinRoomButton>();
+		join.gameElement = element;
+		return element;
+	}
+
+	// A player of the list: its name over its colour, the full or lite icon and the host mark.
+	static PlayerListElement PlayerElementModel()
+	{
+		ObserverCollider row = Control("Player", models, Vector3.zero, 14, 3, 2);
+		PlayerListElement element = row.gameObject.AddComponent<PlayerListElement>();
+		element.background = Quad("Background", row.transform, new Vector3(0, 0, 0.5f), 14, 3).GetComponent<MeshFilter>();
+		element.icon = Control("Full", row.transform, new Vector3(-6, 0, -0.5f), 2, 2).animation2D;
+		element.liteIcon = Control("Lite", row.transform, new Vector3(-6, 0, -0.5f), 2, 2).animation2D;
+		element.hostMark = Control("Host Mark", row.transform, new Vector3(6, 0, -0.5f), 2, 2).animation2D;
+		return element;
+	}
+
+	// session WHAT [ARGS]: what a session control does (the scene's touch controls are locked by the date check once the map is loaded):
+	// refresh, host, join NAME (by typed name), pick N (the join button of the N-th listed game), filter Room|Host|Map|Game,
+	// leave (the close button's "yes"), map ID (a map loaded), colour N (a palette tile), chat TEXT, set PREF VALUE (a settings box).
+	static void Session(List<string> w)
+	{
+		string rest = w.Count > 2 ? string.Join(" ", w.GetRange(2, w.Count - 2)) : "";
+		switch (w[1]) {
+		case "refresh":
+			GameObject.Find("Refresh").SendMessage("PostDelayAction");
+			break;
+		case "host":
+			GameObject.Find("Create Room").SendMessage("PostDelayAction");
+			break;
+		case "join":
+			joinBox.textMesh.Text = rest;
+			GameObject.Find("Join By Name").SendMessage("PostDelayAction");
+			break;
+		case "pick":
+			gameList.transform.Find("Slider").GetChild(int.Parse(w[2]) - 1).Find("Join").gameObject.SendMessage("PostDelayAction");
+			break;
+		case "filter":
+			GameList.Instance.CurrentFilter = (GameList.Filter)Enum.Parse(typeof(GameList.Filter), w[2]);
+			break;
+		case "leave":
+			GameController.Instance.LeaveGame();
+			break;
+		case "map":
+			MapInfo map = new MapInfo();
+			map.mapid = w[2];
+			GameController.Instance.ChangeMap(map);
+			break;
+		case "colour":
+			GameController.Instance.SetPlayerColor(int.Parse(w[2]));
+			break;
+		case "chat":
+			string said = NetworkController.instance.MyPlayer.playerDisplayName + ": " + rest;
+			chat.AddMessage(said);
+			chat.OnMessageCreated(said);
+			break;
+		case "set":
+			string value = string.Join(" ", w.GetRange(3, w.Count - 3));
+			int number;
+			if (int.TryParse(value, out number)) {
+				PlayerPrefs.SetInt(w[2], number);
+			} else {
+				PlayerPrefs.SetString(w[2], value);
+			}
+			break;
+		default:
+			throw new ArgumentException("unknown session line: " + w[1]);
+		}
+		Host.Frames(1);
+	}
+
+	static string DescribeSession(Component c)
+	{
+		ToolManager tools = c as ToolManager;
+		if (tools != null && GameController.Instance != null) {
+			foreach (KeyValuePair<int, ToolManager> item in GameController.Instance.Tools) {
+				if (item.Value == tools) {
+					return "player=" + item.Key + (tools == GameController.Instance.LocalTools ? " (local)" : "") + " colour=" + tools.ToolSettings.ToolColor;
+				}
+			}
+		}
+		GameList games = c as GameList;
+		if (games != null) {
+			StringBuilder s = new StringBuilder("games (" + (games.IsEnabled ? "shown" : "hidden") + ", by " + games.CurrentFilter + "):");
+			foreach (Transform row in games.transform.Find("Slider")) {
+				GameElement game = row.GetComponent<GameElement>();
+				s.Append(" [" + game.RoomName + " host=" + game.HostName + " map=" + game.MapName + " name=" + game.GameName + " " + game.PlayersCount + "/" + game.PlayersMax + "]");
+			}
+			return s.ToString();
+		}
+		PlayerListElement player = c as PlayerListElement;
+		if (player != null) {
+			return "player " + player.PlayerName + " colour=" + player.BGColor + (player.hostMark.renderer.enabled ? " host" : "") + (player.liteIcon.renderer.enabled ? " lite" : " full");
+		}
+		MessageList messages = c as MessageList;
+		if (messages != null) {
+			return "chat: " + string.Join(" | ", messages.chatLines.ToArray());
+		}
+		return null;
+	}
+}
