@@ -122,18 +122,20 @@ namespace UnityEngine
 			current.active = true;
 			return current;
 		}
-		static TouchScreenKeyboard closing;
-		// What the host does: type a text and press "done"; the keyboard stays open (and its text read) until the end of the next frame.
+		bool closing;
+		// What the host does: type a text, which the scripts see for a frame, and close the keyboard with "done" at the frame's end.
 		public static void Type(string typed)
 		{
 			if (current == null || !current.active) { Debug.Log("(no keyboard is open)"); return; }
 			current.text = typed;
-			current.done = true;
-			closing = current;
+			current.closing = true;
 		}
 		internal static void EndOfFrame()
 		{
-			if (closing != null) { closing.active = false; closing = null; }
+			if (current == null || !current.closing) return;
+			current.closing = false;
+			current.done = true;
+			current.active = false;
 		}
 	}
 
