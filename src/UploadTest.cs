@@ -44,7 +44,7 @@ public class UploadTest : MonoBehaviour
 		form.AddBinaryData("custommap", data.bytes);
 		form.AddField("uniqueID", uniqueID);
 		
-		WWW www = new WWW("http://www.mapshare.example/gameplan/custommaps/", form);
+		WWW www = new WWW(Util.MapStoreURL + "/gameplan/custommaps/", form);
 		
 		while (!www.isDone)
 		{

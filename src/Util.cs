@@ -15,6 +15,9 @@ public class Util
 	// The time servers asked by GetFastestNISTDate: a setting (environment variable TIME_SERVERS, comma separated), this machine by default.
 	public static string[] TimeServers = (Environment.GetEnvironmentVariable("TIME_SERVERS") ?? "localhost").Split(',');
 
+	// The map store's address (a setting: environment variable MAP_STORE, or the example's --store option).
+	public static string MapStoreURL = Environment.GetEnvironmentVariable("MAP_STORE") ?? "http://www.mapshare.example";
+
 	public static bool IsInEditor()
 	{
 		return Application.isEditor;

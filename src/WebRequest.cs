@@ -49,7 +49,7 @@ public static class WebRequest
                     while (size == 1024)
                     {
                         size = stream.Read(resBytes, 0, 1024);
-                        bytesOfData.AddRange(resBytes);
+                        bytesOfData.AddRange(new ArraySegment<byte>(resBytes, 0, size));
                     }
 
                     return Encoding.ASCII.GetString(bytesOfData.ToArray());
@@ -73,7 +73,7 @@ public static class WebRequest
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 IPAddress[] hostAddresses = Dns.GetHostAddresses(uri.Host);
-                return new IPEndPoint(hostAddresses[0], 80);
+                return new IPEndPoint(hostAddresses[0], uri.Port);
             }
             else
             {
@@ -115,7 +115,7 @@ public static class WebRequest
             IPAddress[] hostAddresses = Dns.EndGetHostAddresses(result);
 
             if (nameResolved != null)
-                nameResolved(new IPEndPoint(hostAddresses[0], 80), url);
+                nameResolved(new IPEndPoint(hostAddresses[0], new Uri(url).Port), url);
         }
         catch
         {

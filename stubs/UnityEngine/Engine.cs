@@ -204,6 +204,8 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "gameplan-data");
 		public static string dataPath = persistentDataPath;
+		// The files that ship with the game: StreamingAssets beside the program.
+		public static string streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		public static int targetFrameRate = 60;
 		public static bool runInBackground;
 		public static int loadedLevel;
