@@ -202,7 +202,6 @@ namespace UnityEngine
 			foreach (Transform t in transform.GetComponentsInChildren<Transform>(true))
 			{
 				GameObject go = t.gameObject;
-				if (nowActive && go.activeInHierarchy) go.Awaken();
 				foreach (Component c in go.components.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
@@ -211,6 +210,8 @@ namespace UnityEngine
 					else if (!nowActive) mb.Call("OnDisable");
 				}
 			}
+			// the ones waking now get Awake and OnEnable once, from Wake
+			if (nowActive) Awaken();
 		}
 		internal void Awaken()
 		{
@@ -312,9 +313,9 @@ namespace UnityEngine
 		{
 			if (destroyed) return;
 			foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
-			foreach (Component c in components.ToArray()) c.DestroyNow();
+			foreach (Component c in components.ToArray()) if (!(c is Transform)) c.DestroyNow();
 			if (transform.parent != null) transform.parent.children.Remove(transform);
-			destroyed = true;
+			destroyed = transform.destroyed = true;
 			all.Remove(this);
 		}
 	}
