@@ -8,8 +8,8 @@ public class MapStoreTests
 	public void WebRequestFindsServedFilesAndMissesOthers()
 	{
 		using (MapStoreProcess store = new MapStoreProcess()) {
-			Assert.True(WebRequest.FileExistsOnServer(store.URL + "/gameplan/maps/FRL-01.png"));
-			Assert.False(WebRequest.FileExistsOnServer(store.URL + "/gameplan/maps/NONE-01.png"));
+			Assert.True(WebRequest.FileExistsOnServer(store.URL + "/gameplan/maps/FRL-01.jpg"));
+			Assert.False(WebRequest.FileExistsOnServer(store.URL + "/gameplan/maps/NONE-01.jpg"));
 			string headers = WebRequest.MakeHeadRequest(store.URL + "/gameplan/maps/list.txt");
 			Assert.Equal("200", WebRequest.ExtractResponseCode(headers));
 			Assert.EndsWith("\r\n\r\n", headers);	// only the bytes read, not the whole buffer

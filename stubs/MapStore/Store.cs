@@ -1,4 +1,4 @@
-// Stands in for the map store's web server (www.mapshare.example): the list of categories and maps, their blank placeholder pictures and thumbnails, and the custom map upload, over loopback HTTP.
+// Stands in for the map store's web server (www.mapshare.example): the list of categories and maps, their blank placeholder pictures (ID.jpg, PNG data: the game reads either) and thumbnails (ID_thumb.png), and the custom map upload, over loopback HTTP.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,7 +95,7 @@ namespace MapStore
 				body = BlankPicture.Png(ThumbWidth, ThumbHeight);
 				type = "image/png";
 			}
-			else if (path.StartsWith("/gameplan/maps/") && path.EndsWith(".png") && sizes.TryGetValue(Id(path, ".png"), out size))
+			else if (path.StartsWith("/gameplan/maps/") && path.EndsWith(".jpg") && sizes.TryGetValue(Id(path, ".jpg"), out size))
 			{
 				body = BlankPicture.Png(size[0], size[1]);
 				type = "image/png";

@@ -210,6 +210,8 @@ namespace UnityEngine
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
 		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		public void SetMinMax(Vector3 lo, Vector3 hi) { extents = (hi - lo) * 0.5f; center = lo + extents; }
+		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
+		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 		public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
 	}
 
