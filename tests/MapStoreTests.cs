@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
+// The map store's jobs through CategoryLoader, MapInstaller and the lists, against the map store stand-in.
 public class MapStoreTests
 {
 	[Fact]
@@ -20,5 +23,251 @@ public class MapStoreTests
 			Assert.True(answered.WaitOne(5000));
 			Assert.True(exists);
 		}
+	}
+
+	static string Frame(ObserverCollider button)
+	{
+		return button.renderer.enabled ? button.animation2D.CurrentFrame.ToString() : "hidden";
+	}
+
+	static MapInfo Shop(string game, string name)
+	{
+		return CategoryLoader.Instance.GetMaps(game, false).Find(m => m.mapname == name);
+	}
+
+	// Opens a submenu and waits for its first list (the shop's after the download).
+	static void Open(StoreScene scene, ObserverCollider button, CategoryList list)
+	{
+		StoreScene.Tap(button);
+		Assert.True(StoreScene.WaitFor(() => list.Elements.Count > 0));
+	}
+
+	[Fact]
+	public void MapLockerBrowsesCategoriesGamesAndMaps()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			Open(scene, scene.shopButton, scene.categories);
+			Assert.Equal("Shooters, Strategy", StoreScene.Names(scene.categories));
+			StoreScene.Tap(scene.categories, "Shooters");
+			Assert.Equal("Frontline, Skirmish", StoreScene.Names(scene.games));
+			StoreScene.Tap(scene.games, "Frontline");
+			Assert.Equal("Harbour, Old Town", StoreScene.Names(scene.maps));
+			Assert.True(StoreScene.WaitFor(() => scene.maps.Elements.TrueForAll(e => ((MapListElement)e).thumb.material.mainTexture != null)));
+			Assert.Equal(64, ((MapListElement)scene.maps.Elements[1]).thumb.material.mainTexture.width);
+			StoreScene.Tap(scene.categories, "Strategy");
+			Assert.Equal("Dunes", StoreScene.Names(scene.games));
+			StoreScene.Tap(scene.games, "Dunes");
+			Assert.Equal("Oasis, Canyon", StoreScene.Names(scene.maps));
+		}
+	}
+
+	// First tap selects an element, a second tap on it confirms; a choice refills the lists that depend on it and
+	// clears theirs; the install buttons stay disabled (frame 2) or hidden while nothing is chosen.
+	[Fact]
+	public void ListsSelectConfirmAndRefillTheirDependents()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			List<string> log = new List<string>();
+			scene.games.ElementChanged += e => log.Add("changed " + (e == null ? "none" : e.Name));
+			scene.games.ElementSelected += e => log.Add("selected " + e.Name);
+			Open(scene, scene.shopButton, scene.categories);
+			Assert.Equal("2 hidden", Frame(scene.pack) + " " + Frame(scene.install));
+
+			StoreScene.Tap(scene.categories, "Shooters");
+			Assert.Equal("2 hidden", Frame(scene.pack) + " " + Frame(scene.install));
+			StoreScene.Tap(scene.games, "Frontline");
+			StoreScene.Tap(scene.games, "Frontline");
+			Assert.Equal("Frontline", scene.games.Selected.GetComponent<ListElement>().Name);
+			Assert.Equal("0 hidden", Frame(scene.pack) + " " + Frame(scene.install));
+			StoreScene.Tap(scene.maps, "Harbour");
+			Assert.Equal("hidden 0", Frame(scene.pack) + " " + Frame(scene.install));
+
+			log.Clear();
+			StoreScene.Tap(scene.categories, "Strategy");
+			Assert.Equal("changed none", string.Join(", ", log));
+			Assert.Equal("Dunes", StoreScene.Names(scene.games));
+			Assert.Equal("", StoreScene.Names(scene.maps));
+			Assert.True(scene.games.Selected == null);
+			Assert.Equal("2 hidden", Frame(scene.pack) + " " + Frame(scene.install));
+			// a disabled button does nothing
+			StoreScene.Tap(scene.pack);
+			Assert.Equal(2, CategoryLoader.Instance.GetMaps("Dunes", false).Count);
+		}
+	}
+
+	[Fact]
+	public void InstallsAPackAndAMapThatThenShowInMyMapsHelpFirst()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			int packs = 0;
+			List<string> installed = new List<string>();
+			MapInstaller.Instance.PackInstalled += () => packs++;
+			MapInstaller.Instance.MapInstalled += (info, error) => installed.Add(info.mapid + " " + error);
+			Open(scene, scene.shopButton, scene.categories);
+			StoreScene.Tap(scene.categories, "Shooters");
+			StoreScene.Tap(scene.games, "Frontline");
+			StoreScene.Tap(scene.pack);
+			Assert.True(StoreScene.WaitFor(() => packs == 1));
+			Assert.Equal(PopupText.INSTALL_MAP_PACK_SUCCESS, scene.popup.text.Text);
+			Assert.Equal("Skirmish", StoreScene.Names(scene.games));
+			StoreScene.Tap(scene.categories, "Strategy");
+			StoreScene.Tap(scene.games, "Dunes");
+			StoreScene.Tap(scene.maps, "Canyon");
+			StoreScene.Tap(scene.install);
+			Assert.True(StoreScene.WaitFor(() => installed.Count == 1));
+			Assert.Equal("DUN-02 ", installed[0]);
+			Assert.Equal(PopupText.INSTALL_MAP_SUCCESS, scene.popup.text.Text);
+			Assert.Equal("Oasis", StoreScene.Names(scene.maps));
+			Assert.True(File.Exists(Util.DataPath + "FRL-02.jpg"));
+
+			// my maps: the help map first, then the installed ones
+			Open(scene, scene.localButton, scene.localCategories);
+			Assert.Equal("Help, Shooters, Strategy", StoreScene.Names(scene.localCategories));
+			StoreScene.Tap(scene.localCategories, "Shooters");
+			StoreScene.Tap(scene.localMaps.source, "Frontline");
+			Assert.Equal("Harbour, Old Town", StoreScene.Names(scene.localMaps));
+		}
+	}
+
+	[Fact]
+	public void ShopThatCannotBeReachedSaysSoAndListsNothing()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			Util.MapStoreURL = store.URL + "/missing";
+			StoreScene scene = new StoreScene();
+			// a map that failed to download is not installed
+			MapInfo missing = new MapInfo();
+			missing.mapid = "FRL-01";
+			string failed = null;
+			MapInstaller.Instance.MapInstalled += (info, error) => failed = error;
+			MapInstaller.Instance.InstallMap(missing);
+			Assert.True(StoreScene.WaitFor(() => failed != null));
+			Assert.Equal(PopupText.INSTALL_MAP_FAILURE, scene.popup.text.Text);
+			StoreScene.Tap(scene.shopButton);
+			Assert.True(StoreScene.WaitFor(() => scene.popup.text.Text == PopupText.FETCH_SHOP_DATA_ERROR));
+			Assert.Empty(scene.categories.Elements);
+			Assert.False(File.Exists(Util.DataPath + "FRL-01.jpg"));
+		}
+	}
+
+	[Fact]
+	public void SwipeDeletesAnInstalledMapButNotTheHelpMap()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			Open(scene, scene.shopButton, scene.categories);
+			MapInstaller.Instance.InstallPack(CategoryLoader.Instance.GetMaps("Dunes", false));
+			Assert.True(StoreScene.WaitFor(() => File.Exists(Util.DataPath + "DUN-02.jpg")));
+			Open(scene, scene.localButton, scene.localCategories);
+			StoreScene.Tap(scene.localCategories, "Strategy");
+			StoreScene.Tap(scene.localMaps.source, "Dunes");
+			StoreScene.Swipe(scene.localMaps.Elements[0].GetComponent<ObserverCollider>());
+			StoreScene.Tap(DeleteButton.Instance.GetComponent<ObserverCollider>());
+			Assert.Equal("Canyon", StoreScene.Names(scene.localMaps));
+			Assert.False(File.Exists(Util.DataPath + "DUN-01.jpg"));
+			Assert.Equal(new string[] { "DUN-02" }, CategoryLoader.Instance.GetMaps("Dunes", true).ConvertAll(m => m.mapid));
+
+			StoreScene.Tap(scene.localCategories, "Help");
+			StoreScene.Tap(scene.localMaps.source, "Help");
+			StoreScene.Swipe(scene.localMaps.Elements[0].GetComponent<ObserverCollider>());
+			StoreScene.Tap(DeleteButton.Instance.GetComponent<ObserverCollider>());
+			Assert.Equal(PopupText.DELETION_EXCEPTION, scene.popup.text.Text);
+			Assert.True(File.Exists(Util.DataPath + "HLP-01.jpg"));
+			Assert.Single(CategoryLoader.Instance.GetMaps("Help", true));
+		}
+	}
+
+	static void Install(string game)
+	{
+		List<MapInfo> maps = CategoryLoader.Instance.GetMaps(game, false);
+		bool done = false;
+		MapInstaller.Instance.PackInstalled += () => done = true;
+		MapInstaller.Instance.InstallPack(maps);
+		Assert.True(StoreScene.WaitFor(() => done));
+	}
+
+	[Fact]
+	public void LoadsTheChosenInstalledMap()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			Open(scene, scene.shopButton, scene.categories);
+			Install("Frontline");
+			Open(scene, scene.localButton, scene.localCategories);
+			Assert.Equal(2, scene.load.animation2D.CurrentFrame);
+			StoreScene.Tap(scene.localCategories, "Shooters");
+			StoreScene.Tap(scene.localMaps.source, "Frontline");
+			StoreScene.Tap(scene.localMaps, "Old Town");
+			Assert.Equal(0, scene.load.animation2D.CurrentFrame);
+			StoreScene.Tap(scene.load);
+			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info != null));
+			Assert.Equal("FRL-02", Map.Instance.Info.mapid);
+			Assert.Equal(new Vector2(102.4f, 102.4f), Map.Instance.Size);
+			Assert.False(scene.localMaps.transform.parent.GetComponent<Submenu>().Enabled);
+		}
+	}
+
+	[Fact]
+	public void HelpMapHotspotsOpenTheirSubmenusOnlyOnTheHelpMap()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			MapInfo help = CategoryLoader.Instance.GetMaps("Help", true)[0];
+			GameController.Instance.ChangeMap(help);
+			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info == help));
+			Assert.True(scene.hotspot.enabled);
+			StoreScene.Tap(scene.hotspot);
+			Assert.True(scene.tools.Enabled);
+
+			Open(scene, scene.shopButton, scene.categories);
+			Install("Skirmish");
+			GameController.Instance.ChangeMap(CategoryLoader.Instance.GetMaps("Skirmish", true)[0]);
+			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info.mapid == "SKM-01"));
+			Assert.False(scene.hotspot.enabled);
+		}
+	}
+
+	// The album's picture becomes the custom map CUS-01, loaded at once; my maps list it after the help map.
+	[Fact]
+	public void LoadsACustomImageAsTheMap()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			Open(scene, scene.localButton, scene.localCategories);
+			StoreScene.Tap(scene.custom);
+			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info != null));
+			Assert.Equal("CUS-01", Map.Instance.Info.mapid);
+			Assert.Equal(new Vector2(80, 60), Map.Instance.Size);
+			StoreScene.Tap(scene.localButton);
+			Open(scene, scene.localButton, scene.localCategories);
+			Assert.Equal("Help, Custom", StoreScene.Names(scene.localCategories));
+			StoreScene.Tap(scene.localCategories, "Custom");
+			StoreScene.Tap(scene.localMaps.source, "Custom");
+			Assert.Equal("Custom 01", StoreScene.Names(scene.localMaps));
+		}
+	}
+
+	[Fact]
+	public void ShareButtonsOpenTheShareAndMailAddresses()
+	{
+		StoreScene scene = new StoreScene();
+		List<string> opened = new List<string>();
+		System.Action<string> output = Debug.output;
+		Debug.output = line => { if (line.StartsWith("OpenURL ")) opened.Add(line.Substring(8)); };
+		try {
+			foreach (ObserverCollider button in scene.share) {
+				StoreScene.Tap(button);
+			}
+		} finally {
+			Debug.output = output;
+		}
+		Assert.Equal(4, opened.Count);
+		Assert.StartsWith("https://www.facebook.com/sharer/sharer.php?u=http%3A%2F%2Fwww.product-site.example", opened[0]);
+		Assert.StartsWith("https://twitter.com/intent/tweet?text=", opened[1]);
+		Assert.StartsWith("mailto:?subject=GamePlan&body=", opened[2]);
+		Assert.Equal("http://www.product-site.example", opened[3]);
 	}
 }
