@@ -107,14 +107,12 @@ public class MapStoreTests
 			MapInstaller.Instance.PackInstalled += () => packs++;
 			MapInstaller.Instance.MapInstalled += (info, error) => installed.Add(info.mapid + " " + error);
 			Open(scene, scene.shopButton, scene.categories);
-			StoreScene.Tap(scene.categories, "Shooters");
-			StoreScene.Tap(scene.games, "Frontline");
+			StoreScene.Choose(scene.categories, scene.maps, "Shooters", "Frontline");
 			StoreScene.Tap(scene.pack);
 			Assert.True(StoreScene.WaitFor(() => packs == 1));
 			Assert.Equal(PopupText.INSTALL_MAP_PACK_SUCCESS, scene.popup.text.Text);
 			Assert.Equal("Skirmish", StoreScene.Names(scene.games));
-			StoreScene.Tap(scene.categories, "Strategy");
-			StoreScene.Tap(scene.games, "Dunes");
+			StoreScene.Choose(scene.categories, scene.maps, "Strategy", "Dunes");
 			StoreScene.Tap(scene.maps, "Canyon");
 			StoreScene.Tap(scene.install);
 			Assert.True(StoreScene.WaitFor(() => installed.Count == 1));
@@ -126,8 +124,7 @@ public class MapStoreTests
 			// my maps: the help map first, then the installed ones
 			Open(scene, scene.localButton, scene.localCategories);
 			Assert.Equal("Help, Shooters, Strategy", StoreScene.Names(scene.localCategories));
-			StoreScene.Tap(scene.localCategories, "Shooters");
-			StoreScene.Tap(scene.localMaps.source, "Frontline");
+			StoreScene.Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
 			Assert.Equal("Harbour, Old Town", StoreScene.Names(scene.localMaps));
 		}
 	}
@@ -162,16 +159,14 @@ public class MapStoreTests
 			MapInstaller.Instance.InstallPack(CategoryLoader.Instance.GetMaps("Dunes", false));
 			Assert.True(StoreScene.WaitFor(() => File.Exists(Util.DataPath + "DUN-02.jpg")));
 			Open(scene, scene.localButton, scene.localCategories);
-			StoreScene.Tap(scene.localCategories, "Strategy");
-			StoreScene.Tap(scene.localMaps.source, "Dunes");
+			StoreScene.Choose(scene.localCategories, scene.localMaps, "Strategy", "Dunes");
 			StoreScene.Swipe(scene.localMaps.Elements[0].GetComponent<ObserverCollider>());
 			StoreScene.Tap(DeleteButton.Instance.GetComponent<ObserverCollider>());
 			Assert.Equal("Canyon", StoreScene.Names(scene.localMaps));
 			Assert.False(File.Exists(Util.DataPath + "DUN-01.jpg"));
 			Assert.Equal(new string[] { "DUN-02" }, CategoryLoader.Instance.GetMaps("Dunes", true).ConvertAll(m => m.mapid));
 
-			StoreScene.Tap(scene.localCategories, "Help");
-			StoreScene.Tap(scene.localMaps.source, "Help");
+			StoreScene.Choose(scene.localCategories, scene.localMaps, "Help", "Help");
 			StoreScene.Swipe(scene.localMaps.Elements[0].GetComponent<ObserverCollider>());
 			StoreScene.Tap(DeleteButton.Instance.GetComponent<ObserverCollider>());
 			Assert.Equal(PopupText.DELETION_EXCEPTION, scene.popup.text.Text);
@@ -198,8 +193,7 @@ public class MapStoreTests
 			Install("Frontline");
 			Open(scene, scene.localButton, scene.localCategories);
 			Assert.Equal(2, scene.load.animation2D.CurrentFrame);
-			StoreScene.Tap(scene.localCategories, "Shooters");
-			StoreScene.Tap(scene.localMaps.source, "Frontline");
+			StoreScene.Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
 			StoreScene.Tap(scene.localMaps, "Old Town");
 			Assert.Equal(0, scene.load.animation2D.CurrentFrame);
 			StoreScene.Tap(scene.load);
@@ -244,8 +238,7 @@ public class MapStoreTests
 			StoreScene.Tap(scene.localButton);
 			Open(scene, scene.localButton, scene.localCategories);
 			Assert.Equal("Help, Custom", StoreScene.Names(scene.localCategories));
-			StoreScene.Tap(scene.localCategories, "Custom");
-			StoreScene.Tap(scene.localMaps.source, "Custom");
+			StoreScene.Choose(scene.localCategories, scene.localMaps, "Custom", "Custom");
 			Assert.Equal("Custom 01", StoreScene.Names(scene.localMaps));
 		}
 	}

@@ -203,6 +203,13 @@ public class StoreScene
 		Tap(list.Elements.Find(e => e.Name == element).GetComponent<ObserverCollider>());
 	}
 
+	// A category, then one of its games.
+	public static void Choose(CategoryList categories, MapList maps, string category, string game)
+	{
+		Tap(categories, category);
+		Tap(maps.source, game);
+	}
+
 	// Frames until the condition holds, with real time for the store's answers; false after 5 seconds.
 	public static bool WaitFor(System.Func<bool> condition)
 	{
