@@ -1,6 +1,7 @@
 // The map store's part of the gameplan scene, as its Unity scene file would hold it: the map locker (the store's categories,
 // games and maps, install pack and install map), my maps (the installed ones: load, swipe-delete, load a custom image), the
 // help map's hotspots and the share buttons. Option --store URL: the map store's address (the setting Util.MapStoreURL, as MAP_STORE).
+// Input line exists URL: asks the server with WebRequest whether it has the file.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,6 +15,8 @@ public static partial class GameplanScene
 			Util.MapStoreURL = store;
 		}
 		Host.Describers.Add(DescribeStore);
+		// exists URL: whether the server has the file (WebRequest's HEAD request)
+		Host.Commands["exists"] = words => Console.WriteLine("exists " + words[1] + ": " + WebRequest.FileExistsOnServer(words[1]));
 
 		GameObject managers = Make("Map Store", null, Vector3.zero, 0);
 		managers.AddComponent<CategoryLoader>();
