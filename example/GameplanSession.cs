@@ -1,10 +1,9 @@
-// The sessions' part of the gameplan scene, as its Unity scene file would hold it: the network controller (Gameplan, --server),
+// The sessions' part of the gameplan scene, as its Unity scene file would hold it: the network controller's server (--server),
 // the server and player services, the session submenu (name and room boxes, refresh, game list with its filters, create, join by
 // name, close), the player list, the chat submenu and the test script's IMGUI buttons; and the host's `session` lines.
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Photon.BaseMessages;
 using UnityEngine;
 
 public static partial class GameplanScene
@@ -19,13 +18,11 @@ public static partial class GameplanScene
 		Host.Describers.Add(DescribeSession);
 		Host.Commands["session"] = Session;
 
-		GameObject network = Make("Network", null, Vector3.zero, 0);
-		NetworkController net = network.AddComponent<NetworkController>();
-		net.applicationType = ApplicationType.Gameplan;
-		net.connectOnStart = false;
+		// the network controller the tools part made: the server it connects to, and the room setup and services beside it
+		GameObject network = roots.Find(r => r.name == "Network");
 		string server;
 		if (Host.Options.TryGetValue("server", out server)) {
-			net.serverAddress = server;
+			network.GetComponent<NetworkController>().serverAddress = server;
 		}
 		ServerSetup setup = network.AddComponent<ServerSetup>();
 		setup.MaxPlayers = 8;
