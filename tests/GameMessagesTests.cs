@@ -25,7 +25,9 @@ public class GameMessagesTests : IDisposable
 		AirlinesMessagesClasses.instance = null;
 		NavegadorMessagesClasses.instance = null;
 		RazziaMessagesClasses.instance = null;
+		GamePlanMessagesClasses.instance = null;
 		foreach (ChatPhotonClient c in new[] { a, b }) {
+			c.keepAliveInterval = float.MaxValue; // the clock runs on from earlier tests: no keep-alive answer before the dispatch exists
 			c.Connect(address, "test");
 			Pump(() => c.State == ClientState.ConnectedToMaster);
 			c.OpJoinRoom("room");

@@ -60,6 +60,8 @@ public class ToolTests
 		PlayerLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		Store.Reset();
+		PhotonMessageClasses.instance = null;
+		GamePlanMessagesClasses.instance = null;
 		GameplanScene.Build();
 		if (!dateCheck) {
 			UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType(typeof(DateVerification)));
