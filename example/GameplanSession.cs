@@ -1,6 +1,6 @@
 // The sessions' part of the gameplan scene, as its Unity scene file would hold it: the network controller's server (--server),
 // the server and player services, the session submenu (name and room boxes, refresh, game list with its filters, create, join by
-// name, close), the player list, the chat submenu and the test script's IMGUI buttons; and the host's `session` lines.
+// name, close), the player list, the chat and the test script's IMGUI buttons; and the host's `session` lines.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -35,45 +35,46 @@ public static partial class GameplanScene
 		models = Make("Session Models", null, Vector3.zero, Config.NO_RENDER_LAYER).transform;
 		roots.Remove(models.gameObject);
 
-		Submenu session = SidebarSubmenu("Session", 6);
+		Submenu session = SidebarSubmenu("Session", -30);
 		Transform t = session.transform;
-		InputBox name = MakeInputBox("Username", t, new Vector3(0, 14, 0), PrefNames.username);
+		t.localPosition = new Vector3(-28, 0, 30);
+		InputBox name = MakeInputBox("Username", t, new Vector3(0, 28, 0), PrefNames.username);
 		name.gameObject.AddComponent<NickValidator>();
 		name.gameObject.AddComponent<NameChangeBlock>();
-		MakeInputBox("Room Name", t, new Vector3(0, 10, 0), PrefNames.roomname);
-		Control("Create Room", t, new Vector3(0, 6, 0), 10, 3, 2).gameObject.AddComponent<CreateRoomButton>();
-		joinBox = MakeInputBox("Join Name", t, new Vector3(0, 2, 0), PrefNames.empty);
-		JoinSelectedRoomButton join = Control("Join By Name", t, new Vector3(10, 2, 0), 6, 3, 2).gameObject.AddComponent<JoinSelectedRoomButton>();
+		MakeInputBox("Room Name", t, new Vector3(0, 24, 0), PrefNames.roomname);
+		Control("Create Room", t, new Vector3(0, 20, 0), 10, 3, 2).gameObject.AddComponent<CreateRoomButton>();
+		joinBox = MakeInputBox("Join Name", t, new Vector3(0, 16, 0), PrefNames.empty);
+		JoinSelectedRoomButton join = Control("Join By Name", t, new Vector3(10, 16, 0), 6, 3, 2).gameObject.AddComponent<JoinSelectedRoomButton>();
 		join.inputBox = joinBox;
 		join.roomSubmenu = session;
-		Control("Close Session", t, new Vector3(0, -2, 0), 10, 3, 2).gameObject.AddComponent<CloseSessionButton>();
-		Control("Refresh", t, new Vector3(14, 14, 0), 6, 3, 2).gameObject.AddComponent<RefreshButton>().submenu = session;
+		Control("Close Session", t, new Vector3(0, 12, 0), 10, 3, 2).gameObject.AddComponent<CloseSessionButton>();
+		Control("Refresh", t, new Vector3(14, 28, 0), 6, 3, 2).gameObject.AddComponent<RefreshButton>().submenu = session;
 		string[] filters = Enum.GetNames(typeof(GameList.Filter));
 		for (int i = 0; i < filters.Length; i++) {
-			FilterButton filter = Control("Sort " + filters[i], t, new Vector3(22 + i * 6, 14, 0), 5, 3, 2).gameObject.AddComponent<FilterButton>();
+			FilterButton filter = Control("Sort " + filters[i], t, new Vector3(22 + i * 6, 28, 0), 5, 3, 2).gameObject.AddComponent<FilterButton>();
 			filter.filter = (GameList.Filter)i;
 		}
 
-		GameObject games = Make("Game List", t, new Vector3(34, -4, 0));
+		GameObject games = Make("Game List", t, new Vector3(34, 8, 0));
 		Make("Slider", games.transform, Vector3.zero);
 		gameList = games.AddComponent<GameList>();
 		SetSlide(games.GetComponent<SlideList>(), new Vector3(30, 30, 1));
 		gameList.listElement = GameElementModel();
 		gameList.additionPosition = ScalingList.AdditionPosition.Above;
 
-		GameObject players = Make("Players", null, new Vector3(44, -10, 10), Config.GUI_LAYER);
+		GameObject players = Make("Players", null, new Vector3(-20, -28, 10), Config.GUI_LAYER);
 		Make("Slider", players.transform, Vector3.zero);
 		PlayerList playerList = players.AddComponent<PlayerList>();
 		SetSlide(players.GetComponent<SlideList>(), new Vector3(14, 20, 1));
 		playerList.listElement = PlayerElementModel();
 		playerList.additionPosition = ScalingList.AdditionPosition.Above;
 
-		Submenu chatMenu = SidebarSubmenu("Chat", -6);
-		GameObject messages = Make("Messages", chatMenu.transform, new Vector3(0, 4, 0));
+		// the chat, in the session submenu
+		GameObject messages = Make("Messages", t, new Vector3(6, -10, 0));
 		Make("Slider", messages.transform, Vector3.zero);
 		SetSlide(messages.AddComponent<SlideList>(), new Vector3(30, 20, 1));
 		SpriteText line = Control("Chat Line", models, Vector3.zero, 30, 2).gameObject.AddComponent<SpriteText>();
-		InputBox say = MakeInputBox("Say", chatMenu.transform, new Vector3(0, -10, 0), PrefNames.empty);
+		InputBox say = MakeInputBox("Say", t, new Vector3(6, -26, 0), PrefNames.empty);
 		say.gameObject.AddComponent<MessageValidator>();
 		chat = messages.AddComponent<MessageList>();
 		chat.listElement = line;

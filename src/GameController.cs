@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Photon.BaseMessages;
 using Photon.Gameplan;
@@ -702,6 +703,18 @@ public class GameController : MonoBehaviour
 			Popup.Instance.DisplayMessage(PopupText.GAME_STATE_SYNCH_ERROR);
 			return;
 		}
+		// the new players' tools start before the state is applied to them (their history then follows what is replayed after it)
+		foreach (ToolStateData data in state.toolsData) {
+			if (!Tools.ContainsKey(data.playerID)) {
+				CreateRemoteTools(data.playerID);
+			}
+		}
+		StartCoroutine(ApplyGameStateNextFrame(state));
+	}
+
+	private IEnumerator ApplyGameStateNextFrame(GameStateData state)
+	{
+		yield return null;
 		ApplyGameState(state);
 		GamePlanMessagesClasses.instance.FinishEventQueue(stateRequestID);
 	}

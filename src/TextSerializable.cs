@@ -15,7 +15,7 @@ public class TextSerializable
 
 	public TextSerializable(EditObject textObject)
 	{
-		text = textObject.GetComponentInChildren<SpriteText>().Text;
+		text = textObject.GetComponentsInChildren<SpriteText>(true)[0].Text;
 		position = textObject.Position;
 		isDeleted = textObject.IsDeleted;
 	}
