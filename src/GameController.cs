@@ -703,7 +703,8 @@ public class GameController : MonoBehaviour
 			Popup.Instance.DisplayMessage(PopupText.GAME_STATE_SYNCH_ERROR);
 			return;
 		}
-		// the new players' tools start before the state is applied to them (their history then follows what is replayed after it)
+		// the players are known, and their new tools start, before the state is applied to them (their history then follows what is replayed after it)
+		ApplyPlayers(state);
 		foreach (ToolStateData data in state.toolsData) {
 			if (!Tools.ContainsKey(data.playerID)) {
 				CreateRemoteTools(data.playerID);
@@ -723,16 +724,7 @@ public class GameController : MonoBehaviour
 	public void ApplyGameState(GameStateData state)
 	{
 		applyingRemote = true;
-		foreach (PlayerMapData player in state.playerMap) {
-			if (player.playerId != myID) {
-				uniqueIds[player.playerId] = player.uniqueId;
-				foreach (AppVersionData version in state.appVersion) {
-					if (version.uniqueId == player.uniqueId) {
-						appVersions[player.playerId] = version.appVersion;
-					}
-				}
-			}
-		}
+		ApplyPlayers(state);
 		if (!string.IsNullOrEmpty(state.mapID) && (Map.Instance.Info == null || Map.Instance.Info.mapid != state.mapID)) {
 			MapInfo map = new MapInfo();
 			map.mapid = state.mapID;
@@ -746,6 +738,21 @@ public class GameController : MonoBehaviour
 			data.ApplyToolData(tools);
 		}
 		applyingRemote = false;
+	}
+
+	// Every other player's lasting id and app version, as the state holds them.
+	private void ApplyPlayers(GameStateData state)
+	{
+		foreach (PlayerMapData player in state.playerMap) {
+			if (player.playerId != myID) {
+				uniqueIds[player.playerId] = player.uniqueId;
+				foreach (AppVersionData version in state.appVersion) {
+					if (version.uniqueId == player.uniqueId) {
+						appVersions[player.playerId] = version.appVersion;
+					}
+				}
+			}
+		}
 	}
 
 	// The host's new map: the board is cleared, the map loaded, and the host told; it ignores the others until they have.

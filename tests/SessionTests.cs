@@ -394,6 +394,8 @@ public class SessionTests : IDisposable
 		Assert.Empty(GameController.Instance.Tools[d].Draw.Lines);
 		Assert.Equal((int)AppVersion.Full, GameController.Instance.GetPlayerAppVersion(a));
 		Assert.Equal((int)AppVersion.Lite, GameController.Instance.GetPlayerAppVersion(d));
+		Assert.True(Find<PlayerListElement>(e => e.PlayerName == "alice").icon.renderer.enabled);
+		Assert.True(Find<PlayerListElement>(e => e.PlayerName == "dan").liteIcon.renderer.enabled);
 
 		// the host's new map: the board cleared, the map loaded, the host told
 		alice.Send(Code(MessageType.newMap), Net.H(152, a, 174, "M3", 175, null, 173, 5));
