@@ -125,11 +125,24 @@ public static class MenuSend
 		Console.WriteLine("usage: send " + type.Name + " " + string.Join(" | ", type.GetConstructors().Where(c => c.GetParameters().All(p => p.ParameterType != typeof(Hashtable))).Select(c => string.Join(" ", c.GetParameters().Select(p => p.Name + ":" + p.ParameterType.Name)))));
 	}
 
-	// int, float, bool, byte, string; arrays as a,b,c (int[][] as 1,2;3,4); Vector2 as x,y
+	// int, float, bool, byte, string, an enum's member name; arrays as a,b,c (int[][] as 1,2;3,4); Vector2 as x,y, Vector3 as x,y,z
 	static bool TryParse(string word, Type type, out object value)
 	{
 		value = null;
 		CultureInfo inv = CultureInfo.InvariantCulture;
+		if (type.IsEnum) {
+			bool named = Enum.IsDefined(type, word);
+			value = named ? Enum.Parse(type, word) : null;
+			return named;
+		}
+		if (type == typeof(Vector3)) {
+			object[] xyz;
+			if (!TryParseAll(word.Split(','), typeof(float), out xyz) || xyz.Length != 3) {
+				return false;
+			}
+			value = new Vector3((float)xyz[0], (float)xyz[1], (float)xyz[2]);
+			return true;
+		}
 		if (type == typeof(string)) {
 			value = word;
 			return true;

@@ -280,6 +280,7 @@ public class SessionTests : IDisposable
 		bob.Send(Code(MessageType.waypoint), Net.H(152, b, 163, 0, 158, P(20, 10)));
 		bob.Send(Code(MessageType.waypointFinish), Net.H(152, b, 163, 0));
 		bob.Send(Code(MessageType.figure), Net.H(152, b, 165, (int)FigureTool.Shape.Circle, 164, P(4, 3), 159, new float[] { -10, -10, 0 }));
+		bob.Send(Code(MessageType.colorChangedRequest), Net.H(152, b, 166, 3));
 		bob.Send(Code(MessageType.icon), Net.H(152, b, 162, 38, 158, P(5, -5)));
 		bob.Send(Code(MessageType.text), Net.H(152, b, 167, "Go", 158, P(-5, 5)));
 		Net.Until(() => copy.Text.Elements.Count == 1);
@@ -294,6 +295,10 @@ public class SessionTests : IDisposable
 		Assert.IsType<CircleLine>(copy.Figure.Lines[0]);
 		Assert.Equal(new Vector2(4, 3), copy.Figure.Lines[0].Size);
 		Assert.Equal(38, copy.Icon.Elements[0].GetComponent<Animation2D>().CurrentEvent);
+		// in bob's colour, whatever colour the host's own tools take
+		GameController.Instance.SetPlayerColor(1);
+		Assert.Equal(GameplanScene.PaletteColors[1], Local.ToolSettings.ToolColor);
+		Assert.Equal(GameplanScene.PaletteColors[3], copy.Icon.Elements[0].GetComponent<MeshFilter>().sharedMesh.colors[0]);
 		Assert.Equal(new Vector2(8, -8), (Vector2)copy.Icon.Elements[0].Position);
 		Assert.Equal("Go", copy.Text.Elements[0].GetComponentInChildren<SpriteText>().Text);
 		Assert.Empty(Local.Draw.Lines);

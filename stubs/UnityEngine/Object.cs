@@ -114,6 +114,11 @@ namespace UnityEngine
 				for (int i = 0; i < a.Length; i++) a.SetValue(MapValue(a.GetValue(i), map), i);
 				return a;
 			}
+			// collections Unity does not serialize: a copy starts with its own, empty, as its field initializer makes it
+			if (type.IsGenericType && Array.IndexOf(new Type[] { typeof(Dictionary<,>), typeof(Queue<>), typeof(HashSet<>), typeof(Stack<>) }, type.GetGenericTypeDefinition()) >= 0)
+			{
+				return Activator.CreateInstance(type);
+			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList list = (IList)Activator.CreateInstance(type);
