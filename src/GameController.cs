@@ -301,12 +301,14 @@ public class GameController : MonoBehaviour
 		OnToolCreated(myID, LocalTools);
 		if (NetworkController.instance.photonClient.ActorNumbersInRoom.Length == 1) {
 			SendRoomParameters(Map.Instance.Info);
+			new MessagePlayerData(myID, uniqueIds[myID], appVersions[myID]);
 		} else {
+			// the others make this player's (empty) tools first, so the state clears what it drew alone
 			GamePlanMessagesClasses.instance.BeginEventQueue();
+			new MessagePlayerData(myID, uniqueIds[myID], appVersions[myID]);
 			stateRequestID = Random.Range(1, int.MaxValue);
 			new MessageGameStateRequest(myID, stateRequestID);
 		}
-		new MessagePlayerData(myID, uniqueIds[myID], appVersions[myID]);
 		new MessageColorChangeRequest(myID, ColorPallete.Instance.GetColorIndex(LocalTools.ToolSettings.ToolColor));
 		if (GameStarted != null) {
 			GameStarted();
