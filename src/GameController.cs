@@ -299,13 +299,12 @@ public class GameController : MonoBehaviour
 		inSession = true;
 		ChangeID(myID, NetworkController.instance.MyPlayer.playerID);
 		OnToolCreated(myID, LocalTools);
+		// the others make this player's (empty) tools before any state request, so the state clears what it drew alone
+		new MessagePlayerData(myID, uniqueIds[myID], appVersions[myID]);
 		if (NetworkController.instance.photonClient.ActorNumbersInRoom.Length == 1) {
 			SendRoomParameters(Map.Instance.Info);
-			new MessagePlayerData(myID, uniqueIds[myID], appVersions[myID]);
 		} else {
-			// the others make this player's (empty) tools first, so the state clears what it drew alone
 			GamePlanMessagesClasses.instance.BeginEventQueue();
-			new MessagePlayerData(myID, uniqueIds[myID], appVersions[myID]);
 			stateRequestID = Random.Range(1, int.MaxValue);
 			new MessageGameStateRequest(myID, stateRequestID);
 		}
