@@ -136,6 +136,11 @@ public static partial class GameplanScene
 	static void Session(List<string> w)
 	{
 		string rest = w.Count > 2 ? string.Join(" ", w.GetRange(2, w.Count - 2)) : "";
+		// the lines stand for touches on the session controls: the date check's lock stops them as it stops touches
+		if (!DragObserver.Instance.enabled) {
+			Console.WriteLine("input is locked (date check)");
+			return;
+		}
 		switch (w[1]) {
 		case "refresh":
 			GameObject.Find("Refresh").SendMessage("PostDelayAction");
