@@ -1,6 +1,6 @@
 // The map store's part of the gameplan scene, as its Unity scene file would hold it: the map locker (the store's categories,
 // games and maps, install pack and install map), my maps (the installed ones: load, swipe-delete, load a custom image), the
-// help map's hotspots and the share buttons. Option --store URL: the map store's address (the setting Util.MapStoreURL, as MAP_STORE).
+// help map's hotspots, the share buttons and the custom map upload (UploadTest's UPLOAD button). Option --store URL: the map store's address (the setting Util.MapStoreURL, as MAP_STORE).
 // Input line exists URL: asks the server with WebRequest whether it has the file.
 using System;
 using System.Collections.Generic;
@@ -84,6 +84,11 @@ public static partial class GameplanScene
 		Control("Twitter", share.transform, new Vector3(0, 1, 0), 8, 4, 2).gameObject.AddComponent<TweetButton>();
 		Control("Mail", share.transform, new Vector3(0, -4, 0), 8, 4, 2).gameObject.AddComponent<SendMailButton>();
 		Control("Website", share.transform, new Vector3(0, -9, 0), 8, 4).gameObject.AddComponent<OpenURL>();
+
+		// the debug script that uploads a custom map (a blank picture) to the map store under the server's unique id
+		TextAsset picture = new TextAsset();
+		picture.bytes = StandIns.BlankPicture.Png(640, 480);
+		Make("Upload Test", null, Vector3.zero, 0).AddComponent<UploadTest>().data = picture;
 
 		// the help map's hotspots (at map positions), each opening a submenu
 		string[] menus = { "Tools", "Map Locker", "Settings" };

@@ -263,4 +263,42 @@ public class MapStoreTests
 		Assert.StartsWith("mailto:?subject=GamePlan&body=", opened[2]);
 		Assert.Equal("http://www.product-site.example", opened[3]);
 	}
+
+	// UploadTest (in the example's gameplan scene): UPLOAD asks the game server for a unique id, posts the custom map under it
+	// to the map store and opens the address the store answers, where the map then is.
+	[Fact]
+	public void UploadsACustomMapAndOpensItsAddress()
+	{
+		using (StandInServer server = new StandInServer())
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			List<string> opened = new List<string>();
+			System.Action<string> output = Debug.output;
+			Debug.output = line => { if (line.StartsWith("OpenURL ")) opened.Add(line.Substring(8)); };
+			try {
+				PlayerLoop.Reset();
+				NetworkController.instance = null;
+				PhotonMessageClasses.instance = null;
+				GamePlanMessagesClasses.instance = null;
+				Host.Options["server"] = "127.0.0.1:" + server.Port;
+				Host.Options["store"] = store.URL;
+				GameplanScene.Build();
+				StoreScene.Frames(2);
+				GUI.clicks.Add("UPLOAD");
+				Assert.True(StoreScene.WaitFor(() => opened.Count > 0));
+			} finally {
+				Debug.output = output;
+				Host.Options.Clear();
+			}
+			Assert.StartsWith(store.URL + "/gameplan/custommaps/", opened[0]);
+			WWW map = new WWW(opened[0]);
+			Assert.True(map.Wait(5000));
+			Assert.Equal(((UploadTest)Object.FindObjectOfType(typeof(UploadTest))).data.bytes, map.bytes);
+			// the session singletons go with the scene
+			NetworkController.instance.photonClient.peer.Disconnect();
+			PlayerLoop.Reset();
+			NetworkController.instance = null;
+			PhotonMessageClasses.instance = null;
+			GamePlanMessagesClasses.instance = null;
+		}
+	}
 }
