@@ -228,6 +228,28 @@ public class TouchTests
 	}
 
 	[Fact]
+	public void InputBoxTakesTypedTextItsValidatorAllowsAndSavesIt()
+	{
+		Cameras();
+		ObserverCollider collider = Control("name", null, Vector3.zero, 10, 3);
+		Make("text", collider.transform, Vector3.zero).AddComponent<SpriteText>();
+		collider.gameObject.AddComponent<NickValidator>();
+		InputBox box = collider.gameObject.AddComponent<InputBox>();
+		box.prefName = PrefNames.username;
+		box.TextChanged += text => log.Add("text " + text);
+		Activate();
+
+		Tap(512, 384);
+		Assert.False(DragObserver.Instance.enabled);
+		TouchScreenKeyboard.Type("al\u00e9x");
+		Frames(2);
+		Assert.Equal("alx", box.Text);
+		Assert.Equal("alx", PlayerPrefs.GetString("username"));
+		Assert.True(DragObserver.Instance.enabled);
+		Assert.Equal("text alx", Take());
+	}
+
+	[Fact]
 	public void DropDownOpensAndReportsOneSelectionPerTap()
 	{
 		Cameras();
