@@ -27,8 +27,6 @@ public class Animation2D : MonoBehaviour
 		MeshFilter filter = GetComponent<MeshFilter>();
 		if (filter.sharedMesh != null && filter.sharedMesh.vertices.Length > 0) {
 			filter.sharedMesh = Util.CreateMeshCopy(filter.sharedMesh);
-		} else {
-			filter.sharedMesh = Util.PrepareMesh(size.x, size.y);
 		}
 		UpdateMesh();
 	}
@@ -75,9 +73,10 @@ public class Animation2D : MonoBehaviour
 		float u0 = (float)currentFrame / columns, u1 = (float)(currentFrame + 1) / columns;
 		float v1 = 1f - (float)currentEvent / frames.Length, v0 = 1f - (float)(currentEvent + 1) / frames.Length;
 		Bounds bounds = mesh.bounds;
-		Vector2[] uv = new Vector2[mesh.vertices.Length];
+		Vector3[] vertices = mesh.vertices;
+		Vector2[] uv = new Vector2[vertices.Length];
 		for (int i = 0; i < uv.Length; i++) {
-			Vector3 v = mesh.vertices[i];
+			Vector3 v = vertices[i];
 			float x = bounds.size.x > 0 ? (v.x - bounds.min.x) / bounds.size.x : 0;
 			float y = bounds.size.y > 0 ? (v.y - bounds.min.y) / bounds.size.y : 0;
 			uv[i] = new Vector2(Mathf.Lerp(u0, u1, x), Mathf.Lerp(v0, v1, y));

@@ -123,8 +123,7 @@ public class NetworkController : MonoBehaviour
     // joins the last played game's room again, if the lobby still lists it with the same id, and asks its players to let me back in
     public void StartReconnecting(string RoomName, int RoomID)
     {
-        RoomParameters room;
-        if (!Lobby.roomlist.TryGetValue(RoomName, out room) || room.GetIntParameter(RoomsParameters.roomID) != RoomID)
+        if (!LobbyStillHasGame(RoomName, RoomID))
         {
             BaseMenuGUI.instance.ReconectingNotPossibleWindowActivate(RoomName);
             return;
@@ -212,8 +211,7 @@ public class NetworkController : MonoBehaviour
         lastGameChecked = true;
         string roomName = PlayerPrefs.GetString(PrefNames.photonLastRoomName.ToString());
         int roomID = PlayerPrefs.GetInt(PrefNamesInt.photonLastRoomID.ToString());
-        RoomParameters room;
-        if (Lobby.roomlist.TryGetValue(roomName, out room) && room.GetIntParameter(RoomsParameters.roomID) == roomID)
+        if (LobbyStillHasGame(roomName, roomID))
         {
             BaseMenuGUI.instance.ReconectingWindowActivate(roomName, roomID);
         }
@@ -221,6 +219,13 @@ public class NetworkController : MonoBehaviour
         {
             BaseMenuGUI.instance.ReconectingNotPossibleWindowActivate(roomName);
         }
+    }
+
+    // whether the lobby still lists the room, with the same id
+    private bool LobbyStillHasGame(string RoomName, int RoomID)
+    {
+        RoomParameters room;
+        return Lobby.roomlist.TryGetValue(RoomName, out room) && room.GetIntParameter(RoomsParameters.roomID) == RoomID;
     }
 
     private void IncomeRoomParameters(MessageSetRoomParameters Message)

@@ -66,7 +66,7 @@ public class Popup : MonoBehaviour
 	// A message with no button: nothing closes it.
 	public void DisplayLock(string message)
 	{
-		Show(message, new string[0], new Action[0]);
+		DisplayState(message);
 	}
 
 	public void Hide()

@@ -30,13 +30,8 @@ public class MapStoreTests
 		return button.renderer.enabled ? button.animation2D.CurrentFrame.ToString() : "hidden";
 	}
 
-	static MapInfo Shop(string game, string name)
-	{
-		return CategoryLoader.Instance.GetMaps(game, false).Find(m => m.mapname == name);
-	}
-
 	// Opens a submenu and waits for its first list (the shop's after the download).
-	static void Open(StoreScene scene, ObserverCollider button, CategoryList list)
+	static void Open(ObserverCollider button, CategoryList list)
 	{
 		StoreScene.Tap(button);
 		Assert.True(StoreScene.WaitFor(() => list.Elements.Count > 0));
@@ -47,7 +42,7 @@ public class MapStoreTests
 	{
 		using (MapStoreProcess store = new MapStoreProcess()) {
 			StoreScene scene = new StoreScene();
-			Open(scene, scene.shopButton, scene.categories);
+			Open(scene.shopButton, scene.categories);
 			Assert.Equal("Shooters, Strategy", StoreScene.Names(scene.categories));
 			StoreScene.Tap(scene.categories, "Shooters");
 			Assert.Equal("Frontline, Skirmish", StoreScene.Names(scene.games));
@@ -72,7 +67,7 @@ public class MapStoreTests
 			List<string> log = new List<string>();
 			scene.games.ElementChanged += e => log.Add("changed " + (e == null ? "none" : e.Name));
 			scene.games.ElementSelected += e => log.Add("selected " + e.Name);
-			Open(scene, scene.shopButton, scene.categories);
+			Open(scene.shopButton, scene.categories);
 			Assert.Equal("2 hidden", Frame(scene.pack) + " " + Frame(scene.install));
 
 			StoreScene.Tap(scene.categories, "Shooters");
@@ -106,7 +101,7 @@ public class MapStoreTests
 			List<string> installed = new List<string>();
 			MapInstaller.Instance.PackInstalled += () => packs++;
 			MapInstaller.Instance.MapInstalled += (info, error) => installed.Add(info.mapid + " " + error);
-			Open(scene, scene.shopButton, scene.categories);
+			Open(scene.shopButton, scene.categories);
 			StoreScene.Choose(scene.categories, scene.maps, "Shooters", "Frontline");
 			StoreScene.Tap(scene.pack);
 			Assert.True(StoreScene.WaitFor(() => packs == 1));
@@ -122,7 +117,7 @@ public class MapStoreTests
 			Assert.True(File.Exists(Util.DataPath + "FRL-02.jpg"));
 
 			// my maps: the help map first, then the installed ones
-			Open(scene, scene.localButton, scene.localCategories);
+			Open(scene.localButton, scene.localCategories);
 			Assert.Equal("Help, Shooters, Strategy", StoreScene.Names(scene.localCategories));
 			StoreScene.Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
 			Assert.Equal("Harbour, Old Town", StoreScene.Names(scene.localMaps));
@@ -155,10 +150,10 @@ public class MapStoreTests
 	{
 		using (MapStoreProcess store = new MapStoreProcess()) {
 			StoreScene scene = new StoreScene();
-			Open(scene, scene.shopButton, scene.categories);
+			Open(scene.shopButton, scene.categories);
 			MapInstaller.Instance.InstallPack(CategoryLoader.Instance.GetMaps("Dunes", false));
 			Assert.True(StoreScene.WaitFor(() => File.Exists(Util.DataPath + "DUN-02.jpg")));
-			Open(scene, scene.localButton, scene.localCategories);
+			Open(scene.localButton, scene.localCategories);
 			StoreScene.Choose(scene.localCategories, scene.localMaps, "Strategy", "Dunes");
 			StoreScene.Swipe(scene.localMaps.Elements[0].GetComponent<ObserverCollider>());
 			StoreScene.Tap(DeleteButton.Instance.GetComponent<ObserverCollider>());
@@ -189,9 +184,9 @@ public class MapStoreTests
 	{
 		using (MapStoreProcess store = new MapStoreProcess()) {
 			StoreScene scene = new StoreScene();
-			Open(scene, scene.shopButton, scene.categories);
+			Open(scene.shopButton, scene.categories);
 			Install("Frontline");
-			Open(scene, scene.localButton, scene.localCategories);
+			Open(scene.localButton, scene.localCategories);
 			Assert.Equal(2, scene.load.animation2D.CurrentFrame);
 			StoreScene.Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
 			StoreScene.Tap(scene.localMaps, "Old Town");
@@ -216,7 +211,7 @@ public class MapStoreTests
 			StoreScene.Tap(scene.hotspot);
 			Assert.True(scene.tools.Enabled);
 
-			Open(scene, scene.shopButton, scene.categories);
+			Open(scene.shopButton, scene.categories);
 			Install("Skirmish");
 			GameController.Instance.ChangeMap(CategoryLoader.Instance.GetMaps("Skirmish", true)[0]);
 			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info.mapid == "SKM-01"));
@@ -230,13 +225,13 @@ public class MapStoreTests
 	{
 		using (MapStoreProcess store = new MapStoreProcess()) {
 			StoreScene scene = new StoreScene();
-			Open(scene, scene.localButton, scene.localCategories);
+			Open(scene.localButton, scene.localCategories);
 			StoreScene.Tap(scene.custom);
 			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info != null));
 			Assert.Equal("CUS-01", Map.Instance.Info.mapid);
 			Assert.Equal(new Vector2(80, 60), Map.Instance.Size);
 			StoreScene.Tap(scene.localButton);
-			Open(scene, scene.localButton, scene.localCategories);
+			Open(scene.localButton, scene.localCategories);
 			Assert.Equal("Help, Custom", StoreScene.Names(scene.localCategories));
 			StoreScene.Choose(scene.localCategories, scene.localMaps, "Custom", "Custom");
 			Assert.Equal("Custom 01", StoreScene.Names(scene.localMaps));

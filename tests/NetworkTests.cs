@@ -182,7 +182,6 @@ public class NetworkTests : IClassFixture<StandInServer>
 		OtherPlayer guest;
 		NetworkController net = HostWithGuest(Unique("ready"), out guest, "gus");
 		guest.Send(67, Net.H(54, Net.H(PlayerParameter.color, "4", PlayerParameter.ready, "1"), 53, guest.actorNr));
-		NetworkPlayer player = net.Room.players[guest.actorNr];
 		Net.Until(() => net.Room.players[guest.actorNr].parameters.GetIntParameter(PlayerParameter.ready) == 1);
 		Assert.Equal(Color.red, net.Room.players[guest.actorNr].PlayerColor);
 		NetworkPlayer me = net.Room.players[net.MyPlayer.playerID];

@@ -328,25 +328,23 @@ public class TouchTests
 		Transform first = slider.GetChild(0), last = slider.GetChild(5);
 		Assert.Equal(11f, first.position.y, 3);
 
-		Input.TouchDown(0, 512, 384);
-		PlayerLoop.Frame();
-		Input.TouchMove(0, 512, 484);
-		PlayerLoop.Frame();
-		Input.TouchMove(0, 512, 734);
-		Frames(5);
-		Input.TouchUp(0, 512, 734);
-		Frames(60);
+		Swipe(484, 734);
 		Assert.Equal(-24f + 14f, last.position.y, 1);
+		Swipe(284, 0);
+		Assert.Equal(11f, first.position.y, 1);
+	}
 
+	// A drag from the screen's centre through y1 to y2, then the list left to settle.
+	static void Swipe(float y1, float y2)
+	{
 		Input.TouchDown(0, 512, 384);
 		PlayerLoop.Frame();
-		Input.TouchMove(0, 512, 284);
+		Input.TouchMove(0, 512, y1);
 		PlayerLoop.Frame();
-		Input.TouchMove(0, 512, 0);
+		Input.TouchMove(0, 512, y2);
 		Frames(5);
-		Input.TouchUp(0, 512, 0);
+		Input.TouchUp(0, 512, y2);
 		Frames(60);
-		Assert.Equal(11f, first.position.y, 1);
 	}
 
 	[Fact]

@@ -417,7 +417,6 @@ namespace UnityEngine
 			}
 			return m;
 		}
-		internal bool Has(string method) { return Find(GetType(), method) != null; }
 		internal void Call(string method) { CallWith(method, null); }
 		internal bool CallWith(string method, object value)
 		{
@@ -439,10 +438,12 @@ namespace UnityEngine
 			if (enabledSelf && gameObject.activeInHierarchy && !destroyed) Call("OnEnable");
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+		Coroutine Begin(IEnumerator routine, string method)
 		{
 			Coroutine c = new Coroutine();
 			c.owner = this;
+			c.methodName = method;
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			PlayerLoop.Step(c);
@@ -453,14 +454,7 @@ namespace UnityEngine
 		{
 			MethodInfo m = Find(GetType(), method);
 			if (m == null) { Debug.LogError("Coroutine '" + method + "' couldn't be started!"); return null; }
-			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			Coroutine c = new Coroutine();
-			c.owner = this;
-			c.methodName = method;
-			c.stack.Push(routine);
-			coroutines.Add(c);
-			PlayerLoop.Step(c);
-			return c;
+			return Begin((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value }), method);
 		}
 		public void StopCoroutine(string method)
 		{

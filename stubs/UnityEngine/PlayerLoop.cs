@@ -30,7 +30,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in Live()) if (b.started) b.Call("LateUpdate");
 			GUI.drawn.Clear();
-			foreach (MonoBehaviour b in Live()) if (b.started && b.Has("OnGUI")) b.Call("OnGUI");
+			foreach (MonoBehaviour b in Live()) if (b.started) b.Call("OnGUI");
 			GUI.clicks.Clear();
 			foreach (Coroutine c in endOfFrame.ToArray()) { c.endOfFrame = false; Step(c); }
 			endOfFrame.Clear();
