@@ -121,7 +121,7 @@ public class CategoryLoader : MonoBehaviour
 		List<Entry> maps = ReadInstalled(out colors);
 		maps.RemoveAll(e => e.info.mapid == info.mapid);
 		WriteInstalled(maps, colors);
-		File.Delete(Util.DataPath + info.mapid + ".jpg");
+		File.Delete(Map.PicturePath(info));
 		File.Delete(Util.DataPath + info.thumbnail);
 	}
 

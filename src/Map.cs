@@ -34,7 +34,7 @@ public class Map : MonoBehaviour
 		Size = new Vector2(Config.SCREEN_WIDTH, Config.SCREEN_HEIGHT) * 0.1f;
 	}
 
-	private static string PicturePath(MapInfo info)
+	internal static string PicturePath(MapInfo info)
 	{
 		return Util.DataPath + info.mapid + ".jpg";
 	}

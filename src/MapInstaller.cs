@@ -143,7 +143,7 @@ public class MapInstaller : MonoBehaviour
 		entry.info.credit = PlayerPrefs.GetString("username");
 		entry.info.thumbnail = entry.info.mapid + "_thumb.png";
 		try {
-			File.Copy(imagePath, Util.DataPath + entry.info.mapid + ".jpg", true);
+			File.Copy(imagePath, Map.PicturePath(entry.info), true);
 			File.Copy(imagePath, Util.DataPath + entry.info.thumbnail, true);
 			CategoryLoader.Instance.AddInstalled(entry, Color.white);
 		} catch (Exception e) {
