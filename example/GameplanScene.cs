@@ -208,7 +208,7 @@ public static partial class GameplanScene
 	public static GameObject Quad(string name, Transform parent, Vector3 localPosition, float width, float height)
 	{
 		GameObject go = Make(name, parent, localPosition);
-		go.AddComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width, height);
+		go.AddComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width * 10, height * 10);
 		go.AddComponent<MeshRenderer>();
 		return go;
 	}
@@ -220,7 +220,7 @@ public static partial class GameplanScene
 		Animation2D sprite = go.AddComponent<Animation2D>();
 		sprite.size = new Vector2(width, height);
 		sprite.frames = frames.Length > 0 ? frames : new int[] { 1 };
-		go.GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width, height);
+		go.GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width * 10, height * 10);
 		ObserverCollider collider = go.AddComponent<ObserverCollider>();
 		collider.ColliderSize = new Vector3(width, height, 1);
 		return collider;

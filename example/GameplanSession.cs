@@ -59,10 +59,10 @@ public static partial class GameplanScene
 		Make("Slider", games.transform, Vector3.zero);
 		gameList = games.AddComponent<GameList>();
 		SetSlide(games.GetComponent<SlideList>(), new Vector3(30, 30, 1));
-		gameList.listElement = GameElementModel();
+		gameList.listElement = GameElementModel(games.transform);
 		gameList.additionPosition = ScalingList.AdditionPosition.Above;
 
-		GameObject players = Make("Players", null, new Vector3(-20, -28, 10), Config.GUI_LAYER);
+		GameObject players = Make("Players", null, new Vector3(30, -20, 10), Config.GUI_LAYER);
 		Make("Slider", players.transform, Vector3.zero);
 		PlayerList playerList = players.AddComponent<PlayerList>();
 		SetSlide(players.GetComponent<SlideList>(), new Vector3(14, 20, 1));
@@ -101,10 +101,11 @@ public static partial class GameplanScene
 		return input;
 	}
 
-	// A game of the list: room, host, map and game names, players and their limit, and a join button.
-	static GameElement GameElementModel()
+	// A game of the list: room, host, map and game names, players and their limit, and a join button; inactive in the list, where its copies stand.
+	static GameElement GameElementModel(Transform list)
 	{
-		ObserverCollider row = Control("Game", models, Vector3.zero, 30, 4);
+		ObserverCollider row = Control("Game", list, Vector3.zero, 30, 4);
+		row.gameObject.SetActive(false);
 		GameElement element = row.gameObject.AddComponent<GameElement>();
 		element.background = row.renderer;
 		element.title = Make("Room", row.transform, new Vector3(-12, 0, -0.5f)).AddComponent<SpriteText>();

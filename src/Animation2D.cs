@@ -6,7 +6,7 @@ using UnityEngine;
 public class Animation2D : MonoBehaviour
 {
 	public int[] frames = new int[] { 1 };	// frame count of each event
-	public Vector2 size = Vector2.one;	// the quad's size when the object has no mesh yet
+	public Vector2 size = Vector2.one;	// the quad's size in world units when the object has no mesh yet
 
 	private int currentEvent;
 	private int currentFrame;
@@ -63,7 +63,7 @@ public class Animation2D : MonoBehaviour
 	{
 		MeshFilter filter = GetComponent<MeshFilter>();
 		if (filter.sharedMesh == null || filter.sharedMesh.vertices.Length == 0) {
-			filter.sharedMesh = Util.PrepareMesh(size.x, size.y);
+			filter.sharedMesh = Util.PrepareMesh(size.x * 10, size.y * 10);
 		}
 		Mesh mesh = filter.sharedMesh;
 		int columns = 1;

@@ -68,7 +68,7 @@ public class Map : MonoBehaviour
 		picture.name = info.mapid;
 		renderer.material.mainTexture = picture;
 		Size = new Vector2(picture.width, picture.height) * 0.1f;
-		GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(Size.x, Size.y);
+		GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(picture.width, picture.height);
 		Info = info;
 		if (status == ActionStatus.Finished) {
 			PlayerPrefs.SetString(PrefNames.lastMapID.ToString(), info.mapid);

@@ -96,11 +96,11 @@ public class Util
 		Debug.DrawLine(new Vector3(rect.xMin, rect.yMax), new Vector3(rect.xMin, rect.yMin), color);
 	}
 
-	// A quad of the given size centred on the origin.
+	// A quad of the given size in tenths of a world unit (the GUI camera's pixels) centred on the origin.
 	public static Mesh PrepareMesh(float width, float height)
 	{
 		Mesh mesh = new Mesh();
-		float w = width / 2, h = height / 2;
+		float w = width / 20, h = height / 20;
 		mesh.vertices = new Vector3[] { new Vector3(-w, -h, 0), new Vector3(-w, h, 0), new Vector3(w, h, 0), new Vector3(w, -h, 0) };
 		mesh.uv = new Vector2[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1), new Vector2(1, 0) };
 		mesh.triangles = new int[] { 0, 1, 2, 0, 2, 3 };

@@ -5,6 +5,7 @@ using System.Linq;
 using Photon.Gameplan;
 using UnityEngine;
 using Xunit;
+using static Touches;
 
 // Gameplan sessions through GameController in the example's gameplan scene (the date check taken out, as in ToolTests) against the
 // stand-in server; the other players are bare peers (OtherPlayer) that send and read the Gameplan messages as Hashtables.
@@ -25,25 +26,6 @@ public class SessionTests : IDisposable
 	static ToolManager Local { get { return GameController.Instance.LocalTools; } }
 	static MapInfo Map(string id) { MapInfo map = new MapInfo(); map.mapid = id; return map; }
 	static float[] P(float x, float y) { return new float[] { x, y }; }
-
-	static void Frames(int n) { for (int i = 0; i < n; i++) PlayerLoop.Frame(); }
-	static void Down(float x, float y) { Input.TouchDown(0, x, y); Frames(1); }
-	static void Move(float x, float y) { Input.TouchMove(0, x, y); Frames(1); }
-	static void Up(float x, float y) { Input.TouchUp(0, x, y); Frames(1); }
-	static void Tap(float x, float y) { Down(x, y); Up(x, y); }
-	static void Drag(float x0, float y0, float x1, float y1) { Down(x0, y0); Move((x0 + x1) / 2, (y0 + y1) / 2); Up(x1, y1); }
-
-	static void Tap(Component c)
-	{
-		Vector3 p = GUICamera.Instance.camera.WorldToScreenPoint(c.transform.position);
-		Tap(p.x, p.y);
-		Frames(10);
-	}
-
-	static T Find<T>(Func<T, bool> which) where T : Component
-	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(which);
-	}
 
 	// the popup shows the text; its button closes it
 	static void Told(string text)
@@ -251,7 +233,7 @@ public class SessionTests : IDisposable
 		Assert.Equal(Local.Icon.Elements[0].Position, edit.positionAfter);
 		Down(650, 150);
 		Frames(10);
-		Vector3 bin = GUICamera.Instance.camera.WorldToScreenPoint(DeleteArea.Instance.transform.position);
+		Vector3 bin = OnScreen(DeleteArea.Instance);
 		Move(bin.x, bin.y);
 		Up(bin.x, bin.y);
 		MessageRemoveObject removed = new MessageRemoveObject(bob.Receive(Code(MessageType.removeObject)));

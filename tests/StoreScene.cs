@@ -135,7 +135,7 @@ public class StoreScene
 	GameObject Quad(string name, Transform parent, float width, float height)
 	{
 		GameObject go = Make(name, parent, Vector3.zero);
-		go.AddComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width, height);
+		go.AddComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width * 10, height * 10);
 		go.AddComponent<MeshRenderer>();
 		return go;
 	}
@@ -144,7 +144,7 @@ public class StoreScene
 	{
 		GameObject go = Make(name, parent, localPosition);
 		go.AddComponent<Animation2D>().frames = new int[] { frames };
-		go.GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width, height);
+		go.GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width * 10, height * 10);
 		ObserverCollider c = go.AddComponent<ObserverCollider>();
 		c.ColliderSize = new Vector3(width, height, 1);
 		return c;
@@ -174,27 +174,24 @@ public class StoreScene
 		return list;
 	}
 
-	// A tap on a collider (GUI camera: 10 pixels a unit, the screen's centre at the origin), then frames for the lists to settle.
+	// A tap on a collider, then frames for the lists to settle.
 	public static void Tap(ObserverCollider c)
 	{
-		Vector3 p = c.transform.position + c.ColliderPos;
-		Input.TouchDown(0, 512 + p.x * 10, 384 + p.y * 10);
-		PlayerLoop.Frame();
-		Input.TouchUp(0, 512 + p.x * 10, 384 + p.y * 10);
-		Frames(20);
+		Touches.Tap(c);
+		Frames(10);
 	}
 
 	// A quick swipe to the left over a list element.
 	public static void Swipe(ObserverCollider c)
 	{
-		Vector3 p = c.transform.position + c.ColliderPos;
-		Input.TouchDown(0, 512 + p.x * 10, 384 + p.y * 10);
+		Vector3 p = Touches.OnScreen(c);
+		Input.TouchDown(0, p.x, p.y);
 		PlayerLoop.Frame();
-		Input.TouchMove(0, 512 + p.x * 10 - 10, 384 + p.y * 10);
+		Input.TouchMove(0, p.x - 10, p.y);
 		PlayerLoop.Frame();
-		Input.TouchMove(0, 512 + p.x * 10 - 150, 384 + p.y * 10);
+		Input.TouchMove(0, p.x - 150, p.y);
 		PlayerLoop.Frame();
-		Input.TouchUp(0, 512 + p.x * 10 - 150, 384 + p.y * 10);
+		Input.TouchUp(0, p.x - 150, p.y);
 		Frames(20);
 	}
 

@@ -5,53 +5,12 @@ using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Touches;
 
 // The drawing tools in the example's gameplan scene, through touches on the screen as GameController joins them.
 // The tests begin behind the beta date check: it is taken out of the test's scene (the last test runs it as the app does).
 public class ToolTests
 {
-	static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++) {
-			PlayerLoop.Frame();
-		}
-	}
-
-	static void Down(float x, float y) { Input.TouchDown(0, x, y); Frames(1); }
-	static void Move(float x, float y) { Input.TouchMove(0, x, y); Frames(1); }
-	static void Up(float x, float y) { Input.TouchUp(0, x, y); Frames(1); }
-	static void Tap(float x, float y) { Down(x, y); Up(x, y); }
-
-	static Vector3 Screen(Component c)
-	{
-		return GUICamera.Instance.camera.WorldToScreenPoint(c.transform.position);
-	}
-
-	// A tap on a control, then time for its delay.
-	static void Tap(Component c)
-	{
-		Vector3 p = Screen(c);
-		Tap(p.x, p.y);
-		Frames(10);
-	}
-
-	static void Drag(float x0, float y0, float x1, float y1)
-	{
-		Down(x0, y0);
-		Move((x0 + x1) / 2, (y0 + y1) / 2);
-		Up(x1, y1);
-	}
-
-	static T Find<T>(Func<T, bool> which) where T : Component
-	{
-		foreach (T c in UnityEngine.Object.FindObjectsOfType(typeof(T))) {
-			if (which(c)) {
-				return c;
-			}
-		}
-		return null;
-	}
-
 	static ToolManager Tools { get { return GameController.Instance.LocalTools; } }
 
 	// The scene with the map loaded; with open, the tools submenu is open (edit mode).
@@ -156,7 +115,7 @@ public class ToolTests
 	{
 		Scene();
 		IconToolMenuButton menu = Find<IconToolMenuButton>(b => true);
-		Vector3 p = Screen(menu);
+		Vector3 p = OnScreen(menu);
 		Down(p.x, p.y);
 		Frames(10);
 		Up(p.x, p.y);
@@ -235,7 +194,7 @@ public class ToolTests
 		Down(620, 120);
 		Frames(10);
 		Assert.True(DeleteArea.Instance.renderer.enabled);
-		Vector3 bin = Screen(DeleteArea.Instance);
+		Vector3 bin = OnScreen(DeleteArea.Instance);
 		Move(bin.x, bin.y);
 		Up(bin.x, bin.y);
 		Assert.True(first.IsDeleted);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Touches;
 
 // Touches, taps and drags through DragObserver, and the widgets that listen to them.
 public class TouchTests
@@ -48,7 +49,7 @@ public class TouchTests
 	{
 		GameObject go = Make(name, parent, localPosition);
 		go.AddComponent<Animation2D>().frames = new int[] { frames };
-		go.GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width, height);
+		go.GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(width * 10, height * 10);
 		ObserverCollider c = go.AddComponent<ObserverCollider>();
 		c.ColliderSize = new Vector3(width, height, 0);
 		return c;
@@ -57,7 +58,7 @@ public class TouchTests
 	GameObject Quad(string name, Transform parent)
 	{
 		GameObject go = Make(name, parent, Vector3.zero);
-		go.AddComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(1, 1);
+		go.AddComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(10, 10);
 		go.AddComponent<MeshRenderer>();
 		return go;
 	}
@@ -106,22 +107,6 @@ public class TouchTests
 		c.BeginMove += t => log.Add(c.name + " begin");
 		c.Moving += t => log.Add(c.name + " moving " + t.LastPos.x.ToString("0.0"));
 		c.EndMove += t => log.Add(c.name + " end");
-	}
-
-	// A tap at the screen pixel of a GUI world point.
-	static void Tap(float x, float y)
-	{
-		Input.TouchDown(0, x, y);
-		PlayerLoop.Frame();
-		Input.TouchUp(0, x, y);
-		PlayerLoop.Frame();
-	}
-
-	static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++) {
-			PlayerLoop.Frame();
-		}
 	}
 
 	string Take()

@@ -56,6 +56,8 @@ namespace UnityEngine
 			if (source == null) { Object c = (Object)original.MemberwiseClone(); c.destroyed = false; return c; }
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(source, null, map);
+			copy.transform.position = source.transform.position;
+			copy.transform.rotation = source.transform.rotation;
 			foreach (KeyValuePair<object, object> pair in map)
 			{
 				if (pair.Value is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
