@@ -25,6 +25,45 @@ public class MapStoreTests
 		}
 	}
 
+	// A tap on a list's element, as it stands.
+	static void Tap(CategoryList list, string element)
+	{
+		Touches.Tap(list.Elements.Find(e => e.Name == element));
+	}
+
+	// A category, then one of its games.
+	static void Choose(CategoryList categories, MapList maps, string category, string game)
+	{
+		Tap(categories, category);
+		Tap(maps.source, game);
+	}
+
+	// A quick swipe to the left over a list element.
+	static void Swipe(Component element)
+	{
+		Vector3 p = Touches.OnScreen(element);
+		Touches.Down(p.x, p.y);
+		Touches.Move(p.x - 10, p.y);
+		Touches.Move(p.x - 150, p.y);
+		Touches.Up(p.x - 150, p.y);
+		Touches.Frames(20);
+	}
+
+	// Frames until the condition holds, with real time for the store's answers; false after 5 seconds.
+	static bool WaitFor(System.Func<bool> condition)
+	{
+		for (int i = 0; i < 250 && !condition(); i++) {
+			Thread.Sleep(20);
+			PlayerLoop.Frame();
+		}
+		return condition();
+	}
+
+	static string Names(CategoryList list)
+	{
+		return string.Join(", ", list.Elements.ConvertAll(e => e.Name));
+	}
+
 	static string Frame(ObserverCollider button)
 	{
 		return button.renderer.enabled ? button.animation2D.CurrentFrame.ToString() : "hidden";
@@ -33,8 +72,8 @@ public class MapStoreTests
 	// Opens a submenu and waits for its first list (the shop's after the download).
 	static void Open(ObserverCollider button, CategoryList list)
 	{
-		StoreScene.Tap(button);
-		Assert.True(StoreScene.WaitFor(() => list.Elements.Count > 0));
+		Touches.Tap(button);
+		Assert.True(WaitFor(() => list.Elements.Count > 0));
 	}
 
 	[Fact]
@@ -43,17 +82,17 @@ public class MapStoreTests
 		using (MapStoreProcess store = new MapStoreProcess()) {
 			StoreScene scene = new StoreScene();
 			Open(scene.shopButton, scene.categories);
-			Assert.Equal("Shooters, Strategy", StoreScene.Names(scene.categories));
-			StoreScene.Tap(scene.categories, "Shooters");
-			Assert.Equal("Frontline, Skirmish", StoreScene.Names(scene.games));
-			StoreScene.Tap(scene.games, "Frontline");
-			Assert.Equal("Harbour, Old Town", StoreScene.Names(scene.maps));
-			Assert.True(StoreScene.WaitFor(() => scene.maps.Elements.TrueForAll(e => ((MapListElement)e).thumb.material.mainTexture != null)));
+			Assert.Equal("Shooters, Strategy", Names(scene.categories));
+			Tap(scene.categories, "Shooters");
+			Assert.Equal("Frontline, Skirmish", Names(scene.games));
+			Tap(scene.games, "Frontline");
+			Assert.Equal("Harbour, Old Town", Names(scene.maps));
+			Assert.True(WaitFor(() => scene.maps.Elements.TrueForAll(e => ((MapListElement)e).thumb.material.mainTexture != null)));
 			Assert.Equal(64, ((MapListElement)scene.maps.Elements[1]).thumb.material.mainTexture.width);
-			StoreScene.Tap(scene.categories, "Strategy");
-			Assert.Equal("Dunes", StoreScene.Names(scene.games));
-			StoreScene.Tap(scene.games, "Dunes");
-			Assert.Equal("Oasis, Canyon", StoreScene.Names(scene.maps));
+			Tap(scene.categories, "Strategy");
+			Assert.Equal("Dunes", Names(scene.games));
+			Tap(scene.games, "Dunes");
+			Assert.Equal("Oasis, Canyon", Names(scene.maps));
 		}
 	}
 
@@ -70,24 +109,24 @@ public class MapStoreTests
 			Open(scene.shopButton, scene.categories);
 			Assert.Equal("2 hidden", Frame(scene.pack) + " " + Frame(scene.install));
 
-			StoreScene.Tap(scene.categories, "Shooters");
+			Tap(scene.categories, "Shooters");
 			Assert.Equal("2 hidden", Frame(scene.pack) + " " + Frame(scene.install));
-			StoreScene.Tap(scene.games, "Frontline");
-			StoreScene.Tap(scene.games, "Frontline");
+			Tap(scene.games, "Frontline");
+			Tap(scene.games, "Frontline");
 			Assert.Equal("Frontline", scene.games.Selected.GetComponent<ListElement>().Name);
 			Assert.Equal("0 hidden", Frame(scene.pack) + " " + Frame(scene.install));
-			StoreScene.Tap(scene.maps, "Harbour");
+			Tap(scene.maps, "Harbour");
 			Assert.Equal("hidden 0", Frame(scene.pack) + " " + Frame(scene.install));
 
 			log.Clear();
-			StoreScene.Tap(scene.categories, "Strategy");
+			Tap(scene.categories, "Strategy");
 			Assert.Equal("changed none", string.Join(", ", log));
-			Assert.Equal("Dunes", StoreScene.Names(scene.games));
-			Assert.Equal("", StoreScene.Names(scene.maps));
+			Assert.Equal("Dunes", Names(scene.games));
+			Assert.Equal("", Names(scene.maps));
 			Assert.True(scene.games.Selected == null);
 			Assert.Equal("2 hidden", Frame(scene.pack) + " " + Frame(scene.install));
 			// a disabled button does nothing
-			StoreScene.Tap(scene.pack);
+			Touches.Tap(scene.pack);
 			Assert.Equal(2, CategoryLoader.Instance.GetMaps("Dunes", false).Count);
 		}
 	}
@@ -102,25 +141,25 @@ public class MapStoreTests
 			MapInstaller.Instance.PackInstalled += () => packs++;
 			MapInstaller.Instance.MapInstalled += (info, error) => installed.Add(info.mapid + " " + error);
 			Open(scene.shopButton, scene.categories);
-			StoreScene.Choose(scene.categories, scene.maps, "Shooters", "Frontline");
-			StoreScene.Tap(scene.pack);
-			Assert.True(StoreScene.WaitFor(() => packs == 1));
-			Assert.Equal(PopupText.INSTALL_MAP_PACK_SUCCESS, scene.popup.text.Text);
-			Assert.Equal("Skirmish", StoreScene.Names(scene.games));
-			StoreScene.Choose(scene.categories, scene.maps, "Strategy", "Dunes");
-			StoreScene.Tap(scene.maps, "Canyon");
-			StoreScene.Tap(scene.install);
-			Assert.True(StoreScene.WaitFor(() => installed.Count == 1));
+			Choose(scene.categories, scene.maps, "Shooters", "Frontline");
+			Touches.Tap(scene.pack);
+			Assert.True(WaitFor(() => packs == 1));
+			Touches.Told(PopupText.INSTALL_MAP_PACK_SUCCESS);
+			Assert.Equal("Skirmish", Names(scene.games));
+			Choose(scene.categories, scene.maps, "Strategy", "Dunes");
+			Tap(scene.maps, "Canyon");
+			Touches.Tap(scene.install);
+			Assert.True(WaitFor(() => installed.Count == 1));
 			Assert.Equal("DUN-02 ", installed[0]);
-			Assert.Equal(PopupText.INSTALL_MAP_SUCCESS, scene.popup.text.Text);
-			Assert.Equal("Oasis", StoreScene.Names(scene.maps));
+			Touches.Told(PopupText.INSTALL_MAP_SUCCESS);
+			Assert.Equal("Oasis", Names(scene.maps));
 			Assert.True(File.Exists(Util.DataPath + "FRL-02.jpg"));
 
 			// my maps: the help map first, then the installed ones
 			Open(scene.localButton, scene.localCategories);
-			Assert.Equal("Help, Shooters, Strategy", StoreScene.Names(scene.localCategories));
-			StoreScene.Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
-			Assert.Equal("Harbour, Old Town", StoreScene.Names(scene.localMaps));
+			Assert.Equal("Help, Shooters, Strategy", Names(scene.localCategories));
+			Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
+			Assert.Equal("Harbour, Old Town", Names(scene.localMaps));
 		}
 	}
 
@@ -136,10 +175,10 @@ public class MapStoreTests
 			string failed = null;
 			MapInstaller.Instance.MapInstalled += (info, error) => failed = error;
 			MapInstaller.Instance.InstallMap(missing);
-			Assert.True(StoreScene.WaitFor(() => failed != null));
-			Assert.Equal(PopupText.INSTALL_MAP_FAILURE, scene.popup.text.Text);
-			StoreScene.Tap(scene.shopButton);
-			Assert.True(StoreScene.WaitFor(() => scene.popup.text.Text == PopupText.FETCH_SHOP_DATA_ERROR));
+			Assert.True(WaitFor(() => failed != null));
+			Touches.Told(PopupText.INSTALL_MAP_FAILURE);
+			Touches.Tap(scene.shopButton);
+			Assert.True(WaitFor(() => scene.popup.text.Text == PopupText.FETCH_SHOP_DATA_ERROR));
 			Assert.Empty(scene.categories.Elements);
 			Assert.False(File.Exists(Util.DataPath + "FRL-01.jpg"));
 		}
@@ -151,19 +190,18 @@ public class MapStoreTests
 		using (MapStoreProcess store = new MapStoreProcess()) {
 			StoreScene scene = new StoreScene();
 			Open(scene.shopButton, scene.categories);
-			MapInstaller.Instance.InstallPack(CategoryLoader.Instance.GetMaps("Dunes", false));
-			Assert.True(StoreScene.WaitFor(() => File.Exists(Util.DataPath + "DUN-02.jpg")));
+			Install("Dunes");
 			Open(scene.localButton, scene.localCategories);
-			StoreScene.Choose(scene.localCategories, scene.localMaps, "Strategy", "Dunes");
-			StoreScene.Swipe(scene.localMaps.Elements[0].GetComponent<ObserverCollider>());
-			StoreScene.Tap(DeleteButton.Instance.GetComponent<ObserverCollider>());
-			Assert.Equal("Canyon", StoreScene.Names(scene.localMaps));
+			Choose(scene.localCategories, scene.localMaps, "Strategy", "Dunes");
+			Swipe(scene.localMaps.Elements[0]);
+			Touches.Tap(DeleteButton.Instance);
+			Assert.Equal("Canyon", Names(scene.localMaps));
 			Assert.False(File.Exists(Util.DataPath + "DUN-01.jpg"));
 			Assert.Equal(new string[] { "DUN-02" }, CategoryLoader.Instance.GetMaps("Dunes", true).ConvertAll(m => m.mapid));
 
-			StoreScene.Choose(scene.localCategories, scene.localMaps, "Help", "Help");
-			StoreScene.Swipe(scene.localMaps.Elements[0].GetComponent<ObserverCollider>());
-			StoreScene.Tap(DeleteButton.Instance.GetComponent<ObserverCollider>());
+			Choose(scene.localCategories, scene.localMaps, "Help", "Help");
+			Swipe(scene.localMaps.Elements[0]);
+			Touches.Tap(DeleteButton.Instance);
 			Assert.Equal(PopupText.DELETION_EXCEPTION, scene.popup.text.Text);
 			Assert.True(File.Exists(Util.DataPath + "HLP-01.jpg"));
 			Assert.Single(CategoryLoader.Instance.GetMaps("Help", true));
@@ -176,7 +214,8 @@ public class MapStoreTests
 		bool done = false;
 		MapInstaller.Instance.PackInstalled += () => done = true;
 		MapInstaller.Instance.InstallPack(maps);
-		Assert.True(StoreScene.WaitFor(() => done));
+		Assert.True(WaitFor(() => done));
+		Touches.Told(PopupText.INSTALL_MAP_PACK_SUCCESS);
 	}
 
 	[Fact]
@@ -188,11 +227,11 @@ public class MapStoreTests
 			Install("Frontline");
 			Open(scene.localButton, scene.localCategories);
 			Assert.Equal(2, scene.load.animation2D.CurrentFrame);
-			StoreScene.Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
-			StoreScene.Tap(scene.localMaps, "Old Town");
+			Choose(scene.localCategories, scene.localMaps, "Shooters", "Frontline");
+			Tap(scene.localMaps, "Old Town");
 			Assert.Equal(0, scene.load.animation2D.CurrentFrame);
-			StoreScene.Tap(scene.load);
-			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info != null));
+			Touches.Tap(scene.load);
+			Assert.True(WaitFor(() => Map.Instance.Info.mapid == "FRL-02"));
 			Assert.Equal("FRL-02", Map.Instance.Info.mapid);
 			Assert.Equal(new Vector2(102.4f, 102.4f), Map.Instance.Size);
 			Assert.False(scene.localMaps.transform.parent.GetComponent<Submenu>().Enabled);
@@ -206,15 +245,15 @@ public class MapStoreTests
 			StoreScene scene = new StoreScene();
 			MapInfo help = CategoryLoader.Instance.GetMaps("Help", true)[0];
 			GameController.Instance.ChangeMap(help);
-			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info == help));
+			Assert.True(WaitFor(() => Map.Instance.Info == help));
 			Assert.True(scene.hotspot.enabled);
-			StoreScene.Tap(scene.hotspot);
+			Touches.Tap(scene.hotspot);
 			Assert.True(scene.tools.Enabled);
 
 			Open(scene.shopButton, scene.categories);
 			Install("Skirmish");
 			GameController.Instance.ChangeMap(CategoryLoader.Instance.GetMaps("Skirmish", true)[0]);
-			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info.mapid == "SKM-01"));
+			Assert.True(WaitFor(() => Map.Instance.Info.mapid == "SKM-01"));
 			Assert.False(scene.hotspot.enabled);
 		}
 	}
@@ -226,15 +265,15 @@ public class MapStoreTests
 		using (MapStoreProcess store = new MapStoreProcess()) {
 			StoreScene scene = new StoreScene();
 			Open(scene.localButton, scene.localCategories);
-			StoreScene.Tap(scene.custom);
-			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info != null));
+			Touches.Tap(scene.custom);
+			Assert.True(WaitFor(() => Map.Instance.Info.mapid == "CUS-01"));
 			Assert.Equal("CUS-01", Map.Instance.Info.mapid);
 			Assert.Equal(new Vector2(80, 60), Map.Instance.Size);
-			StoreScene.Tap(scene.localButton);
+			Touches.Tap(scene.localButton);
 			Open(scene.localButton, scene.localCategories);
-			Assert.Equal("Help, Custom", StoreScene.Names(scene.localCategories));
-			StoreScene.Choose(scene.localCategories, scene.localMaps, "Custom", "Custom");
-			Assert.Equal("Custom 01", StoreScene.Names(scene.localMaps));
+			Assert.Equal("Help, Custom", Names(scene.localCategories));
+			Choose(scene.localCategories, scene.localMaps, "Custom", "Custom");
+			Assert.Equal("Custom 01", Names(scene.localMaps));
 		}
 	}
 
@@ -246,8 +285,9 @@ public class MapStoreTests
 		System.Action<string> output = Debug.output;
 		Debug.output = line => { if (line.StartsWith("OpenURL ")) opened.Add(line.Substring(8)); };
 		try {
+			Touches.Tap(scene.shareButton);
 			foreach (ObserverCollider button in scene.share) {
-				StoreScene.Tap(button);
+				Touches.Tap(button);
 			}
 		} finally {
 			Debug.output = output;
@@ -277,9 +317,9 @@ public class MapStoreTests
 				Host.Options["server"] = "127.0.0.1:" + server.Port;
 				Host.Options["store"] = store.URL;
 				GameplanScene.Build();
-				StoreScene.Frames(2);
+				Touches.Frames(2);
 				GUI.clicks.Add("UPLOAD");
-				Assert.True(StoreScene.WaitFor(() => opened.Count > 0));
+				Assert.True(WaitFor(() => opened.Count > 0));
 			} finally {
 				Debug.output = output;
 				Host.Options.Clear();
@@ -295,5 +335,42 @@ public class MapStoreTests
 			PhotonMessageClasses.instance = null;
 			GamePlanMessagesClasses.instance = null;
 		}
+	}
+}
+
+// The map store's parts of the example's gameplan scene, found by name (the date check taken out, as in ToolTests), with the help map loaded.
+class StoreScene
+{
+	public CategoryList categories, games, localCategories;
+	public MapList maps, localMaps;
+	public ObserverCollider pack, install, load, custom, shopButton, localButton, shareButton, hotspot;
+	public ObserverCollider[] share;
+	public Submenu tools;
+	public Popup popup;
+
+	public StoreScene()
+	{
+		ToolTests.Scene(false);
+		categories = Part<CategoryList>("Shop Categories");
+		games = Part<CategoryList>("Shop Games");
+		maps = Part<MapList>("Shop Maps");
+		localCategories = Part<CategoryList>("My Categories");
+		localMaps = Part<MapList>("My Map List");
+		pack = Part<ObserverCollider>("Install Pack");
+		install = Part<ObserverCollider>("Install Map");
+		load = Part<ObserverCollider>("Load Map");
+		custom = Part<ObserverCollider>("Custom Image");
+		shopButton = Part<ObserverCollider>("Map Locker Button");
+		localButton = Part<ObserverCollider>("My Maps Button");
+		shareButton = Part<ObserverCollider>("Share Button");
+		hotspot = Part<ObserverCollider>("Help Tools");
+		share = new ObserverCollider[] { Part<ObserverCollider>("Facebook"), Part<ObserverCollider>("Twitter"), Part<ObserverCollider>("Mail"), Part<ObserverCollider>("Website") };
+		tools = Part<Submenu>("Tools");
+		popup = Popup.Instance;
+	}
+
+	static T Part<T>(string name) where T : Component
+	{
+		return Touches.Find<T>(c => c.gameObject.name == name);
 	}
 }

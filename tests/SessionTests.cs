@@ -27,13 +27,6 @@ public class SessionTests : IDisposable
 	static MapInfo Map(string id) { MapInfo map = new MapInfo(); map.mapid = id; return map; }
 	static float[] P(float x, float y) { return new float[] { x, y }; }
 
-	// the popup shows the text; its button closes it
-	static void Told(string text)
-	{
-		Assert.Equal(text, Popup.Instance.text.Text);
-		Tap(Popup.Instance.buttons[0]);
-	}
-
 	static void OpenSidebar(string name)
 	{
 		Tap(Find<ObserverCollider>(c => c.name == name + " Button"));

@@ -14,7 +14,7 @@ public class ToolTests
 	static ToolManager Tools { get { return GameController.Instance.LocalTools; } }
 
 	// The scene with the map loaded; with open, the tools submenu is open (edit mode).
-	static void Scene(bool open = true, bool dateCheck = false)
+	internal static void Scene(bool open = true, bool dateCheck = false)
 	{
 		PlayerLoop.Reset();
 		PlayerPrefs.DeleteAll();

@@ -36,6 +36,13 @@ public static class Touches
 		Frames(10);
 	}
 
+	// The popup shows the text; its button closes it.
+	public static void Told(string text)
+	{
+		Assert.Equal(text, Popup.Instance.text.Text);
+		Tap(Popup.Instance.buttons[0]);
+	}
+
 	public static T Find<T>(Func<T, bool> which) where T : Component
 	{
 		return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(which);
