@@ -152,6 +152,7 @@ public class MapInstaller : MonoBehaviour
 			return;
 		}
 		PlayerPrefs.SetString(PrefNames.lastCustomID.ToString(), entry.info.mapid);
+		Popup.Instance.Hide();
 
 		GameController.Instance.ChangeMap(entry.info);
 	}

@@ -230,6 +230,7 @@ public class MapStoreTests
 			Assert.True(StoreScene.WaitFor(() => Map.Instance.Info != null));
 			Assert.Equal("CUS-01", Map.Instance.Info.mapid);
 			Assert.Equal(new Vector2(80, 60), Map.Instance.Size);
+			Assert.False(scene.popup.content.active);
 			StoreScene.Tap(scene.localButton);
 			Open(scene.localButton, scene.localCategories);
 			Assert.Equal("Help, Custom", StoreScene.Names(scene.localCategories));
