@@ -530,14 +530,22 @@ public class GameController : MonoBehaviour
 
 	#region Messages -> the sender's tools
 
-	// A player who came in: its lasting id and version, and its tools.
+	// A player who came in: its lasting id and version, and its tools; the messages after it wait until the tools have started (their history listens from then).
 	private void HandlePlayerData(MessagePlayerData message)
 	{
 		uniqueIds[message.senderID] = message.uniquePlayerId;
 		appVersions[message.senderID] = message.appVersion;
 		if (!Tools.ContainsKey(message.senderID)) {
 			CreateRemoteTools(message.senderID);
+			GamePlanMessagesClasses.instance.HoldEvents();
+			StartCoroutine(ReleaseEventsNextFrame());
 		}
+	}
+
+	private IEnumerator ReleaseEventsNextFrame()
+	{
+		yield return null;
+		GamePlanMessagesClasses.instance.ReleaseEvents();
 	}
 
 	private void HandlePlayerDataUpdate(MessagePlayerDataUpdate message)

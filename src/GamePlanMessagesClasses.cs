@@ -41,6 +41,8 @@ public class GamePlanMessagesClasses:  ApplicationClass
 	private bool ignoreEvents = false;
 	private int ignoreID;
 	private Queue<PhotonEvent> queue = new Queue<PhotonEvent>();
+	private bool holdEvents = false;
+	private Queue<PhotonEvent> held = new Queue<PhotonEvent>();
 	private Dictionary<int, bool> allowedPlayers = new Dictionary<int, bool>();
 	private Dictionary<int, bool> ignoredPlayers = new Dictionary<int, bool>();
 
@@ -104,6 +106,20 @@ public class GamePlanMessagesClasses:  ApplicationClass
 		}
 	}
 
+	// Holds the messages that come from now on until ReleaseEvents.
+	public void HoldEvents() {
+		holdEvents = true;
+	}
+
+	// Handles the held messages in order, until one of them holds them again.
+	public void ReleaseEvents() {
+		holdEvents = false;
+		while (held.Count > 0 && !holdEvents) {
+			PhotonEvent evnt = held.Dequeue ();
+			StartEvent (evnt.messageType, evnt.eventHash);
+		}
+	}
+
 	private void ProcessEvent(PhotonEvent evnt, int requestId) {
 		MessageType messageType = (MessageType) evnt.messageType;
 		
@@ -142,13 +158,13 @@ public class GamePlanMessagesClasses:  ApplicationClass
 			if (NewMessageType != 1 && NewMessageType != 90)
 				Debug.Log("Recived message: "+ newMessageType.ToString());
 
-		if (queueEvents == true && this.IsQueeueable(newMessageType)) {
+		if ((queueEvents == true || holdEvents == true) && this.IsQueeueable(newMessageType)) {
 			PhotonEvent evnt;
 			evnt = new PhotonEvent ();
 			evnt.messageType = NewMessageType;
 			evnt.eventHash = eventHash;
 			
-			queue.Enqueue (evnt);
+			(holdEvents ? held : queue).Enqueue (evnt);
 			return;
 		} else if (ignoreEvents == true && (int) newMessageType < 149 && (int) newMessageType >= 101) {
 			ignoreEvents = !IsNothingIgnored();

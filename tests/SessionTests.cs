@@ -315,6 +315,22 @@ public class SessionTests : IDisposable
 		Assert.DoesNotContain(bob.events, e => e.Code >= Code(MessageType.stroke) && e.Code <= Code(MessageType.clearLayer));
 	}
 
+	[Fact]
+	public void ARemotePlayersClearEmptiesWhatCameInTheFrameItsToolsWereMade()
+	{
+		Hosting();
+		OtherPlayer carol = new OtherPlayer(server.Port, "carol");
+		carol.Join("r1");
+		int c = carol.actorNr;
+		// her data and an icon arrive before the next frame
+		carol.Send(Code(MessageType.playerData), Net.H(152, c, 172, 78, 178, (int)AppVersion.Full));
+		carol.Send(Code(MessageType.icon), Net.H(152, c, 162, 38, 158, P(5, -5)));
+		System.Threading.Thread.Sleep(300);
+		Net.Until(() => GameController.Instance.Tools.ContainsKey(c) && GameController.Instance.Tools[c].Icon.Elements.Count == 1);
+		carol.Send(Code(MessageType.clearLayer), Net.H(152, c));
+		Net.Until(() => GameController.Instance.Tools[c].Icon.Elements.Count == 0);
+	}
+
 	static LineSerializable Line(params Vector2[] points)
 	{
 		LineSerializable line = new LineSerializable();
