@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using Photon.BaseMessages;
 using UnityEngine;
 
 public static class MenuSend
@@ -23,13 +24,15 @@ public static class MenuSend
 		};
 	}
 
-	// The running game's message-classes object (AlhambraMessagesClasses.instance...), by the name PhotonMessageClasses gives its ApplicationType.
+	// The running game's message-classes object (AlhambraMessagesClasses.instance...), by the name PhotonMessageClasses gives its ApplicationType;
+	// RushBros runs on the Airlines set.
 	static object Game()
 	{
 		if (PhotonMessageClasses.instance == null) {
 			return null;
 		}
-		string app = PhotonMessageClasses.instance.applicationType.ToString().ToLowerInvariant();
+		ApplicationType type = PhotonMessageClasses.instance.applicationType;
+		string app = (type == ApplicationType.RushBros ? ApplicationType.Airlines : type).ToString().ToLowerInvariant();
 		foreach (Type t in typeof(PhotonMessageClasses).Assembly.GetTypes()) {
 			string name = t.Name.ToLowerInvariant();
 			if (name == app + "messagesclasses" || name == app + "messageclasses") {
