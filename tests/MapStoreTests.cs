@@ -269,6 +269,7 @@ public class MapStoreTests
 			Assert.True(WaitFor(() => Map.Instance.Info.mapid == "CUS-01"));
 			Assert.Equal("CUS-01", Map.Instance.Info.mapid);
 			Assert.Equal(new Vector2(80, 60), Map.Instance.Size);
+			Assert.False(scene.popup.content.active);
 			Touches.Tap(scene.localButton);
 			Open(scene.localButton, scene.localCategories);
 			Assert.Equal("Help, Custom", Names(scene.localCategories));
