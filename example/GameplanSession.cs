@@ -1,6 +1,6 @@
 // The sessions' part of the gameplan scene, as its Unity scene file would hold it: the network controller's server (--server),
 // the server and player services, the session submenu (name and room boxes, refresh, game list with its filters, create, join by
-// name, close), the player list, the chat and the test script's IMGUI buttons; and the host's `session` lines.
+// name, close), the player list, the chat and the test script's IMGUI buttons.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -9,14 +9,10 @@ using UnityEngine;
 public static partial class GameplanScene
 {
 	static Transform models;
-	static GameList gameList;
-	static MessageList chat;
-	static InputBox joinBox;
 
 	static partial void BuildSession()
 	{
 		Host.Describers.Add(DescribeSession);
-		Host.Commands["session"] = Session;
 
 		// the network controller the tools part made: the server it connects to, and the room setup and services beside it
 		GameObject network = roots.Find(r => r.name == "Network");
@@ -43,7 +39,7 @@ public static partial class GameplanScene
 		name.gameObject.AddComponent<NameChangeBlock>();
 		MakeInputBox("Room Name", t, new Vector3(0, 24, 0), PrefNames.roomname);
 		Control("Create Room", t, new Vector3(0, 20, 0), 10, 3, 2).gameObject.AddComponent<CreateRoomButton>();
-		joinBox = MakeInputBox("Join Name", t, new Vector3(0, 16, 0), PrefNames.empty);
+		InputBox joinBox = MakeInputBox("Join Name", t, new Vector3(0, 16, 0), PrefNames.empty);
 		JoinSelectedRoomButton join = Control("Join By Name", t, new Vector3(10, 16, 0), 6, 3, 2).gameObject.AddComponent<JoinSelectedRoomButton>();
 		join.inputBox = joinBox;
 		join.roomSubmenu = session;
@@ -57,7 +53,7 @@ public static partial class GameplanScene
 
 		GameObject games = Make("Game List", t, new Vector3(34, 8, 0));
 		Make("Slider", games.transform, Vector3.zero);
-		gameList = games.AddComponent<GameList>();
+		GameList gameList = games.AddComponent<GameList>();
 		SetSlide(games.GetComponent<SlideList>(), new Vector3(30, 30, 1));
 		gameList.listElement = GameElementModel(games.transform);
 		gameList.additionPosition = ScalingList.AdditionPosition.Above;
@@ -76,7 +72,7 @@ public static partial class GameplanScene
 		SpriteText line = Control("Chat Line", models, Vector3.zero, 30, 2).gameObject.AddComponent<SpriteText>();
 		InputBox say = MakeInputBox("Say", t, new Vector3(6, -26, 0), PrefNames.empty);
 		say.gameObject.AddComponent<MessageValidator>();
-		chat = messages.AddComponent<MessageList>();
+		MessageList chat = messages.AddComponent<MessageList>();
 		chat.listElement = line;
 		chat.inputBox = say;
 		chat.additionPosition = ScalingList.AdditionPosition.Below;
@@ -129,65 +125,6 @@ public static partial class GameplanScene
 		element.liteIcon = Control("Lite", row.transform, new Vector3(-6, 0, -0.5f), 2, 2).animation2D;
 		element.hostMark = Control("Host Mark", row.transform, new Vector3(6, 0, -0.5f), 2, 2).animation2D;
 		return element;
-	}
-
-	// session WHAT [ARGS]: what a session control does (the scene's touch controls are locked by the date check once the map is loaded):
-	// refresh, host, join NAME (by typed name), pick N (the join button of the N-th listed game), filter Room|Host|Map|Game,
-	// leave (the close button's "yes"), map ID (a map loaded), colour N (a palette tile), chat TEXT, set PREF VALUE (a settings box).
-	static void Session(List<string> w)
-	{
-		string rest = w.Count > 2 ? string.Join(" ", w.GetRange(2, w.Count - 2)) : "";
-		// the lines stand for touches on the session controls: the date check's lock stops them as it stops touches
-		if (!DragObserver.Instance.enabled) {
-			Console.WriteLine("input is locked (date check)");
-			return;
-		}
-		switch (w[1]) {
-		case "refresh":
-			GameObject.Find("Refresh").SendMessage("PostDelayAction");
-			break;
-		case "host":
-			GameObject.Find("Create Room").SendMessage("PostDelayAction");
-			break;
-		case "join":
-			joinBox.textMesh.Text = rest;
-			GameObject.Find("Join By Name").SendMessage("PostDelayAction");
-			break;
-		case "pick":
-			gameList.transform.Find("Slider").GetChild(int.Parse(w[2]) - 1).Find("Join").gameObject.SendMessage("PostDelayAction");
-			break;
-		case "filter":
-			GameList.Instance.CurrentFilter = (GameList.Filter)Enum.Parse(typeof(GameList.Filter), w[2]);
-			break;
-		case "leave":
-			GameController.Instance.LeaveGame();
-			break;
-		case "map":
-			MapInfo map = new MapInfo();
-			map.mapid = w[2];
-			GameController.Instance.ChangeMap(map);
-			break;
-		case "colour":
-			GameController.Instance.SetPlayerColor(int.Parse(w[2]));
-			break;
-		case "chat":
-			string said = NetworkController.instance.MyPlayer.playerDisplayName + ": " + rest;
-			chat.AddMessage(said);
-			chat.OnMessageCreated(said);
-			break;
-		case "set":
-			string value = string.Join(" ", w.GetRange(3, w.Count - 3));
-			int number;
-			if (int.TryParse(value, out number)) {
-				PlayerPrefs.SetInt(w[2], number);
-			} else {
-				PlayerPrefs.SetString(w[2], value);
-			}
-			break;
-		default:
-			throw new ArgumentException("unknown session line: " + w[1]);
-		}
-		Host.Frames(1);
 	}
 
 	static string DescribeSession(Component c)
