@@ -54,7 +54,6 @@ public class AsyncGames : MonoBehaviour
         gameButtons.Clear();
         foreach (AsyncGame game in asyncGamesList)
         {
-            Debug.Log(game);
             if (GamePrefab == null || gamesParent == null)
             {
                 continue;

@@ -70,7 +70,7 @@ public class GameController : MonoBehaviour
 		LocalTools.IsLocal = true;
 		LocalTools.ToolSettings = new Settings();
 		LocalTools.ToolSettings.InitAsLocal();
-		// the lasting id: the plainest reading is one made once per installation
+		// the lasting id, made once per installation
 		if (!PlayerPrefs.HasKey(PrefNamesInt.playerID.ToString())) {
 			PlayerPrefs.SetInt(PrefNamesInt.playerID.ToString(), Random.Range(1, int.MaxValue));
 		}

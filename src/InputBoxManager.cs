@@ -1,4 +1,4 @@
-// Knows every input box that registers itself (the plainest reading of its one caller, InputBox.Awake).
+// Knows every input box that registers itself (InputBox.Awake).
 public class InputBoxManager : ControlManager<InputBox>
 {
 	private static InputBoxManager instance;

@@ -5,7 +5,7 @@ using UnityEngine;
 public class Menu : MonoBehaviour
 {
 	private static Menu instance;
-	// A line of debug text that scripts set; drawn on screen when showDebug is on.
+	// A line of debug text that scripts set.
 	public static string debug = string.Empty;
 
 	public event VoidDelegate MenuFitToOrientation;
@@ -13,7 +13,6 @@ public class Menu : MonoBehaviour
 	public ObserverCollider[] buttons;
 	public Submenu[] submenus;
 	public float sidebarWidth = 8f;
-	public bool showDebug;
 
 	public static Menu Instance
 	{
@@ -42,13 +41,6 @@ public class Menu : MonoBehaviour
 	void Start()
 	{
 		OrientationManager.Instance.OrientationChanged += FitToOrientation;
-	}
-
-	void OnGUI()
-	{
-		if (showDebug && !string.IsNullOrEmpty(debug)) {
-			GUI.Label(new Rect(0, 0, Screen.width, 40), debug);
-		}
 	}
 
 	// The sidebar's width in screen pixels.

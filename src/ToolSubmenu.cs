@@ -62,8 +62,8 @@ public class ToolSubmenu : MonoBehaviour
 		return null;
 	}
 
-	// Opens the named list to the right of the button, level with it. height is the tools list's height, which the plainest
-	// reading leaves unused: each list keeps the size the scene gives it.
+	// Opens the named list to the right of the button, level with it. height (the tools list's height) is not used:
+	// each list keeps the size the scene gives it.
 	public void Enable(string name, Transform button, float height)
 	{
 		Disable(null);

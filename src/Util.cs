@@ -15,7 +15,7 @@ public class Util
 	// The time servers asked by GetFastestNISTDate: a setting (environment variable TIME_SERVERS, comma separated), this machine by default.
 	public static string[] TimeServers = (Environment.GetEnvironmentVariable("TIME_SERVERS") ?? "localhost").Split(',');
 
-	// The map store's address (a setting: environment variable MAP_STORE, or the example's --store option).
+	// The map store's address (a setting: environment variable MAP_STORE).
 	public static string MapStoreURL = Environment.GetEnvironmentVariable("MAP_STORE") ?? "http://www.mapshare.example";
 
 	public static bool IsInEditor()
@@ -39,7 +39,7 @@ public class Util
 		return Input.GetMouseButton(0) || Input.GetMouseButtonUp(0);
 	}
 
-	// The pointer in the world of the given camera; Vector3.zero for no pointer. flatZ (the plainest reading of the callers' flag) puts it on z = 0.
+	// The pointer in the world of the given camera; Vector3.zero for no pointer. flatZ puts it on z = 0.
 	public static Vector3 GetPointerPosition(Camera camera, bool flatZ = true)
 	{
 		Vector3 screen;

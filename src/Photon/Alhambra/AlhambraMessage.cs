@@ -45,7 +45,7 @@ namespace Photon.Alhambra
         }
     }
 
-    // the player ends his turn (MessageType.EndRound); nothing but the sender shows in its callers
+    // the player ends his turn (MessageType.EndRound); it carries only the sender
     public class MessageEndTurn : AlhambraMessage
     {
         public MessageEndTurn(int playerId)

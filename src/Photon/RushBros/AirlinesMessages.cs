@@ -70,7 +70,7 @@ namespace Photon.RushBros
         }
     }
 
-    // the player takes money; nothing but the sender shows in its callers
+    // the player takes money; it carries only the sender
     public class MessageTakeMoney : AirlinesMessage
     {
         public MessageTakeMoney(int playerId)
@@ -100,7 +100,7 @@ namespace Photon.RushBros
         }
     }
 
-    // the player ends his turn; nothing but the sender shows in its callers
+    // the player ends his turn; it carries only the sender
     public class MessageEndTurn : AirlinesMessage
     {
         public MessageEndTurn(int playerId)
