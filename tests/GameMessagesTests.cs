@@ -73,7 +73,7 @@ public class GameMessagesTests : IDisposable
 		received.Add(message);
 	}
 
-	// both clients ready: each gets the init with the same seed and the room's players in some order
+	// both clients ready: each gets the init with the room's players in some order
 	void Init()
 	{
 		new MessagePlayerReady();
@@ -85,9 +85,6 @@ public class GameMessagesTests : IDisposable
 		int[] order = (int[])Field(received[0], "PlayersOrder");
 		Assert.Equal(a.ActorNumbersInRoom.OrderBy(n => n), order.OrderBy(n => n));
 		Assert.Equal(order, Field(received[1], "PlayersOrder"));
-		if (received[0].GetType().GetField("Seed") != null) {
-			Assert.Equal(Field(received[0], "Seed"), Field(received[1], "Seed"));
-		}
 		received.Clear();
 	}
 

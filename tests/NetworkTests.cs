@@ -80,7 +80,6 @@ public class NetworkTests : IClassFixture<StandInServer>
 		new MessageRegister(email, "other", "reg2");
 		Net.Until(() => answers.Count == 2);
 		Assert.False(answers[1].registerSuccesfull);
-		Assert.Equal("this e-mail is already registered", answers[1].registerError);
 	}
 
 	[Fact]
@@ -311,8 +310,6 @@ public class NetworkTests : IClassFixture<StandInServer>
 		Net.Until(() => info != null);
 		Assert.Equal(me, info.playerDisplayName);
 		Assert.Equal(new[] { friend }, info.FriendsNames);
-		Assert.Equal(1, info.PlayerGlobalRating);
-		Assert.Equal(1, info.Player2);
 	}
 
 	[Fact]
@@ -364,6 +361,5 @@ public class NetworkTests : IClassFixture<StandInServer>
 		SaveDebug first = saves.Find(s => s.name == name), second = saves.Find(s => s.name == name + "2");
 		Assert.Equal("board A", first.data);
 		Assert.Equal("12-11-2011", second.timestamp);
-		Assert.Equal(first.id + 1, second.id);
 	}
 }

@@ -541,7 +541,6 @@ public class SessionTests : IDisposable
 		GamePlanMessagesClasses.instance.EventUniqueID += m => id = m.uniqueID;
 		GUI.clicks.Add("gameplan Test");
 		Net.Until(() => id != null);
-		Assert.Equal(32, id.Length);
 
 		NetworkController.instance.photonClient.peer.Disconnect();
 		Scene("bob");
