@@ -10,7 +10,7 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float nearClipPlane = 0.3f;
 		public float depth;
 		public int cullingMask = -1;
 		public Color backgroundColor = Color.black;
@@ -29,8 +29,6 @@ namespace UnityEngine
 			}
 		}
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public float pixelWidth { get { return Screen.width; } }
-		public float pixelHeight { get { return Screen.height; } }
 		float HalfHeight(float distance)
 		{
 			return orthographic ? orthographicSize : distance * Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -48,8 +46,6 @@ namespace UnityEngine
 			float h = HalfHeight(local.z);
 			return new Vector3((local.x / (h * aspect) + 1f) * 0.5f * Screen.width, (local.y / h + 1f) * 0.5f * Screen.height, local.z);
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
@@ -59,15 +55,12 @@ namespace UnityEngine
 		public static int width = 1024, height = 768;
 		public static float dpi = 132f;
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight;
-		public static int sleepTimeout;
 	}
 
 	public static class Time
 	{
 		public static float time, deltaTime, realtimeSinceStartup;
 		public static int frameCount;
-		public static float timeScale = 1f;
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -86,7 +79,6 @@ namespace UnityEngine
 		public static List<Touch> touchList = new List<Touch>();
 		public static Vector3 mousePosition;
 		public static bool[] mouseButton = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
-		public static bool multiTouchEnabled = true;
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Touch GetTouch(int i) { return touchList[i]; }
@@ -101,9 +93,8 @@ namespace UnityEngine
 	public class TouchScreenKeyboard
 	{
 		public static TouchScreenKeyboard current;
-		public static bool hideInput;
 		public string text;
-		public bool done, wasCanceled;
+		public bool done;
 		public bool active;
 		public TouchScreenKeyboardType type;
 		public bool secure;
@@ -202,19 +193,14 @@ namespace UnityEngine
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 
 	public static class Application
 	{
 		public static bool isEditor = false;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "gameplan-data");
-		public static string dataPath = persistentDataPath;
 		// The files that ship with the game: StreamingAssets beside the program.
 		public static string streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static int targetFrameRate = 60;
-		public static bool runInBackground;
 		public static int loadedLevel;
 		public static string loadedLevelName = "";
 		// The host builds the named scene.
@@ -238,22 +224,18 @@ namespace UnityEngine
 			if (levelLoader != null) levelLoader(name);
 		}
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-		public static void Quit() { Debug.Log("Quit"); }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild = true;
 		public static Action<string> output = Console.WriteLine;
 		public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Log("Warning: " + message); }
 		public static void LogError(object message) { Log("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Log("Exception: " + e); }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawLine(Vector3 from, Vector3 to, Color color) { }
 		public static void DrawLine(Vector3 from, Vector3 to, Color color, float duration) { }
-		public static void Break() { }
 	}
 }

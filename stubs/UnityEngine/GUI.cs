@@ -38,7 +38,6 @@ namespace UnityEngine
 	public class GUI
 	{
 		public static GUISkin skin = new GUISkin();
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
 		public static bool enabled = true;
 		public static int depth;
 		public delegate void WindowFunction(int id);
@@ -83,7 +82,6 @@ namespace UnityEngine
 			return r;
 		}
 		public static void DragWindow() { }
-		public static void BringWindowToFront(int id) { }
 	}
 
 	public class GUILayout
@@ -93,9 +91,6 @@ namespace UnityEngine
 		public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption(); }
 		public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption(); }
 		public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption(); }
-		public static GUILayoutOption MaxHeight(float h) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandWidth(bool e) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandHeight(bool e) { return new GUILayoutOption(); }
 
 		public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Clicked(text); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Clicked(text); }
@@ -124,6 +119,5 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Vector2 p, params GUILayoutOption[] o) { return p; }
 		public static void EndScrollView() { }
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 			normals = new Vector3[vertices.Length];
 			for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.back;
 		}
-		public void RecalculateBounds() { }
 		public void Optimize() { }
 	}
 
@@ -47,7 +46,6 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 		public Material() { }
 		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
 		public void SetColor(string property, Color c) { color = c; }
@@ -83,11 +81,7 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		public int width, height;
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
 
 	public class Texture2D : Texture
@@ -127,7 +121,6 @@ namespace UnityEngine
 		}
 		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public byte[] EncodeToPNG() { return data; }
 	}
 
 	public class AudioClip : Object
@@ -141,11 +134,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop, mute;
 		public bool isPlaying;
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { clip = c; Play(); }
 	}
 
 	public class TextAsset : Object

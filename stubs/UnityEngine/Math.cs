@@ -52,23 +52,12 @@ namespace UnityEngine
 			get { return i == 0 ? x : i == 1 ? y : z; }
 			set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
 		}
-		public void Normalize() { this = normalized; }
 		public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta)
-		{
-			Vector3 d = b - a; float m = d.magnitude;
-			return m <= maxDelta || m < 1e-6f ? b : a + d / m * maxDelta;
-		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-		public static float Angle(Vector3 a, Vector3 b)
-		{
-			float d = Mathf.Clamp(Dot(a.normalized, b.normalized), -1f, 1f);
-			return (float)Math.Acos(d) * Mathf.Rad2Deg;
-		}
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -162,8 +151,6 @@ namespace UnityEngine
 		public static Color cyan { get { return new Color(0, 1, 1); } }
 		public static Color magenta { get { return new Color(1, 0, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color grey { get { return gray; } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color Lerp(Color x, Color y, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -203,10 +190,6 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
 		}
-		public bool Intersects(Bounds o)
-		{
-			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
-		}
 		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
 		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		public void SetMinMax(Vector3 lo, Vector3 hi) { extents = (hi - lo) * 0.5f; center = lo + extents; }
@@ -220,15 +203,12 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public static float Abs(float v) { return Math.Abs(v); }
 		public static int Abs(int v) { return Math.Abs(v); }
 		public static float Sqrt(float v) { return (float)Math.Sqrt(v); }
 		public static float Sin(float v) { return (float)Math.Sin(v); }
 		public static float Cos(float v) { return (float)Math.Cos(v); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Pow(float v, float p) { return (float)Math.Pow(v, p); }
 		public static float Sign(float v) { return v >= 0f ? 1f : -1f; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -240,12 +220,9 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 		public static float Floor(float v) { return (float)Math.Floor(v); }
-		public static float Ceil(float v) { return (float)Math.Ceiling(v); }
 		public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
-		public static int FloorToInt(float v) { return (int)Math.Floor(v); }
 		public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
 		public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
-		public static bool Approximately(float a, float b) { return Math.Abs(a - b) < 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b))); }
 	}
 
 	public static class Random

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string objectName;
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags;
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -24,7 +23,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-		public int GetInstanceID() { return base.GetHashCode(); }
 
 		public static void Destroy(Object o) { Destroy(o, 0f); }
 		public static void Destroy(Object o, float delay)
@@ -147,9 +145,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 	}
-
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8 }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -283,10 +278,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
-		public void BroadcastMessage(string method, object value, SendMessageOptions options)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>(false)) t.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		public static GameObject Find(string name)
 		{
@@ -305,7 +296,6 @@ namespace UnityEngine
 			GameObject[] found = FindGameObjectsWithTag(tag);
 			return found.Length > 0 ? found[0] : null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return all.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
@@ -480,7 +470,6 @@ namespace UnityEngine
 			yield return new WaitForSeconds(time);
 			Call(method);
 		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -494,6 +483,4 @@ namespace UnityEngine
 	public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute { }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
 				localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
 			}
 		}
-		public void SetParent(Transform p) { parent = p; }
 		internal void SetParentRaw(Transform p)
 		{
 			bool was = gameObject.activeInHierarchy;
@@ -35,7 +34,6 @@ namespace UnityEngine
 			if (!was && gameObject.activeInHierarchy) gameObject.Awaken();
 		}
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 		public Transform Find(string path)
@@ -49,8 +47,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-		public bool IsChildOf(Transform p) { return this == p || (parentTransform != null && parentTransform.IsChildOf(p)); }
 
 		public Vector3 position
 		{
@@ -80,8 +76,6 @@ namespace UnityEngine
 			local = Quaternion.Inverse(localRotation) * local;
 			return new Vector3(local.x / localScale.x, local.y / localScale.y, local.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public void Translate(Vector3 d) { localPosition += localRotation * d; }
 		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void RotateAroundLocal(Vector3 axis, float radians) { localRotation = localRotation * Quaternion.AngleAxis(radians * Mathf.Rad2Deg, axis); }

@@ -82,7 +82,6 @@ namespace UnityEngine
 			}
 		}
 		public Texture2D textureNonReadable { get { return texture; } }
-		public void LoadImageIntoTexture(Texture2D t) { if (finished) t.LoadImage(bytes); }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 		public void Dispose() { }
 		// Lets tests and the host wait without a frame loop.
