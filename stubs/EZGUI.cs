@@ -11,7 +11,6 @@ public class SpriteText : MonoBehaviour
 	public Anchor_Pos anchor = Anchor_Pos.Upper_Left;
 	public string Text { get { return text; } set { text = value ?? ""; } }
 	public Color Color { get { return color; } set { color = value; } }
-	public void SetColor(Color c) { color = c; }
 	public void SetAnchor(Anchor_Pos a) { anchor = a; }
 	public void SetCharacterSize(float size) { characterSize = size; }
 }
@@ -20,9 +19,6 @@ public class UIButton : MonoBehaviour
 {
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
-	public float delay;
-	public string text = "";
-	public string Text { get { return text; } set { text = value ?? ""; } }
 	public int state;
 	public void SetState(int s) { state = s; }
 	// What a press does: focus this control, then call the method named on the script.

@@ -40,8 +40,6 @@ namespace ExitGames.Client.Photon
 	public class OperationResponse
 	{
 		public byte OperationCode;
-		public short ReturnCode;
-		public string DebugMessage;
 		public Dictionary<byte, object> Parameters;
 
 		public object this[byte parameterCode]
@@ -166,7 +164,7 @@ namespace ExitGames.Client.Photon
 					Dictionary<byte, object> parameters = (Dictionary<byte, object>)m[2];
 					if ((byte)m[0] == Protocol.Response)
 					{
-						Listener.OnOperationResponse(new OperationResponse { OperationCode = (byte)m[1], Parameters = parameters, ReturnCode = (short)m[3], DebugMessage = (string)m[4] });
+						Listener.OnOperationResponse(new OperationResponse { OperationCode = (byte)m[1], Parameters = parameters });
 					}
 					else
 					{

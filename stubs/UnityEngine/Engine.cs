@@ -13,7 +13,6 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 
 		// The enabled, active camera tagged MainCamera.
 		public static Camera main
@@ -48,13 +47,10 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-
 	public static class Screen
 	{
 		public static int width = 1024, height = 768;
 		public static float dpi = 132f;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
 	}
 
 	public static class Time
@@ -69,7 +65,6 @@ namespace UnityEngine
 	{
 		public int fingerId, tapCount;
 		public Vector2 position, deltaPosition;
-		public float deltaTime;
 		public TouchPhase phase;
 	}
 
@@ -96,20 +91,12 @@ namespace UnityEngine
 		public string text;
 		public bool done;
 		public bool active;
-		public TouchScreenKeyboardType type;
-		public bool secure;
 		public static bool visible { get { return current != null && current.active; } }
-		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default, true, false, false, false, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return Open(text, type, true, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection) { return Open(text, type, autocorrection, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection, bool multiline) { return Open(text, type, autocorrection, multiline, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection, bool multiline, bool secure) { return Open(text, type, autocorrection, multiline, secure, false, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection, bool multiline, bool secure, bool alert, string placeholder)
 		{
 			current = new TouchScreenKeyboard();
 			current.text = text ?? "";
-			current.type = type;
-			current.secure = secure;
 			current.active = true;
 			return current;
 		}
@@ -189,7 +176,6 @@ namespace UnityEngine
 			o.name = path;
 			return o;
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -211,7 +197,6 @@ namespace UnityEngine
 			int i = levels.IndexOf(name);
 			LoadLevel(i >= 0 ? i : levels.Count, name);
 		}
-		public static void LoadLevel(int index) { LoadLevel(index, index < levels.Count ? levels[index] : index.ToString()); }
 		static void LoadLevel(int index, string name)
 		{
 			Debug.Log("LoadLevel " + name);
@@ -230,12 +215,8 @@ namespace UnityEngine
 	{
 		public static Action<string> output = Console.WriteLine;
 		public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogError(object message) { Log("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Log("Exception: " + e); }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawLine(Vector3 from, Vector3 to, Color color) { }
-		public static void DrawLine(Vector3 from, Vector3 to, Color color, float duration) { }
 	}
 }

@@ -32,14 +32,11 @@ namespace UnityEngine
 	public sealed class GUILayoutOption { }
 	public class Event
 	{
-		public static Event current = new Event();
 	}
 
 	public class GUI
 	{
 		public static GUISkin skin = new GUISkin();
-		public static bool enabled = true;
-		public static int depth;
 		public delegate void WindowFunction(int id);
 
 		// Set by the host before a frame: the labels of buttons to click, and the text to type into the field drawn after a label.
@@ -57,24 +54,16 @@ namespace UnityEngine
 		internal static bool Clicked(string text)
 		{
 			Draw("button", text);
-			return enabled && clicks.Remove(text);
+			return clicks.Remove(text);
 		}
 		internal static string Field(string text)
 		{
 			string value;
-			if (enabled && typed.TryGetValue(lastLabel, out value)) { typed.Remove(lastLabel); text = value; }
+			if (typed.TryGetValue(lastLabel, out value)) { typed.Remove(lastLabel); text = value; }
 			Draw("field", text);
 			return text;
 		}
 
-		public static bool Button(Rect r, string text) { return Clicked(text); }
-		public static void Label(Rect r, string text) { Draw("label", text); }
-		public static void Label(Rect r, string text, GUIStyle style) { Draw("label", text); }
-		public static void Box(Rect r, string text) { Draw("box", text); }
-		public static string TextField(Rect r, string text) { return Field(text); }
-		public static string TextField(Rect r, string text, int maxLength) { return Field(text); }
-		public static string PasswordField(Rect r, string text, char mask) { return Field(text); }
-		public static bool Toggle(Rect r, bool value, string text) { return Clicked(text) ? !value : value; }
 		public static Rect Window(int id, Rect r, WindowFunction func, string title)
 		{
 			if (!string.IsNullOrEmpty(title)) Draw("window", title);
@@ -93,28 +82,18 @@ namespace UnityEngine
 		public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption(); }
 
 		public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Clicked(text); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Clicked(text); }
 		public static void Label(string text, params GUILayoutOption[] o) { GUI.Draw("label", text); }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { GUI.Draw("label", text); }
 		public static void Box(string text, params GUILayoutOption[] o) { GUI.Draw("box", text); }
-		public static void Box(string text, GUIStyle style, params GUILayoutOption[] o) { GUI.Draw("box", text); }
 		public static string TextField(string text, params GUILayoutOption[] o) { return GUI.Field(text); }
-		public static string TextField(string text, int maxLength, params GUILayoutOption[] o) { return Limit(GUI.Field(text), maxLength); }
 		public static string TextArea(string text, params GUILayoutOption[] o) { return GUI.Field(text); }
 		public static string TextArea(string text, int maxLength, params GUILayoutOption[] o) { return Limit(GUI.Field(text), maxLength); }
-		public static string PasswordField(string text, char mask, params GUILayoutOption[] o) { return GUI.Field(text); }
-		public static string PasswordField(string text, char mask, int maxLength, params GUILayoutOption[] o) { return Limit(GUI.Field(text), maxLength); }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return GUI.Clicked(text) ? !value : value; }
 		static string Limit(string text, int maxLength) { return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
 
 		public static void BeginArea(Rect r) { }
-		public static void BeginArea(Rect r, string text) { }
 		public static void EndArea() { }
 		public static void BeginHorizontal(params GUILayoutOption[] o) { }
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] o) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] o) { }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] o) { }
 		public static void EndVertical() { }
 		public static Vector2 BeginScrollView(Vector2 p, params GUILayoutOption[] o) { return p; }
 		public static void EndScrollView() { }

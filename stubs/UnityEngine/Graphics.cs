@@ -48,8 +48,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Material() { }
 		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
-		public void SetColor(string property, Color c) { color = c; }
-		public Color GetColor(string property) { return color; }
 	}
 
 	public class Renderer : Component
@@ -57,7 +55,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material sharedMaterial = new Material();
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-		public Material[] materials { get { return new Material[] { sharedMaterial }; } }
 		// The world-space box of the object's mesh; without a mesh, a unit box scaled by the transform.
 		public Bounds bounds
 		{
@@ -119,13 +116,10 @@ namespace UnityEngine
 			if (pixels == null) pixels = new Color[width * height];
 			if (x >= 0 && x < width && y >= 0 && y < height) pixels[y * width + x] = color;
 		}
-		public void Apply() { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 	}
 
 	public class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public class AudioListener : Behaviour { }
@@ -136,12 +130,10 @@ namespace UnityEngine
 		public float volume = 1f;
 		public bool isPlaying;
 		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class TextAsset : Object
 	{
 		public byte[] bytes = new byte[0];
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 }

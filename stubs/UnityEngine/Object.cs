@@ -37,7 +37,6 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original) { return Clone(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object copy = Clone(original);
@@ -251,11 +250,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() where T : class
 		{
 			List<T> found = new List<T>();
@@ -268,7 +262,6 @@ namespace UnityEngine
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -300,11 +293,9 @@ namespace UnityEngine
 		{
 			return all.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		internal override void DestroyNow()
 		{
@@ -322,21 +313,15 @@ namespace UnityEngine
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Camera camera { get { return gameObject.camera; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
 		public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 		internal override void DestroyNow()
 		{
 			if (destroyed) return;

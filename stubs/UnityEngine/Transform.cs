@@ -62,8 +62,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -76,8 +74,6 @@ namespace UnityEngine
 			local = Quaternion.Inverse(localRotation) * local;
 			return new Vector3(local.x / localScale.x, local.y / localScale.y, local.z / localScale.z);
 		}
-		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void RotateAroundLocal(Vector3 axis, float radians) { localRotation = localRotation * Quaternion.AngleAxis(radians * Mathf.Rad2Deg, axis); }
 
 		public new T GetComponentInChildren<T>() where T : class

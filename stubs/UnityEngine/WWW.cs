@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		internal MultipartFormDataContent content = new MultipartFormDataContent();
 		public void AddField(string field, string value) { content.Add(new StringContent(value), field); }
-		public void AddField(string field, int value) { AddField(field, value.ToString()); }
 		public void AddBinaryData(string field, byte[] contents) { AddBinaryData(field, contents, field + ".dat"); }
 		public void AddBinaryData(string field, byte[] contents, string fileName) { AddBinaryData(field, contents, fileName, "application/octet-stream"); }
 		public void AddBinaryData(string field, byte[] contents, string fileName, string mimeType)
