@@ -65,6 +65,8 @@ public class MenuGUI : BaseMenuGUI
         EventChooseFriendOn += new DelegateMenuMessage(MenuGUI_EventChooseFriendOn);
         EventPlayerDetailsOn +=new DelegateMenuMessage(MenuGUI_EventPlayerDetailsOn);
         EventNoneOn += new DelegateMenuMessage(MenuGUI_EventNoneOn);
+        // the server gone: no panel stays up, OnGUI draws the reconnect
+        EventServerDisconectedOn += new DelegateMenuMessage(MenuGUI_EventNoneOn);
     
         PhotonMessageClasses.instance.EventRegisterResponce += new DelegateRegisterResponce(RegisterResponceIncome);
         PhotonMessageClasses.instance.EventGetAsyncGameData += new DelegateGetAsyncGameData(instance_EventGetAsyncGameData);

@@ -241,7 +241,13 @@ public class NetworkController : MonoBehaviour
     private void IncomePlayerParameters(MessageSetPlayerParameters Message)
     {
         NetworkPlayer player;
-        if (Room == null || !Room.players.TryGetValue(Message.serverPlayerIDToChange, out player))
+        if (Room == null)
+        {
+            return;
+        }
+        // players who joined or left earlier in this frame are in the room's list before the parameters go to one of them
+        Room.Update();
+        if (!Room.players.TryGetValue(Message.serverPlayerIDToChange, out player))
         {
             return;
         }

@@ -47,12 +47,13 @@ public class PlayerSlotGUI : MonoBehaviour {
 
         RoomSlot slot = NetworkController.instance.Room.slots[slotID];
 
-        if (slot.SlotPlayer != null) {
+        // the slots show their players' colours through here too: only a changed colour is sent to the room
+        if (slot.SlotPlayer != null && slot.SlotPlayer.parameters.GetIntParameter(PlayerParameter.color) != ColorID) {
 
             var parameters = new Dictionary<PlayerParameter, string>();
             parameters.Add(PlayerParameter.color, ColorID + string.Empty);
 
-            slot.SlotPlayer.parameters.UpdateParameters(parameters);
+            slot.SlotPlayer.parameters.UpdateParametersAndBroadcast(parameters);
         }
     }
 

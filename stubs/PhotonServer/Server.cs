@@ -166,6 +166,7 @@ namespace PhotonServer
 			}
 			else
 			{
+				PlayerParams(r);
 				LobbyUpdate();
 			}
 		}
@@ -188,11 +189,21 @@ namespace PhotonServer
 			else
 			{
 				Broadcast(r, null, StandInCodes.EvLeave, Actors(r, p.ActorNr));
+				PlayerParams(r);
 				CheckReady(r);
 			}
 			if (!r.Lobby)
 			{
 				LobbyUpdate();
+			}
+		}
+
+		// the room's players changed: every player's parameters go to the room again (setPlayerParameters, from the server)
+		static void PlayerParams(Room r)
+		{
+			foreach (KeyValuePair<int, Hashtable> e in r.PlayerParams)
+			{
+				Broadcast(r, null, 67, new Dictionary<byte, object> { { StandInCodes.ParamData, H(54, e.Value, 53, e.Key) }, { StandInCodes.ParamActorNr, 0 } });
 			}
 		}
 
