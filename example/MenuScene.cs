@@ -24,8 +24,11 @@ public static class MenuScene
 		return Host.Options.TryGetValue(name, out value) ? value : fallback;
 	}
 
-	static void Build()
+	public static void Build()
 	{
+		// the project's Script Execution Order: NetworkController after the default time, so that the menu notes a state it set
+		// (the loading screen) before the network's answer, handled in NetworkController.Update, changes it
+		PlayerLoop.executionOrder[typeof(NetworkController)] = 100;
 		GameObject netRoot = Root("NetworkController");
 		NetworkController net = netRoot.AddComponent<NetworkController>();
 		net.applicationType = (ApplicationType)Enum.Parse(typeof(ApplicationType), Option("app", "Alhambra"), true);

@@ -102,12 +102,7 @@ public static class Net
 	// A fresh scene as the menu scene holds it (NetworkController, ServerSetup, UIManager, and with a menu type the menu), still inactive.
 	public static GameObject Scene(int port, Type menu)
 	{
-		PlayerLoop.Reset();
-		PhotonMessageClasses.instance = null;
-		PlayerPrefs.DeleteAll();
-		Application.levels.Clear();
-		Application.levels.Add("menu");
-		Application.loadedLevel = 0;
+		Fresh();
 		GameObject root = new GameObject("Scene");
 		root.SetActive(false);
 		NetworkController net = Child(root, "Net").AddComponent<NetworkController>();
@@ -125,6 +120,27 @@ public static class Net
 			gui.colorsList = new Color[] { Color.blue, Color.cyan, Color.green, Color.magenta, Color.red, Color.yellow };
 		}
 		return root;
+	}
+
+	// no objects, prefs or levels left from an earlier test
+	public static void Fresh()
+	{
+		PlayerLoop.Reset();
+		PhotonMessageClasses.instance = null;
+		PlayerPrefs.DeleteAll();
+		Application.levels.Clear();
+		Application.levels.Add("menu");
+		Application.loadedLevel = 0;
+	}
+
+	// the example's menu scene, with its EZ GUI menu, against the server on this port
+	public static MenuGUI EZMenu(int port)
+	{
+		Fresh();
+		Host.Options["server"] = "127.0.0.1:" + port;
+		MenuScene.Build();
+		Host.Options.Clear();
+		return (MenuGUI)BaseMenuGUI.instance;
 	}
 
 	public static NetworkController Client(int port, Type menu)

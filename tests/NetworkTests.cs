@@ -106,21 +106,40 @@ public class NetworkTests : IClassFixture<StandInServer>
 	{
 		NetworkController net = Net.Client(port, typeof(BaseMenuGUI));
 		string email = Net.LoggedIn(net, "auto");
-		GameObject root = Net.Scene(port, null);
+		MenuGUI menu = Net.EZMenu(port);
 		PlayerPrefs.SetString("Login", email);
 		PlayerPrefs.SetString("Password", "pw");
-		MenuGUI menu = Net.Child(root, "Menu").AddComponent<MenuGUI>();
-		menu.menuState = MenuGUIState.ServerDisconected;
-		foreach (string name in new string[] { "panelManager", "chatPanelManager", "topPanelManager", "PlayerInfoManager", "PopupManager" })
-		{
-			typeof(MenuGUI).GetField(name).SetValue(menu, Net.Child(root, name).AddComponent<UIPanelManager>());
-		}
-		Net.Child(root, "Loading").AddComponent<LoadingScreenController>().LoadingImage = Net.Child(root, "Image");
-		root.SetActive(true);
 		Net.Until(() => menu.menuState == MenuGUIState.GameLobby && NetworkController.instance.photonClient.UserName == "auto");
+		Net.Frames(160); // past the loading screen's timeout
+		Assert.Equal(MenuGUIState.GameLobby, menu.menuState);
 		menu.ButtonLogout();
 		Net.Frames(2);
 		Assert.Equal(MenuGUIState.LoginScreen, menu.menuState);
+	}
+
+	[Fact]
+	public void TheEZRoomScreenGivesWayToTheReconnectWhenTheServerGoesAway()
+	{
+		StandInServer server = new StandInServer();
+		MenuGUI menu = Net.EZMenu(server.Port);
+		Net.Until(() => menu.menuState == MenuGUIState.LoginScreen);
+		NetworkController.instance.JoinRoom(Unique("gone"));
+		Net.Until(() => GameObject.Find("Room") != null);
+		List<string> log = new List<string>();
+		Action<string> output = Debug.output;
+		Debug.output = log.Add;
+		try
+		{
+			server.Dispose();
+			Net.Until(() => menu.menuState == MenuGUIState.ServerDisconected && GUI.drawn.Contains("button: Reconect"));
+			Net.Frames(2);
+		}
+		finally
+		{
+			Debug.output = output;
+		}
+		Assert.DoesNotContain(log, line => line.StartsWith("Exception"));
+		Assert.Null(GameObject.Find("Room"));
 	}
 
 	[Fact]
@@ -189,6 +208,34 @@ public class NetworkTests : IClassFixture<StandInServer>
 		Hashtable sent = guest.Receive(67);
 		Assert.Equal(net.MyPlayer.playerID, sent[(byte)53]);
 		Assert.Equal("1", ((Hashtable)sent[(byte)54])[(byte)PlayerParameter.ready]);
+		guest.Dispose();
+	}
+
+	[Fact]
+	public void AColourChosenOnASlotReachesTheRoom()
+	{
+		OtherPlayer guest;
+		NetworkController net = HostWithGuest(Unique("colour"), out guest, "gus");
+		new GameObject("Slot1").AddComponent<PlayerSlotGUI>().SetPlayerColor(4);
+		Hashtable sent = guest.Receive(67);
+		Assert.Equal(net.MyPlayer.playerID, sent[(byte)53]);
+		Assert.Equal("4", ((Hashtable)sent[(byte)54])[(byte)PlayerParameter.color]);
+		guest.Dispose();
+	}
+
+	[Fact]
+	public void ReadyOfAPlayerStaysWhenAnotherJoins()
+	{
+		OtherPlayer guest;
+		string room = Unique("stay");
+		NetworkController net = HostWithGuest(room, out guest, "gus");
+		guest.Send(67, Net.H(54, Net.H(PlayerParameter.ready, "1"), 53, guest.actorNr));
+		Net.Until(() => net.Room.players[guest.actorNr].parameters.GetIntParameter(PlayerParameter.ready) == 1);
+		using (OtherPlayer carol = new OtherPlayer(port, "carol"))
+		{
+			carol.Join(room);
+			Net.Until(() => net.Room.players.Count == 3 && net.Room.players[guest.actorNr].parameters.GetIntParameter(PlayerParameter.ready) == 1);
+		}
 		guest.Dispose();
 	}
 

@@ -1,12 +1,15 @@
 // Stand-in for Unity's player loop: one call of Frame() is one frame (time, Start, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys).
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
 	public static class PlayerLoop
 	{
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		// the project's Script Execution Order: scripts of a type listed here run by its number, the others at 0, in the order they woke
+		public static Dictionary<System.Type, int> executionOrder = new Dictionary<System.Type, int>();
 		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static List<Coroutine> endOfFrame = new List<Coroutine>();
 
@@ -44,7 +47,7 @@ namespace UnityEngine
 
 		static List<MonoBehaviour> Live()
 		{
-			return behaviours.FindAll(b => !b.destroyed && b.enabledSelf && b.gameObject.activeInHierarchy);
+			return behaviours.Where(b => !b.destroyed && b.enabledSelf && b.gameObject.activeInHierarchy).OrderBy(b => executionOrder.ContainsKey(b.GetType()) ? executionOrder[b.GetType()] : 0).ToList();
 		}
 
 		static void Resume(Coroutine c)
@@ -83,11 +86,12 @@ namespace UnityEngine
 			}
 		}
 
-		// Removes every object, for a fresh scene in tests.
+		// Removes every object and the script order, for a fresh scene in tests.
 		public static void Reset()
 		{
 			foreach (GameObject go in GameObject.all.ToArray()) go.DestroyNow();
 			behaviours.Clear();
+			executionOrder.Clear();
 			destroyQueue.Clear();
 			endOfFrame.Clear();
 			Input.touchList.Clear();
