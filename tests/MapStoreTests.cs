@@ -49,16 +49,6 @@ public class MapStoreTests
 		Touches.Frames(20);
 	}
 
-	// Frames until the condition holds, with real time for the store's answers; false after 5 seconds.
-	static bool WaitFor(System.Func<bool> condition)
-	{
-		for (int i = 0; i < 250 && !condition(); i++) {
-			Thread.Sleep(20);
-			PlayerLoop.Frame();
-		}
-		return condition();
-	}
-
 	static string Names(CategoryList list)
 	{
 		return string.Join(", ", list.Elements.ConvertAll(e => e.Name));
@@ -73,7 +63,7 @@ public class MapStoreTests
 	static void Open(ObserverCollider button, CategoryList list)
 	{
 		Touches.Tap(button);
-		Assert.True(WaitFor(() => list.Elements.Count > 0));
+		Net.Until(() => list.Elements.Count > 0);
 	}
 
 	[Fact]
@@ -87,7 +77,7 @@ public class MapStoreTests
 			Assert.Equal("Frontline, Skirmish", Names(scene.games));
 			Tap(scene.games, "Frontline");
 			Assert.Equal("Harbour, Old Town", Names(scene.maps));
-			Assert.True(WaitFor(() => scene.maps.Elements.TrueForAll(e => ((MapListElement)e).thumb.material.mainTexture != null)));
+			Net.Until(() => scene.maps.Elements.TrueForAll(e => ((MapListElement)e).thumb.material.mainTexture != null));
 			Assert.Equal(64, ((MapListElement)scene.maps.Elements[1]).thumb.material.mainTexture.width);
 			Tap(scene.categories, "Strategy");
 			Assert.Equal("Dunes", Names(scene.games));
@@ -143,13 +133,13 @@ public class MapStoreTests
 			Open(scene.shopButton, scene.categories);
 			Choose(scene.categories, scene.maps, "Shooters", "Frontline");
 			Touches.Tap(scene.pack);
-			Assert.True(WaitFor(() => packs == 1));
+			Net.Until(() => packs == 1);
 			Touches.Told(PopupText.INSTALL_MAP_PACK_SUCCESS);
 			Assert.Equal("Skirmish", Names(scene.games));
 			Choose(scene.categories, scene.maps, "Strategy", "Dunes");
 			Tap(scene.maps, "Canyon");
 			Touches.Tap(scene.install);
-			Assert.True(WaitFor(() => installed.Count == 1));
+			Net.Until(() => installed.Count == 1);
 			Assert.Equal("DUN-02 ", installed[0]);
 			Touches.Told(PopupText.INSTALL_MAP_SUCCESS);
 			Assert.Equal("Oasis", Names(scene.maps));
@@ -175,10 +165,10 @@ public class MapStoreTests
 			string failed = null;
 			MapInstaller.Instance.MapInstalled += (info, error) => failed = error;
 			MapInstaller.Instance.InstallMap(missing);
-			Assert.True(WaitFor(() => failed != null));
+			Net.Until(() => failed != null);
 			Touches.Told(PopupText.INSTALL_MAP_FAILURE);
 			Touches.Tap(scene.shopButton);
-			Assert.True(WaitFor(() => scene.popup.text.Text == PopupText.FETCH_SHOP_DATA_ERROR));
+			Net.Until(() => scene.popup.text.Text == PopupText.FETCH_SHOP_DATA_ERROR);
 			Assert.Empty(scene.categories.Elements);
 			Assert.False(File.Exists(Util.DataPath + "FRL-01.jpg"));
 		}
@@ -214,7 +204,7 @@ public class MapStoreTests
 		bool done = false;
 		MapInstaller.Instance.PackInstalled += () => done = true;
 		MapInstaller.Instance.InstallPack(maps);
-		Assert.True(WaitFor(() => done));
+		Net.Until(() => done);
 		Touches.Told(PopupText.INSTALL_MAP_PACK_SUCCESS);
 	}
 
@@ -231,7 +221,7 @@ public class MapStoreTests
 			Tap(scene.localMaps, "Old Town");
 			Assert.Equal(0, scene.load.animation2D.CurrentFrame);
 			Touches.Tap(scene.load);
-			Assert.True(WaitFor(() => Map.Instance.Info.mapid == "FRL-02"));
+			Net.Until(() => Map.Instance.Info.mapid == "FRL-02");
 			Assert.Equal("FRL-02", Map.Instance.Info.mapid);
 			Assert.Equal(new Vector2(102.4f, 102.4f), Map.Instance.Size);
 			Assert.False(scene.localMaps.transform.parent.GetComponent<Submenu>().Enabled);
@@ -245,7 +235,7 @@ public class MapStoreTests
 			StoreScene scene = new StoreScene();
 			MapInfo help = CategoryLoader.Instance.GetMaps("Help", true)[0];
 			GameController.Instance.ChangeMap(help);
-			Assert.True(WaitFor(() => Map.Instance.Info == help));
+			Net.Until(() => Map.Instance.Info == help);
 			Assert.True(scene.hotspot.enabled);
 			Touches.Tap(scene.hotspot);
 			Assert.True(scene.tools.Enabled);
@@ -253,7 +243,7 @@ public class MapStoreTests
 			Open(scene.shopButton, scene.categories);
 			Install("Skirmish");
 			GameController.Instance.ChangeMap(CategoryLoader.Instance.GetMaps("Skirmish", true)[0]);
-			Assert.True(WaitFor(() => Map.Instance.Info.mapid == "SKM-01"));
+			Net.Until(() => Map.Instance.Info.mapid == "SKM-01");
 			Assert.False(scene.hotspot.enabled);
 		}
 	}
@@ -266,7 +256,7 @@ public class MapStoreTests
 			StoreScene scene = new StoreScene();
 			Open(scene.localButton, scene.localCategories);
 			Touches.Tap(scene.custom);
-			Assert.True(WaitFor(() => Map.Instance.Info.mapid == "CUS-01"));
+			Net.Until(() => Map.Instance.Info.mapid == "CUS-01");
 			Assert.Equal("CUS-01", Map.Instance.Info.mapid);
 			Assert.Equal(new Vector2(80, 60), Map.Instance.Size);
 			Assert.False(scene.popup.content.active);
@@ -320,7 +310,7 @@ public class MapStoreTests
 				GameplanScene.Build();
 				Touches.Frames(2);
 				GUI.clicks.Add("UPLOAD");
-				Assert.True(WaitFor(() => opened.Count > 0));
+				Net.Until(() => opened.Count > 0);
 			} finally {
 				Debug.output = output;
 				Host.Options.Clear();
