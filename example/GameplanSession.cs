@@ -1,6 +1,6 @@
 // The sessions' part of the gameplan scene, as its Unity scene file would hold it: the network controller's server (--server),
-// the server and player services, the session submenu (name and room boxes, refresh, game list with its filters, create, join by
-// name, close), the player list, the chat and the test script's IMGUI buttons.
+// the server and player services, the session submenu (name, room and session name boxes, refresh, game list with its filters, create, join by
+// name, close), the player list and the chat.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -25,7 +25,6 @@ public static partial class GameplanScene
 		setup.MaxSlots = 8;
 		network.AddComponent<PhotonServerService>();
 		network.AddComponent<PhotonPlayersService>();
-		Make("Test Script", null, Vector3.zero, 0).AddComponent<TestScript>();
 
 		// the list elements' models, under a root that never becomes active
 		models = Make("Session Models", null, Vector3.zero, Config.NO_RENDER_LAYER).transform;
@@ -33,11 +32,13 @@ public static partial class GameplanScene
 
 		Submenu session = SidebarSubmenu("Session", -30);
 		Transform t = session.transform;
-		t.localPosition = new Vector3(-28, 0, 30);
+		// where it fits beside its button, so that a growing chat below does not lift it
+		t.localPosition = new Vector3(-28, -20, 30);
 		InputBox name = MakeInputBox("Username", t, new Vector3(0, 28, 0), PrefNames.username);
 		name.gameObject.AddComponent<NickValidator>();
 		name.gameObject.AddComponent<NameChangeBlock>();
 		MakeInputBox("Room Name", t, new Vector3(0, 24, 0), PrefNames.roomname);
+		MakeInputBox("Session Name", t, new Vector3(0, 32, 0), PrefNames.sessionName);
 		Control("Create Room", t, new Vector3(0, 20, 0), 10, 3, 2).gameObject.AddComponent<CreateRoomButton>();
 		InputBox joinBox = MakeInputBox("Join Name", t, new Vector3(0, 16, 0), PrefNames.empty);
 		JoinSelectedRoomButton join = Control("Join By Name", t, new Vector3(10, 16, 0), 6, 3, 2).gameObject.AddComponent<JoinSelectedRoomButton>();
@@ -65,17 +66,26 @@ public static partial class GameplanScene
 		playerList.listElement = PlayerElementModel();
 		playerList.additionPosition = ScalingList.AdditionPosition.Above;
 
-		// the chat, in the session submenu
-		GameObject messages = Make("Messages", t, new Vector3(6, -10, 0));
+		// the chat, in the session submenu: its area starts where its lines start (MessageList.elementOffsetX from the list)
+		GameObject messages = Make("Messages", t, new Vector3(10, -10, 0));
 		Make("Slider", messages.transform, Vector3.zero);
-		SetSlide(messages.AddComponent<SlideList>(), new Vector3(30, 20, 1));
-		SpriteText line = Control("Chat Line", models, Vector3.zero, 30, 2).gameObject.AddComponent<SpriteText>();
-		InputBox say = MakeInputBox("Say", t, new Vector3(6, -26, 0), PrefNames.empty);
+		SetSlide(messages.AddComponent<SlideList>(), new Vector3(38, 20, 1));
+		// a chat line's text starts at its position, so its quad and touch area reach right from there
+		ObserverCollider lineArea = Control("Chat Line", models, Vector3.zero, 30, 2);
+		Mesh lineMesh = lineArea.GetComponent<MeshFilter>().sharedMesh;
+		lineMesh.vertices = Array.ConvertAll(lineMesh.vertices, v => v + new Vector3(15, 0, 0));
+		lineArea.ColliderPos = new Vector3(15, 0, 0);
+		SpriteText line = lineArea.gameObject.AddComponent<SpriteText>();
+		// the box is the list's headline, just above its lines (ScalingList moves it up as the lines fill the list),
+		// and the list grows no lower than the screen's bottom edge
+		InputBox say = MakeInputBox("Say", messages.transform, new Vector3(-4, 0, 0), PrefNames.empty);
+		say.boundsRenderer = say.GetComponent<MeshRenderer>();
 		say.gameObject.AddComponent<MessageValidator>();
 		MessageList chat = messages.AddComponent<MessageList>();
 		chat.listElement = line;
 		chat.inputBox = say;
-		chat.additionPosition = ScalingList.AdditionPosition.Below;
+		chat.additionPosition = ScalingList.AdditionPosition.Above;
+		chat.listSizeModifier = 56;
 
 		roots.Find(r => r.name == "Gameplan").GetComponent<GameController>().messageList = chat;
 	}

@@ -1,5 +1,5 @@
 // The board-game menu scene as its .unity file would hold it: NetworkController, then the menu (MenuGUI with its EZ GUI panels,
-// or with --gui imgui the plain BaseMenuGUI screens), and the "game" scene that starting a game loads.
+// or with --gui imgui the plain BaseMenuGUI screens), and the "game" scene that starting a game loads (with Gameplan's test script).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -13,6 +13,8 @@ public static class MenuScene
 	{
 		Host.Scenes["menu"] = Build;
 		Host.Scenes["game"] = BuildGame;
+		// the menu scene under the name that TestScript's "go to menu" loads
+		Host.Scenes["PhotonMenu"] = Build;
 		Host.Describers.Add(Describe);
 		// edit NAME TEXT: types TEXT into the EZ GUI text on the GameObject NAME
 		Host.Commands["edit"] = Edit;
@@ -251,6 +253,11 @@ public static class MenuScene
 	static void BuildGame()
 	{
 		Make("GameCamera", null).AddComponent<Camera>();
+		// Gameplan's game scene holds its test script, whose buttons work on the EZ GUI menu
+		if (NetworkController.instance.applicationType == ApplicationType.Gameplan && BaseMenuGUI.instance is MenuGUI)
+		{
+			Make("TestScript", null).AddComponent<TestScript>();
+		}
 	}
 
 	// a root that stays inactive while it is built, as a scene's objects are woken only once all are loaded

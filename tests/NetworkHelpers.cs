@@ -131,13 +131,15 @@ public static class Net
 		Application.levels.Clear();
 		Application.levels.Add("menu");
 		Application.loadedLevel = 0;
+		Application.levelLoader = null;
 	}
 
 	// the example's menu scene, with its EZ GUI menu, against the server on this port
-	public static MenuGUI EZMenu(int port)
+	public static MenuGUI EZMenu(int port, string app = "Alhambra")
 	{
 		Fresh();
 		Host.Options["server"] = "127.0.0.1:" + port;
+		Host.Options["app"] = app;
 		MenuScene.Build();
 		Host.Options.Clear();
 		return (MenuGUI)BaseMenuGUI.instance;

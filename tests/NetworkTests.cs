@@ -142,6 +142,28 @@ public class NetworkTests : IClassFixture<StandInServer>
 	}
 
 	[Fact]
+	public void GameplansTestScriptShowsAndClosesTheInGameChooserAndGoesBackToTheMenu()
+	{
+		MenuGUI menu = Net.EZMenu(port, "Gameplan");
+		MenuScene.Register();
+		Application.levelLoader = scene => Host.Scenes[scene]();
+		Net.Until(() => menu.menuState == MenuGUIState.LoginScreen);
+		NetworkController.instance.JoinRoom(Unique("plan"));
+		Net.Until(() => NetworkController.instance.Room != null && NetworkController.instance.Room.roomParameters != null);
+		Net.Frames(2);
+		GameObject.Find("MainRoomButton").GetComponent<UIButton>().Press();
+		Net.Until(() => GameObject.Find("TestScript") != null);
+		GUI.clicks.Add("show chooser");
+		Net.Until(() => GameObject.Find("MyAsyncPopup") != null);
+		GUI.clicks.Add("close chooser");
+		Net.Until(() => GameObject.Find("MyAsyncPopup") == null);
+		GUI.clicks.Add("go to menu");
+		Net.Frames(2);
+		Assert.Equal("PhotonMenu", Application.loadedLevelName);
+		Assert.Equal(MenuGUIState.Game, menu.menuState);
+	}
+
+	[Fact]
 	public void LobbyListsTheRoomsOfOtherPlayers()
 	{
 		NetworkController net = Net.Client(port, typeof(BaseMenuGUI));

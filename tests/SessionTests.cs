@@ -163,6 +163,9 @@ public class SessionTests : IDisposable
 		Told(PopupText.HELP_MAP_WARNING);
 		GameController.Instance.ChangeMap(Map("M2"));
 		Net.Until(() => global::Map.Instance.Info.mapid == "M2");
+		Tap(Find<InputBox>(x => x.name == "Session Name"));
+		TouchScreenKeyboard.Type("Night raid");
+		Frames(3);
 		GameController.Instance.StartGame();
 		Until(ChatPhotonClient.ChatStateOption.InChatRoom);
 		OtherPlayer eve = new OtherPlayer(server.Port, "eve");
@@ -170,6 +173,7 @@ public class SessionTests : IDisposable
 		RoomParameters r2 = new RoomParameters(eve.roomProperties);
 		Assert.Equal("bob", r2.GetStringParameter(RoomsParameters.hostName));
 		Assert.Equal("M2", r2.GetStringParameter(RoomsParameters.mapName));
+		Assert.Equal("Night raid", r2.GetStringParameter(RoomsParameters.gameName));
 	}
 
 	[Fact]
@@ -530,19 +534,19 @@ public class SessionTests : IDisposable
 		bob.Send(61, Net.H(59, "bob: hi"));
 		MessageList chat = Find<MessageList>(x => true);
 		Net.Until(() => chat.chatLines.Contains("bob: hi"));
+
+		// reopened with its chat lines, the submenu stands where it stood
+		Submenu session = chat.transform.parent.GetComponent<Submenu>();
+		Vector3 at = session.transform.position;
+		OpenSidebar("Session");
+		OpenSidebar("Session");
+		Assert.True(session.Enabled);
+		Assert.Equal(at, session.transform.position);
 	}
 
 	[Fact]
-	public void TheUniqueIdRequestIsAnsweredAndAFailedConnectionTold()
+	public void AFailedConnectionIsTold()
 	{
-		Scene("alice");
-		Connect();
-		string id = null;
-		GamePlanMessagesClasses.instance.EventUniqueID += m => id = m.uniqueID;
-		GUI.clicks.Add("gameplan Test");
-		Net.Until(() => id != null);
-
-		NetworkController.instance.photonClient.peer.Disconnect();
 		Scene("bob");
 		server.Dispose();
 		bool failed = false;
