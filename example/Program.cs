@@ -50,7 +50,7 @@ public static partial class Host
 		return 0;
 	}
 
-	static void Build(string scene)
+	public static void Build(string scene)
 	{
 		Action builder;
 		if (Scenes.TryGetValue(scene, out builder)) {

@@ -146,7 +146,7 @@ public class NetworkTests : IClassFixture<StandInServer>
 	{
 		MenuGUI menu = Net.EZMenu(port, "Gameplan");
 		MenuScene.Register();
-		Application.levelLoader = scene => Host.Scenes[scene]();
+		Application.levelLoader = Host.Build;
 		Net.Until(() => menu.menuState == MenuGUIState.LoginScreen);
 		NetworkController.instance.JoinRoom(Unique("plan"));
 		Net.Until(() => NetworkController.instance.Room != null && NetworkController.instance.Room.roomParameters != null);
