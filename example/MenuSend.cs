@@ -94,6 +94,10 @@ public static class MenuSend
 	// send <MessageClass> <args>: the first constructor of that name, among the game set's event message classes, whose parameters the words parse into
 	static void Send(List<string> w)
 	{
+		if (w.Count < 2) {
+			Console.WriteLine("usage: send MESSAGECLASS ARGS...");
+			return;
+		}
 		Attach();
 		object game = Game();
 		if (game == null) {

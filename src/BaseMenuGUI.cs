@@ -104,6 +104,7 @@ public class BaseMenuGUI : MonoBehaviour
         else
         {
             instance = this;
+            WindowRect = new Rect(Screen.width * 0.3f, Screen.height * .3f, Screen.width * 0.4f, Screen.height * .4f);
 
             if (PlayerPrefs.HasKey("Login"))
             {
@@ -263,9 +264,10 @@ public class BaseMenuGUI : MonoBehaviour
         GUILayout.BeginHorizontal();
         GUILayout.BeginVertical();
 
-        if (GUILayout.Button("Create"))
+        int amount;
+        if (GUILayout.Button("Create") && int.TryParse(playersAmount, out amount))
         {
-            new MessageStartAsyncGame(gameName, new[] {player1Name, player2Name}, player1Name, Convert.ToInt32(playersAmount));
+            new MessageStartAsyncGame(gameName, new[] {player1Name, player2Name}, player1Name, amount);
         }
 
         GUILayout.Label("game name: ");
@@ -294,9 +296,10 @@ public class BaseMenuGUI : MonoBehaviour
         GUILayout.EndVertical();
         GUILayout.BeginVertical();
 
-        if (GUILayout.Button("make move"))
+        int id;
+        if (GUILayout.Button("make move") && int.TryParse(gameID, out id))
         {
-            EMakeMoveResult Result = AsyncGames.instance.MakeMove(Convert.ToInt32(gameID), newMove, newState, myName2);
+            EMakeMoveResult Result = AsyncGames.instance.MakeMove(id, newMove, newState, myName2);
             switch (Result)
             {
                 case EMakeMoveResult.Ok:
@@ -389,7 +392,7 @@ public class BaseMenuGUI : MonoBehaviour
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Password: ");
-        Password = GUILayout.TextArea(Password);
+        Password = GUILayout.PasswordField(Password, '*');
         GUILayout.EndHorizontal();
 
         if (GUILayout.Button("LOGIN", GUILayout.MinWidth(ButtonsSize.x), GUILayout.MinHeight(ButtonsSize.y)))
@@ -462,6 +465,9 @@ public class BaseMenuGUI : MonoBehaviour
     public virtual void SendParams()
     {
         RoomParameters parameters = new RoomParameters();
+        int max;
+        if (!int.TryParse(maxPlayers, out max))
+            maxPlayers = ServerSetup.instance.MaxPlayers + string.Empty;
         parameters.AddParameter(RoomsParameters.maxPlayers, maxPlayers);
         parameters.AddParameter(RoomsParameters.description, description);
 
@@ -582,7 +588,7 @@ public class BaseMenuGUI : MonoBehaviour
             menuState = MenuGUIState.GameLobby;
             currentRoomParameters = null;
         }
-        if (GUILayout.Button("Send Rankings"))
+        if (GUILayout.Button("Send Rankings") && NetworkController.instance.Room != null)
         {
             new MessageGameFinished(NetworkController.instance.Room.playersID);
         }
@@ -692,12 +698,12 @@ public class BaseMenuGUI : MonoBehaviour
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("Password: ");
-        password = GUILayout.TextArea(password);
+        password = GUILayout.PasswordField(password, '*');
         GUILayout.EndHorizontal();
 
         GUILayout.BeginHorizontal();
         GUILayout.Label("repeat password: ");
-        repeatPassword = GUILayout.TextArea(repeatPassword);
+        repeatPassword = GUILayout.PasswordField(repeatPassword, '*');
         GUILayout.EndHorizontal();
 
         GUILayout.BeginHorizontal();
@@ -776,7 +782,7 @@ public class BaseMenuGUI : MonoBehaviour
         }
     }
 
-    Rect WindowRect = new Rect(Screen.width * 0.3f, Screen.height * .3f, Screen.width * 0.4f, Screen.height * .4f);
+    Rect WindowRect;
 
     public void ReconectingWindow(int WindowID)
     {

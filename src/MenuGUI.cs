@@ -487,7 +487,8 @@ public class MenuGUI : BaseMenuGUI
     {
         PlayerSlotGUI theSlot = UIManager.FocusTransform.parent.parent.GetComponent<PlayerSlotGUI>();
         Debug.Log(theSlot);
-        Debug.Log(theSlot.playerName);
+        if (theSlot != null)
+            Debug.Log(theSlot.playerName);
         if (theSlot != null && theSlot.mySlot.SlotPlayer !=null)
         {
             PlayerStatsPopupGUI.instance.PlayerNameToLoad = theSlot.mySlot.SlotPlayer.playerDisplayName;

@@ -72,7 +72,8 @@ public class PlayerSlotGUI : MonoBehaviour {
         RoomSlot slot = NetworkController.instance.Room.slots[slotID];
 
         if (NetworkController.instance.Room.IsPlayerIDHost(PhotonMessageClasses.instance.GetMyID())) {
-            slot.slotState = (SlotState)(((int)slot.slotState + 1) % System.Enum.GetNames(typeof(SlotState)).Length);
+            // the host cycles a slot through its states past disabled, which only a slot past the game's limit takes
+            slot.slotState = (SlotState)((int)slot.slotState % (System.Enum.GetNames(typeof(SlotState)).Length - 1) + 1);
 
             var parameters = new Dictionary<RoomsParameters, string>();
             parameters.Add(slot.MyEnumValue, Convert.ToString((int)slot.slotState + string.Empty));

@@ -151,7 +151,7 @@ public class PlayerSlotsControllerGUI : MonoBehaviour {
 
             if (slot.mySlot.SlotPlayer != null)
                 if (NetworkController.instance.MyPlayer.playerDisplayName != null)
-                    if (slot.mySlot.SlotPlayer.playerDisplayName == NetworkController.instance.MyPlayer.playerDisplayName) {
+                    if (slot.mySlot.SlotPlayer.playerID == NetworkController.instance.MyPlayer.playerID) {
                         iAmHere = true;
                         break;
                     }

@@ -38,10 +38,16 @@ public class TestScript : MonoBehaviour
         }
         if (GUILayout.Button("gameplan Test"))
         {
+            GamePlanMessagesClasses.instance.EventUniqueID -= new DelegateMessageUniqueID(instance_EventAddGameplanUniqueID);
             GamePlanMessagesClasses.instance.EventUniqueID += new DelegateMessageUniqueID(instance_EventAddGameplanUniqueID);
             new MessageUniqueID();
 
         }
+    }
+
+    void OnDestroy()
+    {
+        GamePlanMessagesClasses.instance.EventUniqueID -= new DelegateMessageUniqueID(instance_EventAddGameplanUniqueID);
     }
 
     void instance_EventAddGameplanUniqueID(MessageUniqueID Message)

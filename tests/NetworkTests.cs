@@ -67,11 +67,16 @@ public class NetworkTests : IClassFixture<StandInServer>
 		GUI.typed["enter your email: "] = email;
 		GUI.typed["repeat your email: "] = "other" + email;
 		GUI.typed["display name: "] = "reg";
+		GUI.typed["Password: "] = "secret";
+		GUI.typed["repeat password: "] = "secret";
 		Net.Frames(1);
 		GUI.clicks.Add("REGISTER");
 		Net.Frames(20);
 		Assert.Empty(answers);
 		Assert.Contains("label: email and repeated email don't match\n", GUI.drawn);
+		// the password boxes show a mask, not what was typed
+		Assert.Equal(2, GUI.drawn.FindAll(line => line == "field: ******").Count);
+		Assert.DoesNotContain("field: secret", GUI.drawn);
 		GUI.typed["repeat your email: "] = email;
 		Net.Frames(1);
 		GUI.clicks.Add("REGISTER");
@@ -161,6 +166,24 @@ public class NetworkTests : IClassFixture<StandInServer>
 		Net.Frames(2);
 		Assert.Equal("PhotonMenu", Application.loadedLevelName);
 		Assert.Equal(MenuGUIState.Game, menu.menuState);
+	}
+
+	[Fact]
+	public void TheHostCyclesAnEZSlotThroughItsStatesAndBackWithoutDisablingIt()
+	{
+		MenuGUI menu = Net.EZMenu(port);
+		Net.Until(() => menu.menuState == MenuGUIState.LoginScreen);
+		NetworkController.instance.JoinRoom(Unique("cycle"));
+		Net.Until(() => NetworkController.instance.Room != null && NetworkController.instance.Room.roomParameters != null);
+		Net.Frames(2);
+		UIButton slot = GameObject.Find("Slot3Button").GetComponent<UIButton>();
+		foreach (SlotState state in new[] { SlotState.AIEasy, SlotState.AIMedium, SlotState.AIHard, SlotState.closed, SlotState.open })
+		{
+			slot.Press();
+			Net.Frames(2);
+			Assert.Equal(state, NetworkController.instance.Room.slots[2].slotState);
+			Assert.NotNull(GameObject.Find("Slot3Button"));
+		}
 	}
 
 	[Fact]

@@ -56,11 +56,12 @@ namespace UnityEngine
 			Draw("button", text);
 			return clicks.Remove(text);
 		}
-		internal static string Field(string text)
+		// mask: the character each typed character is shown as (0: shown as typed)
+		internal static string Field(string text, char mask = '\0')
 		{
 			string value;
 			if (typed.TryGetValue(lastLabel, out value)) { typed.Remove(lastLabel); text = value; }
-			Draw("field", text);
+			Draw("field", mask == '\0' ? text : new string(mask, text.Length));
 			return text;
 		}
 
@@ -87,6 +88,7 @@ namespace UnityEngine
 		public static string TextField(string text, params GUILayoutOption[] o) { return GUI.Field(text); }
 		public static string TextArea(string text, params GUILayoutOption[] o) { return GUI.Field(text); }
 		public static string TextArea(string text, int maxLength, params GUILayoutOption[] o) { return Limit(GUI.Field(text), maxLength); }
+		public static string PasswordField(string password, char maskChar, params GUILayoutOption[] o) { return GUI.Field(password, maskChar); }
 		static string Limit(string text, int maxLength) { return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
 
 		public static void BeginArea(Rect r) { }

@@ -23,6 +23,7 @@ namespace Photon.Chat
 		//Рисуем текущий интерфейс чата
 		public void DisplayChat(Vector2 buttonSize)
 		{
+			this.buttonSize=buttonSize;
 			switch(chatState)
 			{
 				case ChatState.disabled:
@@ -70,14 +71,15 @@ namespace Photon.Chat
 		
 		string GetDisplayTime()//Отображаемое время
 		{
+			System.TimeSpan now=System.DateTime.Now.TimeOfDay;
 			string hoursString=string.Empty;
-			hoursString+=System.DateTime.Now.TimeOfDay.Hours.ToString()+":";
-			if(System.DateTime.Now.TimeOfDay.Minutes<10)
+			hoursString+=now.Hours.ToString()+":";
+			if(now.Minutes<10)
 			hoursString+="0";
-			hoursString+=System.DateTime.Now.TimeOfDay.Minutes.ToString()+":";
-			if(System.DateTime.Now.TimeOfDay.Seconds<10)
+			hoursString+=now.Minutes.ToString()+":";
+			if(now.Seconds<10)
 			hoursString+="0";
-			hoursString+=System.DateTime.Now.TimeOfDay.Seconds.ToString();
+			hoursString+=now.Seconds.ToString();
 			return(hoursString);
 		}
 		
