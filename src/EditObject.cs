@@ -171,7 +171,7 @@ public class EditObject : MonoBehaviour {
         isFingerDown = false;
         if(Edit != null) {
             StopCoroutine("MeasureHoldTime");
-            EditFinish(((Vector2)(startAnchorPosition - CalculateCorePosition(Util.GetPointerPosition(GUICamera.Instance.camera))))
+            EditFinish(editingEnabled && ((Vector2)(startAnchorPosition - CalculateCorePosition(Util.GetPointerPosition(GUICamera.Instance.camera))))
                 .sqrMagnitude != 0);
         }
     }

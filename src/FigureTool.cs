@@ -142,6 +142,8 @@ public class FigureTool : ToolBase {
 			currentPoint = PlaceAnchor(pos);
 			if(addEditObject) {
 	            AddEditObject(currentPoint);
+	            currentPoint = null;
+	            currentLine = null;
 	        }
 		}
 	}
@@ -225,7 +227,8 @@ public class FigureTool : ToolBase {
 	
 	
 	public void PlaceFigure(Vector3 position, Vector2 size) {
-		CreateFigure(true, false, position);
+		lastSize = size;
+		CreateFigure(true, true, position);
 	}	
 
     private void RegisterInHistory(EditObject obj) { 

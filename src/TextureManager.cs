@@ -56,6 +56,7 @@ public class TextureManager : MonoBehaviour
 				clear.SetPixel(i, j, startingColor);
 			}
 		}
+		clear.Apply();
 		material.mainTexture = clear;
 	}
 

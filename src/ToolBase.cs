@@ -159,7 +159,7 @@ public class ToolBase : Base, IEditable, IHistorable
     {
         if (toolManager != null && toolManager.IsLocal)
         {
-            if (state && isEnabled)
+            if (state && isEnabled && ToolSubmenu.Instance.IsEditing)
             {
                 CanvasCollider.Instance.collider.TouchUp += HandleCanvasColliderInstancecolliderTouchUp;
                 CanvasCollider.Instance.collider.TouchDown += HandleCanvasColliderInstancecolliderTouchDown;

@@ -167,6 +167,7 @@ public class VectorLine
 	/// </param>
 	public void AddPoints(List<Vector2> pts)
 	{
+		index = drawLimit;
 		if (index + pts.Count > Points.Length)
 		{
 			ResizeArray(pts.Count);
@@ -174,6 +175,7 @@ public class VectorLine
 
 		pts.CopyTo(Points, index);
         index += pts.Count;
+		drawLimit = index;
 	}
 
 	/// <summary>

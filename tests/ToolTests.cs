@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -76,6 +77,41 @@ public class ToolTests
 		Vector2[] points = Tools.Draw.Lines[0].Points;
 		Assert.Equal(new Vector2(18.8f, -3.4f), points[points.Length - 1]);
 		Assert.Equal(2, RenderLine.Instance.lineLengths.Count);
+		// each line's points are joined in turn, the two lines not to each other
+		int first = RenderLine.Instance.lineLengths[0], all = first + RenderLine.Instance.lineLengths[1];
+		int[] segments = RenderLine.Instance.GetComponent<MeshFilter>().mesh.GetIndices(0);
+		Assert.Equal(2 * (all - 2), segments.Length);
+		for (int i = 0; i < segments.Length; i += 2) {
+			Assert.Equal(segments[i] + 1, segments[i + 1]);
+			Assert.NotEqual(first, segments[i + 1]);
+		}
+	}
+
+	[Fact]
+	public void PointsAddedTogetherAreDrawnAndKeptByTheNextPoint()
+	{
+		VectorLine line = new VectorLine();
+		line.AddPoint(new Vector2(1, 1));
+		line.AddPoints(new List<Vector2> { new Vector2(2, 2), new Vector2(3, 3) });
+		line.AddPoint(new Vector2(4, 4));
+		Assert.Equal(4, line.DrawLimit);
+		Assert.Equal(new Vector2[] { new Vector2(1, 1), new Vector2(2, 2), new Vector2(3, 3), new Vector2(4, 4) }, line.Points);
+	}
+
+	[Fact]
+	public void AToolChosenBeforeEditModeTakesEachTouchOnce()
+	{
+		Scene(false);
+		Tools.Draw.Enabled = true;
+		ObserverCollider button = Find<ObserverCollider>(c => c.name == "Tools Button");
+		Tap(button);
+		Frames(30);
+		Drag(600, 200, 700, 200);
+		Assert.Single(Tools.Draw.Lines);
+		Tap(button);
+		Frames(30);
+		Drag(600, 300, 700, 300);
+		Assert.Single(Tools.Draw.Lines);
 	}
 
 	[Fact]
@@ -166,6 +202,13 @@ public class ToolTests
 		Tap(700, 150);
 		Assert.Equal(new Vector2(4, 3), Tools.Figure.Lines[2].Size);
 		Assert.Equal(3, Tools.Figure.Elements.Count);
+
+		// a figure placed by code takes its size and is placed once, the next touch placing the next one
+		Tools.Figure.PlaceFigure(new Vector3(10, 10, 0), new Vector2(2, 6));
+		Assert.Equal(new Vector2(2, 6), Tools.Figure.Lines[3].Size);
+		Tap(700, 300);
+		Assert.Equal(5, Tools.Figure.Elements.Count);
+		Assert.Equal(5, Tools.Figure.Lines.Count);
 	}
 
 	// Two icons, placed with the icon tool.
@@ -188,6 +231,10 @@ public class ToolTests
 		Move(720, 150);
 		Frames(10);
 		Up(720, 150);
+		Assert.Equal(new Vector2(18.8f, -26.4f), (Vector2)second.transform.position);
+		Assert.Empty(Tools.Icon.Edit.Actions);
+		// nor does a short tap beside its centre
+		Tap(703, 123);
 		Assert.Equal(new Vector2(18.8f, -26.4f), (Vector2)second.transform.position);
 		Assert.Empty(Tools.Icon.Edit.Actions);
 
@@ -291,6 +338,18 @@ public class ToolTests
 		Frames(1);
 		Assert.Single(RenderLine.Instance.lineLengths);
 		Assert.True(Tools.Icon.Elements[1].gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void AClearTextureShowsItsFillColour()
+	{
+		PlayerLoop.Reset();
+		TextureManager texture = new GameObject("Texture").AddComponent<TextureManager>();
+		texture.textureWidth = texture.textureHeight = 4;
+		texture.isClear = true;
+		texture.material = new Material();
+		texture.Init();
+		Assert.All(((Texture2D)texture.material.mainTexture).pixels, c => Assert.Equal(new Color(0, 1, 0, 1), c));
 	}
 
 	[Fact]

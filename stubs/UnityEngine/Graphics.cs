@@ -12,7 +12,12 @@ namespace UnityEngine
 		public Vector2[] uv2 = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
+		// Indices of another topology than triangles (SetIndices), one set for the whole mesh.
+		int[] indices = new int[0];
+		public MeshTopology topology;
 		public Mesh() { name = "Mesh"; }
+		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { this.indices = indices; this.topology = topology; }
+		public int[] GetIndices(int submesh) { return indices; }
 		public Bounds bounds
 		{
 			get
@@ -23,7 +28,7 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
+		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; indices = new int[0]; }
 		public void RecalculateNormals()
 		{
 			normals = new Vector3[vertices.Length];
@@ -31,6 +36,8 @@ namespace UnityEngine
 		}
 		public void Optimize() { }
 	}
+
+	public enum MeshTopology { Triangles, Lines, LineStrip }
 
 	public class MeshFilter : Component
 	{
@@ -109,13 +116,15 @@ namespace UnityEngine
 			}
 			return false;
 		}
-		// Pixels set one by one are kept (the picture's bytes are not re-encoded).
+		// Pixels set one by one wait until Apply uploads them; pixels holds what the texture shows (the picture's bytes are not re-encoded).
 		public Color[] pixels;
+		Color[] pending;
 		public void SetPixel(int x, int y, Color color)
 		{
-			if (pixels == null) pixels = new Color[width * height];
-			if (x >= 0 && x < width && y >= 0 && y < height) pixels[y * width + x] = color;
+			if (pending == null) pending = pixels == null ? new Color[width * height] : (Color[])pixels.Clone();
+			if (x >= 0 && x < width && y >= 0 && y < height) pending[y * width + x] = color;
 		}
+		public void Apply() { if (pending != null) pixels = pending; pending = null; }
 	}
 
 	public class AudioClip : Object
