@@ -106,6 +106,10 @@ public class GridOverlay : MonoBehaviour
 	{
 		for(int a=0;a<2;a++)
 		{
+			if(lineObjects[a].Count > 0)
+			{
+				Destroy(lineObjects[a][0].GetComponent<MeshFilter>().sharedMesh);
+			}
 			for(int i=0;i<lineObjects[a].Count;i++)
 			{
 				Destroy(lineObjects[a][i]);

@@ -12,9 +12,9 @@ public class HistoryButton : Button
 		base.Start();
 		
 		InitHistory();
-		UpdateButtonStyle();
 		
 		transform.localScale = Vector3.one * 0.7f;
+		UpdateButtonStyle();
 	
 		HistoryPanel.Instance.toolsSubmenu.StateChange += HandleHistoryPanelInstancetoolsSubmenuStateChange;
 		
