@@ -24,13 +24,13 @@ public static class WebRequest
 
     private static string ExecuteHeadRequest(IPEndPoint target, Uri uri)
     {
+        TcpClient tc = new TcpClient();
         try
         {
-            TcpClient tc = new TcpClient();
             tc.Connect(target);
             string request = string.Empty;
 
-            request += "HEAD " + uri.LocalPath + " HTTP/1.1\r\n";
+            request += "HEAD " + uri.PathAndQuery + " HTTP/1.1\r\n";
             request += "Host: " + uri.Host + "\r\n";
             request += "\r\n";
 
@@ -45,8 +45,9 @@ public static class WebRequest
                     byte[] resBytes = new byte[1024];
                     List<byte> bytesOfData = new List<byte>();
 
+                    // a HEAD answer is its headers alone: read up to the blank line that ends them
                     int size = 1024;
-                    while (size == 1024)
+                    while (size > 0 && Encoding.ASCII.GetString(bytesOfData.ToArray()).IndexOf("\r\n\r\n") < 0)
                     {
                         size = stream.Read(resBytes, 0, 1024);
                         bytesOfData.AddRange(new ArraySegment<byte>(resBytes, 0, size));
@@ -63,6 +64,10 @@ public static class WebRequest
         catch
         {
             return null;
+        }
+        finally
+        {
+            tc.Close();
         }
     }
 
@@ -96,12 +101,15 @@ public static class WebRequest
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
                 Dns.BeginGetHostAddresses(uri.Host, new AsyncCallback(DnsResponse), new object[] { nameResolved, url });
+                return;
             }
         }
         catch
         {
 
         }
+        if (nameResolved != null)
+            nameResolved(null, url);
     }
 
     private static void DnsResponse(IAsyncResult result)
@@ -109,17 +117,19 @@ public static class WebRequest
         object[] parameters = (object[])result.AsyncState;
         DnsNameResolvedCallback nameResolved = (DnsNameResolvedCallback)parameters[0];
         string url = (string)parameters[1];
+        IPEndPoint endpoint = null;
 
         try
         {
             IPAddress[] hostAddresses = Dns.EndGetHostAddresses(result);
+            endpoint = new IPEndPoint(hostAddresses[0], new Uri(url).Port);
 
             if (nameResolved != null)
-                nameResolved(new IPEndPoint(hostAddresses[0], new Uri(url).Port), url);
+                nameResolved(endpoint, url);
         }
         catch
         {
-            if (nameResolved != null)
+            if (endpoint == null && nameResolved != null)
                 nameResolved(null, url);
         }
     }
@@ -137,18 +147,37 @@ public static class WebRequest
             if (response != null)
             {
                 string statusCode = ExtractResponseCode(response);
-                callbacks[originalUrl](statusCode == "200");
-                callbacks.Remove(originalUrl);
+                TakeCallback(originalUrl)(statusCode == "200");
                 return;
             }
         }
-        callbacks[originalUrl](false);
-        callbacks.Remove(originalUrl);
+        TakeCallback(originalUrl)(false);
     }
 
+    // Takes out the callbacks that wait for the url's answer.
+    private static FileExistsOnServerCallback TakeCallback(string url)
+    {
+        lock (callbacks)
+        {
+            FileExistsOnServerCallback callback = callbacks[url];
+            callbacks.Remove(url);
+            return callback;
+        }
+    }
+
+    // A check of an address that is already being checked waits for that check's answer.
     public static void BeginFileExistsOnServer(string url, FileExistsOnServerCallback existCallback)
     {
-        callbacks[url] = existCallback;
+        lock (callbacks)
+        {
+            FileExistsOnServerCallback waiting;
+            if (callbacks.TryGetValue(url, out waiting))
+            {
+                callbacks[url] = waiting + existCallback;
+                return;
+            }
+            callbacks[url] = existCallback;
+        }
         BeginMakeHeadRequest(url);
     }
 

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -23,6 +26,34 @@ public class MapStoreTests
 			Assert.True(answered.WaitOne(5000));
 			Assert.True(exists);
 		}
+	}
+
+	// Every asynchronous check answers: an invalid address or no network as missing, two checks of one address each.
+	[Fact]
+	public void WebRequestAnswersEveryExistenceCheck()
+	{
+		List<string> answers = new List<string>();
+		WebRequest.BeginFileExistsOnServer("no address", result => answers.Add("invalid " + result));
+		Application.internetReachability = NetworkReachability.NotReachable;
+		WebRequest.BeginFileExistsOnServer("http://127.0.0.1/x.jpg", result => answers.Add("offline " + result));
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		// a server that answers the first check once the second is asked
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/x.jpg";
+		Thread first = new Thread(() => WebRequest.BeginFileExistsOnServer(url, result => answers.Add("first " + result)));
+		first.Start();
+		using (TcpClient asked = server.AcceptTcpClient()) {
+			Thread second = new Thread(() => WebRequest.BeginFileExistsOnServer(url, result => answers.Add("second " + result)));
+			second.Start();
+			second.Join(5000);
+			byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\n\r\n");
+			asked.GetStream().Write(ok, 0, ok.Length);
+			first.Join(5000);
+		}
+		server.Stop();
+		Assert.Equal(new[] { "invalid False", "offline False", "first True", "second True" }, answers);
 	}
 
 	// A tap on a list's element, as it stands.
@@ -286,7 +317,7 @@ public class MapStoreTests
 		Assert.Equal(4, opened.Count);
 		Assert.StartsWith("https://www.facebook.com/sharer/sharer.php?u=http%3A%2F%2Fwww.product-site.example", opened[0]);
 		Assert.StartsWith("https://twitter.com/intent/tweet?text=", opened[1]);
-		Assert.StartsWith("mailto:?subject=GamePlan&body=", opened[2]);
+		Assert.StartsWith("mailto:?subject=GamePlan&body=Planning%20our%20next%20game", opened[2]);
 		Assert.Equal("http://www.product-site.example", opened[3]);
 	}
 
