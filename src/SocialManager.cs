@@ -37,6 +37,7 @@ public class SocialManager : MonoBehaviour
 
 	public void SendMail()
 	{
-		Application.OpenURL("mailto:?subject=" + WWW.EscapeURL(mailSubject) + "&body=" + WWW.EscapeURL(message + "\n" + url));
+		// mail links read a plus sign as itself, so spaces go as %20
+		Application.OpenURL("mailto:?subject=" + WWW.EscapeURL(mailSubject).Replace("+", "%20") + "&body=" + WWW.EscapeURL(message + "\n" + url).Replace("+", "%20"));
 	}
 }

@@ -81,7 +81,8 @@ namespace UnityEngine
 			}
 		}
 		public Texture2D textureNonReadable { get { return texture; } }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+		// As Unity's: a space becomes a plus sign.
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
 		public void Dispose() { }
 		// Lets tests and the host wait without a frame loop.
 		public bool Wait(int milliseconds) { return task.Wait(milliseconds); }
