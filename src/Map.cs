@@ -66,6 +66,9 @@ public class Map : MonoBehaviour
 			picture = new Texture2D((int)Config.SCREEN_WIDTH, (int)Config.SCREEN_HEIGHT);
 		}
 		picture.name = info.mapid;
+		if (Info != null) {
+			Destroy(renderer.material.mainTexture);
+		}
 		renderer.material.mainTexture = picture;
 		Size = new Vector2(picture.width, picture.height) * 0.1f;
 		GetComponent<MeshFilter>().sharedMesh = Util.PrepareMesh(picture.width, picture.height);

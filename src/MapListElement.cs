@@ -41,7 +41,7 @@ public class MapListElement : ListElement, IDeletable
 	{
 		StopAllCoroutines();
 		
-		if(isLoading)
+		if(isLoading && loadingThumb)
 		{
 			isLoading = false;
 		}
@@ -69,6 +69,7 @@ public class MapListElement : ListElement, IDeletable
 	}
 	
 	private static bool isLoading = false;
+	private bool loadingThumb = false;
 	private IEnumerator WaitForThumbLoad(MapInfo info)
 	{
 		if(info.thumbnail == null)
@@ -83,6 +84,7 @@ public class MapListElement : ListElement, IDeletable
 		}
 		
 		isLoading = true;
+		loadingThumb = true;
 		
 		WWW www = new WWW("file://" + Util.DataPath + info.thumbnail);
 		yield return www;
@@ -91,8 +93,10 @@ public class MapListElement : ListElement, IDeletable
 			Texture2D tex = www.textureNonReadable;
 			SetTexture(tex);
 		}
+		www.Dispose();
 		
 		isLoading = false;
+		loadingThumb = false;
 		
 		yield return null;
 	}
