@@ -275,6 +275,10 @@ public static partial class GameplanScene
 	// pref NAME: prints a saved setting.
 	static void ShowPref(List<string> words)
 	{
+		if (words.Count < 2) {
+			Console.WriteLine("usage: pref NAME");
+			return;
+		}
 		string name = words[1];
 		if (!PlayerPrefs.HasKey(name)) {
 			Console.WriteLine("pref " + name + ": not set");

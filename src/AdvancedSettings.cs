@@ -34,8 +34,9 @@ public class AdvancedSettings : MonoBehaviour {
 	void HandleColliderTouchUp (ObserverTouch touch) {
 		if (!isOn) {
 			Animate.Instance.ScaleTo(AnimationId.SettingsAdvancedOnScaleAnimation, container, Vector3.one, speed);
-			StartCoroutine(WaitAndEnable(1 / speed));
+			StartCoroutine("WaitAndEnable", 1 / speed);
 		}else{
+			StopCoroutine("WaitAndEnable");
 			Animate.Instance.Stop(AnimationId.SettingsAdvancedOnScaleAnimation);
 			Animate.Instance.ScaleTo(AnimationId.SettingsAdvancedOnScaleAnimation, container, scaleSmall, speed);
 			foreach (MeshRenderer mr in container.GetComponentsInChildren<MeshRenderer>()) {

@@ -111,9 +111,12 @@ public class Bubble : MonoBehaviour
 		float speed = (float)par[1];
 
 		isAnimating = true;
-		while((Size - to).sqrMagnitude > 0.3f)
+		while((BorderedSize - to).sqrMagnitude > 0.3f)
 		{
-			BorderedSize =  Vector2.Lerp(Size, to, Time.deltaTime * speed);
+			// a step of its own doesn't stop the animation as a size set from outside does
+			isAnimating = false;
+			BorderedSize =  Vector2.Lerp(BorderedSize, to, Time.deltaTime * speed);
+			isAnimating = true;
 			yield return null;
 		}
 		isAnimating = false;

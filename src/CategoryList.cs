@@ -273,6 +273,7 @@ public class CategoryList : MonoBehaviour {
             DeleteButton.Instance.ShowButton(touch.TouchCollider);
 
             HandleColTouchUp(touch);
+            return;
         }
 
         if (Time.time - touchTime < Config.ANDROID_TAP_TIME) {

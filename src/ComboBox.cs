@@ -30,9 +30,9 @@ public class ComboBox : Button
 		}
 		collider.animation2D.InitAnimationMesh ();	
 
-		state = PlayerPrefs.GetInt (prefName.ToString(), defaultValue) - stateOffset;
+		state = PlayerPrefs.GetInt (prefName.ToString(), defaultValue);
 		PlayerPrefs.SetInt(prefName.ToString(), state);
-		collider.animation2D.SetFrame (state);
+		collider.animation2D.SetFrame (stateOffset + state);
 	}
 
 	protected override void OnDestroy ()

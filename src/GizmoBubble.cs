@@ -129,10 +129,17 @@ public class GizmoBubble : Bubble
 		float gizmoHeight = (float)par[2];
 
 		isAnimating = true;
-		while((BorderedSize - to).sqrMagnitude > 0.3f || Mathf.Abs(gizmoHeight - GizmoHeight) > 0.2f)
+		bool clamped = false;
+		while((BorderedSize - to).sqrMagnitude > 0.3f || (!clamped && Mathf.Abs(gizmoHeight - GizmoHeight) > 0.2f))
 		{		
+			// a step of its own doesn't stop the animation as a size set from outside does
+			isAnimating = false;
 			BorderedSize =  Vector2.Lerp(BorderedSize, to, Time.deltaTime * speed);			
-			GizmoHeight = Mathf.Lerp(GizmoHeight, gizmoHeight, Time.deltaTime * speed);
+			float height = Mathf.Lerp(GizmoHeight, gizmoHeight, Time.deltaTime * speed);
+			GizmoHeight = height;
+			// a height beyond the frame's reach stays at its edge
+			clamped = GizmoHeight != height;
+			isAnimating = true;
 			yield return null;
 		}
 		isAnimating = false;		

@@ -136,7 +136,7 @@ public class InputBox : Button
 	}
 	void SavePref(string value)
 	{
-		if(!string.IsNullOrEmpty(prefName.ToString()))
+		if((int)prefName != 0)
 		{
 			PlayerPrefs.SetString(prefName.ToString(), value);
 		}

@@ -15,7 +15,7 @@ public class PortValidator : TextValidator
 			}
 			else
 			{
-				return lastVal.ToString();;
+				return lastVal != -1 ? lastVal.ToString() : string.Empty;
 			}
 		}
 		else

@@ -14,8 +14,7 @@ public class RoomValidator : TextValidator
 		{
 			if(!char.IsLetterOrDigit(inputText[i]) && !char.IsWhiteSpace(inputText[i]))
 			{
-				inputText = inputText.Remove(i, 1);
-				break;
+				inputText = inputText.Remove(i--, 1);
 			}
 		}
 		return inputText;

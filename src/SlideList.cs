@@ -387,7 +387,8 @@ public class SlideList : MonoBehaviour {
 		SlideBy(offset, false);
 
 		lastPosition = position;
-		speed = offset[(int)orientation] / (Time.time / lastTime);
+		// the distance a frame since the last move, which SlowDown slides on by each frame
+		speed = offset[(int)orientation] * Time.deltaTime / (Time.time - lastTime);
 		lastTime = Time.time;
 		
 		UpdateDecorSlider();

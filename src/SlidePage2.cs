@@ -193,6 +193,12 @@ public class SlidePage2 : MonoBehaviour
         renderer.enabled = false;
         ResetSegment(0);
         ResetSegment(2);
+        // every segment back where it stood before the portrait layout, at full size
+        for (int i = 0; basePosition != null && i < segments.Length; ++i)
+        {
+            ShowSegment(i, 0, false);
+        }
+        isMoved = false;
     }
 
     /// <summary>

@@ -23,8 +23,7 @@ public class TextValidator : MonoBehaviour
 			int ascii = text[i];
 			if(ascii < ASCII_min || ascii > ASCII_max)
 			{
-				text = text.Remove(i, 1);
-				break;
+				text = text.Remove(i--, 1);
 			}
 		}
 		return text;

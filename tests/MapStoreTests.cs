@@ -183,7 +183,10 @@ public class MapStoreTests
 			Install("Dunes");
 			Open(scene.localButton, scene.localCategories);
 			Choose(scene.localCategories, scene.localMaps, "Strategy", "Dunes");
+			int selected = 0;
+			scene.localMaps.ElementSelected += e => selected++;
 			Swipe(scene.localMaps.Elements[0]);
+			Assert.Equal(0, selected);
 			Touches.Tap(DeleteButton.Instance);
 			Assert.Equal("Canyon", Names(scene.localMaps));
 			Assert.False(File.Exists(Util.DataPath + "DUN-01.jpg"));
@@ -196,6 +199,42 @@ public class MapStoreTests
 			Assert.True(File.Exists(Util.DataPath + "HLP-01.jpg"));
 			Assert.Single(CategoryLoader.Instance.GetMaps("Help", true));
 		}
+	}
+
+	// In portrait the shop's lists slide (the categories out, the maps in); turned to landscape they stand side by side as before,
+	// and back in portrait the categories show again.
+	[Fact]
+	public void ShopListsStandAsBeforeWhenTheScreenTurnsToLandscape()
+	{
+		using (MapStoreProcess store = new MapStoreProcess()) {
+			StoreScene scene = new StoreScene();
+			Transform[] lists = { scene.categories.transform, scene.games.transform, scene.maps.transform };
+			Vector3[] before = System.Array.ConvertAll(lists, t => t.localPosition);
+			try {
+				Turn(768, 1024);
+				Open(scene.shopButton, scene.categories);
+				Tap(scene.categories, "Shooters");
+				Touches.Frames(20);
+				Assert.True(lists[0].localScale.x < 0.01f);
+				Turn(1024, 768);
+				for (int i = 0; i < lists.Length; i++) {
+					Assert.Equal(before[i], lists[i].localPosition);
+					Assert.Equal(Vector3.one, lists[i].localScale);
+				}
+				Turn(768, 1024);
+				Assert.Equal(before[0], lists[0].localPosition);
+				Assert.Equal(Vector3.one, lists[0].localScale);
+			} finally {
+				Turn(1024, 768);
+			}
+		}
+	}
+
+	static void Turn(int width, int height)
+	{
+		Screen.width = width;
+		Screen.height = height;
+		Touches.Frames(2);
 	}
 
 	static void Install(string game)

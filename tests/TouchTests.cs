@@ -210,6 +210,35 @@ public class TouchTests
 		box.SetState(2);
 		Assert.Equal(2, PlayerPrefs.GetInt("gridOverlay"));
 		Assert.Equal("state 0, state 1, state 2", Take());
+
+		// a box whose frames start at an offset shows its saved state there, and keeps it for the next start
+		PlayerPrefs.SetInt("showInLobby", 1);
+		ObserverCollider lobby = Control("lobby", null, new Vector3(0, 20, 0), 6, 3, 3);
+		ComboBox offsetBox = lobby.gameObject.AddComponent<ComboBox>();
+		offsetBox.prefName = PrefNamesInt.showInLobby;
+		offsetBox.stateCount = 2;
+		offsetBox.stateOffset = 1;
+		Activate();
+		Assert.Equal(2, lobby.animation2D.CurrentFrame);
+		Assert.Equal(1, PlayerPrefs.GetInt("showInLobby"));
+	}
+
+	[Fact]
+	public void BubblesScaleToTheirTargetSize()
+	{
+		Cameras();
+		Bubble bubble = MakeBubble<Bubble>("bubble", null);
+		GizmoBubble gizmoBubble = MakeBubble<GizmoBubble>("gizmo bubble", null);
+		gizmoBubble.gizmo = Quad("gizmo", gizmoBubble.transform);
+		Activate();
+		Vector2 target = new Vector2(20, 10);
+		bubble.ScaleTo(target, 8);
+		gizmoBubble.ScaleTo(target, 8);
+		Frames(60);
+		foreach (Bubble b in new Bubble[] { bubble, gizmoBubble }) {
+			Assert.False(b.IsAnimating);
+			Assert.True((b.BorderedSize - target).magnitude < 0.6f, b.name + " stopped at " + b.BorderedSize);
+		}
 	}
 
 	[Fact]

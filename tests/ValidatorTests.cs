@@ -12,7 +12,7 @@ public class ValidatorTests
 	}
 
 	[Fact]
-	public void TextValidatorDropsTheFirstCharacterOutsidePrintableAscii()
+	public void TextValidatorDropsCharactersOutsidePrintableAscii()
 	{
 		TextValidator v = Make<TextValidator>();
 		Assert.Equal("abc", v.ValidateInput("ab\u00e9c"));
