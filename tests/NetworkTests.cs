@@ -413,6 +413,12 @@ public class NetworkTests : IClassFixture<StandInServer>
 		Assert.Equal("state 1", opened.gameStates[0]);
 		Assert.Equal(1, opened.currentPlayerTurn);
 		Assert.Equal(EMakeMoveResult.Ok, opened.MakeMove("second move", "state 2", ben));
+		// a list as long as its byte keys go: 256 games
+		for (int i = 0; i < 256; i++) {
+			new MessageStartAsyncGame("many", new[] { ann }, ann, 2);
+		}
+		new MessageGetMyAsyncGameList(ann, true);
+		Net.Until(() => AsyncGames.instance.asyncGamesList.Count == 256);
 	}
 
 	[Fact]

@@ -169,7 +169,7 @@ namespace Photon.BaseMessages
             Hashtable list = (Hashtable)MessageBody[PhotonMessageParameterCodes.GameList];
             bool end = false;
             int i = 0;
-            while (!end)
+            while (!end && i <= byte.MaxValue)
             {
                 if (list.ContainsKey((byte)i))
                 {
