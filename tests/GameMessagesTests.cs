@@ -175,5 +175,7 @@ public class GameMessagesTests : IDisposable
 			new Photon.Razzia.MessageCallPass(1),
 			new Photon.Razzia.MessageCallThiefExchangeForTablesCard(1, 3),
 			new Photon.Razzia.MessageCallAuction(1, new[] { 1, 2 }));
+		Assert.Equal(3, Field(received[3], "color"));
+		Assert.Equal(new[] { 1, 2 }, Field(received[4], "colorArray"));
 	}
 }

@@ -19,5 +19,7 @@ namespace Photon.Razzia
 
         stackNumber = 155,
         checkId = 156,
+        color = 157,
+        colorArray = 158,
     }
 }

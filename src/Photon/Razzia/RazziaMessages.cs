@@ -143,9 +143,12 @@ namespace Photon.Razzia
 
     public class MessageCallThiefExchangeForTablesCard: RazziaMessage
     {
+        public int color;
+
         public MessageCallThiefExchangeForTablesCard(int playerId, int Color)
         {
             OriginPlayerID = playerId;
+            color = Color;
             messageType = MessageType.CallThiefExchangeForTablesCard;
             PackParametersToHashtable();
             Send();
@@ -162,11 +165,13 @@ namespace Photon.Razzia
         {
             MessageBody = new Hashtable();
             MessageBody.Add(PhotonMessageParameterCodes.PlayerId, OriginPlayerID);
+            MessageBody.Add(RazziaParameterCodes.Color, color);
         }
 
         public override void UnpackParametersToHashtable()
         {
             OriginPlayerID = (int)MessageBody[PhotonMessageParameterCodes.PlayerId];
+            color = (int)MessageBody[RazziaParameterCodes.Color];
         }
     }
 
@@ -176,6 +181,7 @@ namespace Photon.Razzia
         public MessageCallAuction(int playerId, int[] ColorArray)
         {
             OriginPlayerID = playerId;
+            colorArray = ColorArray;
             messageType = MessageType.CallAuction;
             PackParametersToHashtable();
             Send();
@@ -192,12 +198,13 @@ namespace Photon.Razzia
         {
             MessageBody = new Hashtable();
             MessageBody.Add(PhotonMessageParameterCodes.PlayerId, OriginPlayerID);
-            
+            MessageBody.Add(RazziaParameterCodes.ColorArray, colorArray);
         }
 
         public override void UnpackParametersToHashtable()
         {
             OriginPlayerID = (int)MessageBody[PhotonMessageParameterCodes.PlayerId];
+            colorArray = (int[])MessageBody[RazziaParameterCodes.ColorArray];
         }
     }
 }
