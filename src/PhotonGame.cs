@@ -48,6 +48,15 @@ public class PhotonGame : IGame
     public void UpdateRoom(RoomParameters room)
     {
         this.room = room;
+
+        hostName = room.GetStringParameter(RoomsParameters.hostName);
+        mapName = room.GetStringParameter(RoomsParameters.mapName);
+        gameName = room.GetStringParameter(RoomsParameters.gameName);
+
+        if (!int.TryParse(room.GetStringParameter(RoomsParameters.playerAmount), out playerCount))
+            playerCount = 0;
+        if (!int.TryParse(room.GetStringParameter(RoomsParameters.maxPlayers), out playerLimit))
+            playerLimit = 0;
     }
 
 

@@ -110,6 +110,9 @@ public class SessionTests : IDisposable
 		Assert.Equal("amy", beta.HostName);
 		Assert.Equal("R-BETA", beta.GameName);
 		Assert.Equal(4, beta.PlayersMax);
+		PhotonGame game = (PhotonGame)beta.Game;
+		game.UpdateRoom(new RoomParameters(Net.H(55, "bea", 54, "M-sea", 53, "SEA", 0, "3", 50, "6")));
+		Assert.Equal(new object[] { "bea", "M-sea", "SEA", 3, 6 }, new object[] { game.HostName, game.MapName, game.GameName, game.PlayersCount, game.PlayersLimit });
 		zed.Dispose();
 		Net.Until(() => Listed().Count == 1);
 	}
