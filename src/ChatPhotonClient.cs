@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using UnityEngine;
+using Hashtable = System.Collections.Hashtable;
 
 /// <summary>
 /// The client the game talks through: each message a byte code and a Hashtable body, sent to the others of the lobby or room,

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Photon.LoadBalancing;
 using UnityEngine;
+using Hashtable = System.Collections.Hashtable;
 
 /// <summary>
 /// The connection to the game's Photon server application: one lobby or room at a time, the actors in it and their names, and the lobby's room list.
@@ -109,6 +110,10 @@ public class PhotonClient : IPhotonPeerListener
             return;
         }
         Debug.Log("Photon: " + statusCode);
+        if (peer.PeerState == PeerStateValue.Connected)
+        {
+            return; // a warning or notice that the connection outlives
+        }
         RoomName = string.Empty;
         ActorNumbersInRoom = new int[0];
         actorNames = new string[0];
