@@ -19,7 +19,8 @@ public class GameListTest : MonoBehaviour
         inputTxt = GUILayout.TextField(inputTxt, GUILayout.Width(150));
         if (GUILayout.Button("ADD"))
         {
-            int count = int.Parse(inputTxt);
+            int count;
+            int.TryParse(inputTxt, out count);
             CreateGames(count);
         }
         GUILayout.EndHorizontal();

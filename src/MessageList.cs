@@ -153,7 +153,10 @@ public class MessageList : ScalingList
 					}
 					else
 					{
-						textsToDisplay.Add(newText);
+						if(!string.IsNullOrEmpty(newText))
+						{
+							textsToDisplay.Add(newText);
+						}
 						
 						newText = words[i];
 					}

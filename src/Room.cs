@@ -141,13 +141,14 @@ public class Room : BaseRoom
 
     public override void Update()
     {        
-        if (photonClient.ActorNumbersInRoom.Length != previousPlayersAmount)
+        bool playersChanged = photonClient.ActorNumbersInRoom.Length != previousPlayersAmount || !photonClient.ActorNumbersInRoom.SequenceEqual(playersID);
+        if (playersChanged)
         {
             playersID = photonClient.ActorNumbersInRoom;
             SetupPlayers();
         }
 
-        if (PlayerSlotsControllerGUI.instance != null && photonClient.ActorNumbersInRoom.Length != previousPlayersAmount)
+        if (PlayerSlotsControllerGUI.instance != null && playersChanged)
         {
             foreach (PlayerSlotGUI ps in PlayerSlotsControllerGUI.instance.playersSlotsList)
             {
