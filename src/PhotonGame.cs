@@ -15,18 +15,8 @@ public class PhotonGame : IGame
 
     public PhotonGame(RoomParameters room, string roomName)
     {
-        this.room = room;
         this.roomName = roomName;
-
-        hostName = room.GetStringParameter(RoomsParameters.hostName);
-        mapName = room.GetStringParameter(RoomsParameters.mapName);
-        gameName = room.GetStringParameter(RoomsParameters.gameName);
-
-        if (!int.TryParse(room.GetStringParameter(RoomsParameters.playerAmount), out playerCount))
-            playerCount = 0;
-        if (!int.TryParse(room.GetStringParameter(RoomsParameters.maxPlayers), out playerLimit))
-            playerLimit = 0;
-
+        UpdateRoom(room);
     }
 
     public PhotonGame(string roomName)
