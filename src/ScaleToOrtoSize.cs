@@ -15,23 +15,21 @@ public class ScaleToOrtoSize : MonoBehaviour {
 		float baseSize 		= 1.0f;
 		
 		//if we scale the width we have to use sceenWidth, if we scale the height we have to use screenHeight
-		float stupidValue = (int)screenAxis == (int)Axis.x ? (Config.SCREEN_WIDTH)  : (Config.SCREEN_HEIGHT);
+		float screenSize = screenAxis == Axis.x ? (Config.SCREEN_WIDTH)  : (Config.SCREEN_HEIGHT);
 		
 		//convert to wideScreenformat (fullHD, wide?), width is the factor, in normal format height is 1
-		float wideScreenConvert = (int)screenAxis == (int)Axis.x ? (Config.SCREEN_WIDTH / Config.SCREEN_HEIGHT) : 1.0f;
+		float wideScreenConvert = screenAxis == Axis.x ? (Config.SCREEN_WIDTH / Config.SCREEN_HEIGHT) : 1.0f;
 		
 		//width or height of orthocamera
 		float camAxisSize 	= GUICamera.Instance.camera.orthographicSize * 2.0f * wideScreenConvert;
 		
 		//absolute width or height of renderer bound related to screen (Screen depending)
-		float renderSize	= (stupidValue * (renderer.bounds.size[(int)screenAxis] / transform.localScale[(int)axis])) / (camAxisSize);
+		float renderSize	= (screenSize * (renderer.bounds.size[(int)screenAxis] / transform.localScale[(int)axis])) / (camAxisSize);
 			
 		
 		//if baseSize is bigger than render-camera and screen size apply scale
 		if(renderSize <= baseSize) {
-			float resultSize 		= baseSize / renderSize;
-			
-			scale[(int)axis]	= resultSize;
+			scale[(int)axis]	= baseSize / renderSize;
 		}
 		else {
 			scale[(int)axis]	= 1.0f;
