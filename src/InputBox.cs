@@ -93,7 +93,7 @@ public class InputBox : Button
 	public void UpdateValue()
 	{
 		string prefValue = PlayerPrefs.GetString(prefName.ToString());
-		if((int)prefName != 0)
+		if(prefName != PrefNames.empty)
 		{
 			textMesh.Text = prefValue;
 		}
@@ -136,7 +136,7 @@ public class InputBox : Button
 	}
 	void SavePref(string value)
 	{
-		if((int)prefName != 0)
+		if(prefName != PrefNames.empty)
 		{
 			PlayerPrefs.SetString(prefName.ToString(), value);
 		}
