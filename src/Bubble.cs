@@ -104,11 +104,11 @@ public class Bubble : MonoBehaviour
 		}
 		StartCoroutine("LerpSize", new object[]{ size, speed});
 	}
-	protected virtual IEnumerator LerpSize(object obj)
+	protected virtual IEnumerator LerpSize(object parameter)
 	{	
-		object[] par = obj as object[];
-		Vector2 to = (Vector2)par[0];
-		float speed = (float)par[1];
+		object[] parameters = parameter as object[];
+		Vector2 to = (Vector2)parameters[0];
+		float speed = (float)parameters[1];
 
 		isAnimating = true;
 		while((BorderedSize - to).sqrMagnitude > 0.3f)

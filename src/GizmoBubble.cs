@@ -121,12 +121,12 @@ public class GizmoBubble : Bubble
 	{
 		ScaleTo(size, speed, GizmoHeight);
 	}
-	protected override IEnumerator LerpSize(object obj)
+	protected override IEnumerator LerpSize(object parameter)
 	{	
-		object[] par = obj as object[];
-		Vector2 to = (Vector2)par[0];
-		float speed = (float)par[1];
-		float gizmoHeight = (float)par[2];
+		object[] parameters = parameter as object[];
+		Vector2 to = (Vector2)parameters[0];
+		float speed = (float)parameters[1];
+		float gizmoHeight = (float)parameters[2];
 
 		isAnimating = true;
 		bool clamped = false;
@@ -215,7 +215,7 @@ public class GizmoBubble : Bubble
 	}
 	private float ConnectedDimension()
 	{
-		if ((int)gizmoOrientation == 0)
+		if (gizmoOrientation == Orientation.Vertical)
 		{
 			return Width();
 		}
