@@ -226,13 +226,12 @@ public class DropDown : Button
 	}
     void UpdateBubble()
 	{
-        bubble.transform.position = SetBubblePosition();
+        bubble.transform.position = GetBubblePosition();
 		bubble.BorderedSize = bounds.size;
 	}
-    Vector3 SetBubblePosition()
+    Vector3 GetBubblePosition()
     {
-        Vector3 newPosition = ((bounds.center + Vector3.forward * (bounds.extents.z * 1.2f)));
-        return newPosition;
+        return bounds.center + Vector3.forward * (bounds.extents.z * 1.2f);
     }
 	public void RemoveElement(GameObject element)
 	{

@@ -164,7 +164,7 @@ public class Submenu : MonoBehaviour {
 
                 bubble.SetVisibility(true);
 
-                Vector3 bubblePos = SetBubblePosition();
+                Vector3 bubblePos = GetBubblePosition();
                 Vector3 contentPos = transform.localPosition;
 
                 bubblePos.x -= Config.SCREEN_WIDTH / 10;
@@ -185,7 +185,7 @@ public class Submenu : MonoBehaviour {
                 bubble.ScaleTo(bounds.size + margin * 2, 8, ButtonCollider.transform.position.y);
             }
 
-            StartCoroutine(MoveTo(AnimationId.SubmenuOnMoveBubbleAnimation, bubble.transform, SetBubblePosition(), animateSpeed * contentMultiplier, skipAnimations));
+            StartCoroutine(MoveTo(AnimationId.SubmenuOnMoveBubbleAnimation, bubble.transform, GetBubblePosition(), animateSpeed * contentMultiplier, skipAnimations));
         }
         else // Off menu
         {
@@ -257,7 +257,7 @@ public class Submenu : MonoBehaviour {
             FitToWindow(resetPosition);
             CalculateBounds();
             bubble.BorderedSize = bounds.size + margin * 2;
-            bubble.transform.position = SetBubblePosition();
+            bubble.transform.position = GetBubblePosition();
             bubble.GizmoHeight = ButtonCollider.transform.position.y;
 
             OnWindowResize();
@@ -268,10 +268,9 @@ public class Submenu : MonoBehaviour {
     /// Calculates bubble position from the submenu bounds
     /// </summary>
     /// <returns></returns>
-    private Vector3 SetBubblePosition()
+    private Vector3 GetBubblePosition()
     {
-        Vector3 pos = bounds.center + Vector3.forward * (bounds.size.z + 0.1f);
-        return pos;
+        return bounds.center + Vector3.forward * (bounds.size.z + 0.1f);
     }
 
     /// <summary>
