@@ -58,17 +58,17 @@ public class ScalingList: MonoBehaviour {
 		AddSizeModifierBounds();
 	}
 
-	private Bounds b;
+	private Bounds sizeModifierBounds;
 	private void AddSizeModifierBounds() {
-		b = new Bounds( bounds.center - Vector3.up * ( bounds.extents.y+ listSizeModifier / 2f ), new Vector3( bounds.size.x,  listSizeModifier, 0 ) );
-		bounds.Encapsulate( b );
+		sizeModifierBounds = new Bounds( bounds.center - Vector3.up * ( bounds.extents.y+ listSizeModifier / 2f ), new Vector3( bounds.size.x,  listSizeModifier, 0 ) );
+		bounds.Encapsulate( sizeModifierBounds );
 	}
 	
 	private void ChangeListSizeAndMoveHeadline( float value ) {
 		Vector3 oldSize = bounds.size;
-		Vector3 s = slideList.ColliderSize;
-		s.y = value;
-		slideList.ColliderSize = s;
+		Vector3 size = slideList.ColliderSize;
+		size.y = value;
+		slideList.ColliderSize = size;
 		
 		bounds = new Bounds( transform.position, new Vector3( slideList.ColliderSize.x, slideList.ColliderSize.y, 0.1f ) );
 
@@ -81,7 +81,7 @@ public class ScalingList: MonoBehaviour {
 	void OnDrawGizmos() {
 		Util.DrawBounds( bounds, Color.white );
 		Util.DrawBounds( additionBounds, Color.red );
-		Util.DrawBounds( b, Color.green );
+		Util.DrawBounds( sizeModifierBounds, Color.green );
 	}
 	
 	private void MoveHeadline() {
