@@ -725,9 +725,9 @@ public class SlideList : MonoBehaviour {
 		
 		if(gameObject) {
 			for(int i = 0; i < elements.Count; i++) {
-				GameObject obj = elements[i].gameObject;
+				GameObject element = elements[i].gameObject;
 				elements[i] = null;
-				DestroyImmediate(obj);
+				DestroyImmediate(element);
 			}
 			
 			ClearContainers();

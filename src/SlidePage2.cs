@@ -179,8 +179,8 @@ public class SlidePage2 : MonoBehaviour
         int layerOld = parent.gameObject.layer;
 
         //nastaveni Obsever Collideru
-        ObserverCollider[] collider = parent.GetComponentsInChildren<ObserverCollider>();
-        foreach (ObserverCollider elem in collider)
+        ObserverCollider[] colliders = parent.GetComponentsInChildren<ObserverCollider>();
+        foreach (ObserverCollider elem in colliders)
         {
             elem.enabled = state;
         }
