@@ -21,7 +21,7 @@ public class GridOverlay : MonoBehaviour
 
 	private ComboBox box;
 
-	private int[] charOffset = new int[]{(int)'A',(int)'0'};
+	private int[] charOffset = new int[]{'A','0'};
 
 	private List<GameObject>[] lineObjects = new List<GameObject>[2];
 	private List<SpriteText>[] letterObjects = new List<SpriteText>[2];
@@ -67,9 +67,9 @@ public class GridOverlay : MonoBehaviour
 		RecalculatePosition();
 	}
 	
-	private void HandleStateChanged(int obj)
+	private void HandleStateChanged(int state)
 	{
-		if((obj == 0 && lineParent.active) || (obj == 1 && !lineParent.active))
+		if((state == 0 && lineParent.active) || (state == 1 && !lineParent.active))
 		{
 			lineParent.SetActiveRecursively(!lineParent.active);
 			RecalculatePosition();
@@ -104,26 +104,26 @@ public class GridOverlay : MonoBehaviour
 	
 	private void DestroyGrid()
 	{
-		for(int a=0;a<2;a++)
+		for(int axis=0;axis<2;axis++)
 		{
-			if(lineObjects[a].Count > 0)
+			if(lineObjects[axis].Count > 0)
 			{
-				Destroy(lineObjects[a][0].GetComponent<MeshFilter>().sharedMesh);
+				Destroy(lineObjects[axis][0].GetComponent<MeshFilter>().sharedMesh);
 			}
-			for(int i=0;i<lineObjects[a].Count;i++)
+			for(int i=0;i<lineObjects[axis].Count;i++)
 			{
-				Destroy(lineObjects[a][i]);
+				Destroy(lineObjects[axis][i]);
 				
-				if(i<letterObjects[a].Count)
+				if(i<letterObjects[axis].Count)
 				{
-					Destroy(letterObjects[a][i].gameObject);
-					Destroy(letterObjects[a][i+letterObjects[a].Count/2-1].gameObject);
+					Destroy(letterObjects[axis][i].gameObject);
+					Destroy(letterObjects[axis][i+letterObjects[axis].Count/2-1].gameObject);
 					
 				}
 			}
 			
-			lineObjects[a].Clear();
-			letterObjects[a].Clear();
+			lineObjects[axis].Clear();
+			letterObjects[axis].Clear();
 		}
 	}
 	
@@ -137,27 +137,27 @@ public class GridOverlay : MonoBehaviour
 		
 		float scale = mainCamera.orthographicSize/gui.orthographicSize;
 		
-		for(int a=0;a<2;a++)
+		for(int axis=0;axis<2;axis++)
 		{
-			for(int i=0;i<lineObjects[a].Count;i++)
+			for(int i=0;i<lineObjects[axis].Count;i++)
 			{
-				Vector3 s = lineObjects[a][i].transform.localScale;
-				s[a] = scale;
-				lineObjects[a][i].transform.localScale = s;
+				Vector3 lineScale = lineObjects[axis][i].transform.localScale;
+				lineScale[axis] = scale;
+				lineObjects[axis][i].transform.localScale = lineScale;
 
 
-				if(i<letterObjects[a].Count)
+				if(i<letterObjects[axis].Count)
 				{
-					letterObjects[a][i].transform.localScale = Vector3.one*scale;	
-					letterObjects[a][i+letterObjects[a].Count/2 - 1].transform.localScale = Vector3.one*scale;	
+					letterObjects[axis][i].transform.localScale = Vector3.one*scale;	
+					letterObjects[axis][i+letterObjects[axis].Count/2 - 1].transform.localScale = Vector3.one*scale;	
 				}
 			}
 			
-			foreach(GameObject line in lineObjects[a])
+			foreach(GameObject line in lineObjects[axis])
 			{
-				Vector3 s = line.transform.localScale;
-				s[a] = scale;
-				line.transform.localScale = s;
+				Vector3 lineScale = line.transform.localScale;
+				lineScale[axis] = scale;
+				line.transform.localScale = lineScale;
 			}
 		}
 	}
@@ -228,7 +228,7 @@ public class GridOverlay : MonoBehaviour
 		lineOriginals[1] = CreateLine ((int) size.x * 10, lineWidth);
 		
 		
-		Vector2 rightUpCorner = new Vector2(-size.x/2, -size.y/2);
+		Vector2 bottomLeftCorner = new Vector2(-size.x/2, -size.y/2);
 		
 		Vector3[][] textOffst = new Vector3[2][];
 	
@@ -246,7 +246,7 @@ public class GridOverlay : MonoBehaviour
 				
 				Vector3 pos = Vector3.zero;
 				
-				pos[i] = rightUpCorner[i]+cellSize[i]*j;
+				pos[i] = bottomLeftCorner[i]+cellSize[i]*j;
 				
 				lineObjects[i].Add(newLine);
 				
@@ -259,10 +259,10 @@ public class GridOverlay : MonoBehaviour
 						SpriteText newText = Instantiate(textElement) as SpriteText;
 						newText.transform.parent = lineParent.transform;
 						
-						Vector3 text = textOffst[k][i];
-						text[i]+=cellSize[i]*j;
+						Vector3 textPosition = textOffst[k][i];
+						textPosition[i]+=cellSize[i]*j;
 						
-						newText.transform.localPosition = text;
+						newText.transform.localPosition = textPosition;
 						
 						if(i==0)
 						{
@@ -334,28 +334,28 @@ public class GridOverlay : MonoBehaviour
 		screenEdgeObj.PlaceObject();
 	}
 	
-	private void HandleDropDownStateChanged (Color obj)
+	private void HandleDropDownStateChanged (Color color)
 	{
-		SetColor(obj);
+		SetColor(color);
 	}
 
 	private GameObject CreateLine(int width, int height)
 	{
-		GameObject obj = new GameObject("line");
-		obj.transform.parent = lineParent.transform;
+		GameObject line = new GameObject("line");
+		line.transform.parent = lineParent.transform;
 		
-		MeshFilter meshFilter = obj.AddComponent(typeof(MeshFilter)) as MeshFilter;
-		MeshRenderer meshRenderer = obj.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
+		MeshFilter meshFilter = line.AddComponent(typeof(MeshFilter)) as MeshFilter;
+		MeshRenderer meshRenderer = line.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
 		
 		Mesh lineMesh = Util.PrepareMesh(width, height);
 		
 		meshFilter.sharedMesh = lineMesh;
 		
-		obj.renderer.sharedMaterial = pixelElement.renderer.sharedMaterial;
+		line.renderer.sharedMaterial = pixelElement.renderer.sharedMaterial;
 		Util.SetMeshColors(meshFilter.sharedMesh,color);
 		meshFilter.sharedMesh.uv = pixelElement.sharedMesh.uv;
 
-		return obj;
+		return line;
 
 	}
 
