@@ -118,13 +118,13 @@ public class IconTool : ToolBase
 
     private void AddEditObject(GameObject newIco)
     {
-        EditObject obj = newIco.AddComponent<EditObject>();
-        obj.IsEditable = toolManager.IsLocal;
-        obj.ObjectId = historyIndex + 1;
-        obj.Edit = GetEdit();
-        obj.RotateWithCompass = rotateWithCompass.Contains(currentObject.CurrentEvent);
-        obj.Init();
-        RegisterInHistory(obj);
+        EditObject editObject = newIco.AddComponent<EditObject>();
+        editObject.IsEditable = toolManager.IsLocal;
+        editObject.ObjectId = historyIndex + 1;
+        editObject.Edit = GetEdit();
+        editObject.RotateWithCompass = rotateWithCompass.Contains(currentObject.CurrentEvent);
+        editObject.Init();
+        RegisterInHistory(editObject);
     }
 
     // This function is called after receiving the network command to place an icon on the screen
@@ -139,21 +139,21 @@ public class IconTool : ToolBase
     {
         if (!iconModels.ContainsKey(eventId))
         {
-            Animation2D point = Instantiate(iconModel) as Animation2D;
-            point.transform.parent = ObjectParent.transform;
-            point.transform.localPosition = Vector3.zero;
+            Animation2D model = Instantiate(iconModel) as Animation2D;
+            model.transform.parent = ObjectParent.transform;
+            model.transform.localPosition = Vector3.zero;
 
-            point.InitAnimationMesh();
-            point.SetFrame(eventId, 0);
-            point.SetColor(Color);
-            iconModels[eventId] = point;
+            model.InitAnimationMesh();
+            model.SetFrame(eventId, 0);
+            model.SetColor(Color);
+            iconModels[eventId] = model;
         }
     }
    
-    private void RegisterInHistory(EditObject obj)
+    private void RegisterInHistory(EditObject editObject)
     {
-        icons.Add(obj);
-        obj.gameObject.SetActiveRecursively(isVisible);
+        icons.Add(editObject);
+        editObject.gameObject.SetActiveRecursively(isVisible);
         historyIndex++;
     }
 
