@@ -165,11 +165,11 @@ public class TextTool : ToolBase
     /// <summary>
     /// Registers the in history.
     /// </summary>
-    /// <param name="obj">Object.</param>
-    private void RegisterInHistory(EditObject obj)
+    /// <param name="editObject">Edit object.</param>
+    private void RegisterInHistory(EditObject editObject)
     {
-        this.textBubbles.Add(obj);
-        obj.gameObject.SetActiveRecursively(isVisible);
+        this.textBubbles.Add(editObject);
+        editObject.gameObject.SetActiveRecursively(isVisible);
         this.historyIndex++;
     }
 

@@ -599,10 +599,10 @@ public class WaypointTool : ToolBase
     /// <summary>
     /// Registers in history.
     /// </summary>
-    /// <param name="obj">Object.</param>
-    private void RegisterInHistory(EditObject obj)
+    /// <param name="editObject">Edit object.</param>
+    private void RegisterInHistory(EditObject editObject)
     {
-        this.waypoints.Add(obj);
+        this.waypoints.Add(editObject);
         this.historyIndex++;
     }
 
@@ -617,17 +617,17 @@ public class WaypointTool : ToolBase
         {
             for (int i = this.historyIndex + 1; i < this.waypoints.Count; i++)
             {
-                EditWaypoint obj = (EditWaypoint)this.waypoints[i];
-                if (obj.Line == this.currentLine && this.currentLine.DrawLimit < 1)
+                EditWaypoint waypoint = (EditWaypoint)this.waypoints[i];
+                if (waypoint.Line == this.currentLine && this.currentLine.DrawLimit < 1)
                 {
                     this.FinishLine();
                 }
 
-                if (obj.Line != null && obj.Line.DrawLimit < 1)
+                if (waypoint.Line != null && waypoint.Line.DrawLimit < 1)
                 {
-                    RenderLine.Instance.RemoveLine(obj.Line);
-                    this.lines.Remove(obj.Line);
-                    obj.Line = null;
+                    RenderLine.Instance.RemoveLine(waypoint.Line);
+                    this.lines.Remove(waypoint.Line);
+                    waypoint.Line = null;
                 }
 
                 Destroy(this.waypoints[i].gameObject);
