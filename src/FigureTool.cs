@@ -193,31 +193,31 @@ public class FigureTool : ToolBase {
 	}
 
 	private void AddEditObject(GameObject newAnchor) {
-		EditLine eo = newAnchor.AddComponent<EditLine>();
-		eo.IsEditable = toolManager.IsLocal;
-		eo.ObjectId = historyIndex+1;
-		eo.Edit = GetEdit();
-		eo.Line = currentLine;
-		eo.Edit = GetEdit();
-		newAnchor.transform.position = GetAnchorPosition((FigureLine)eo.Line);	
+		EditLine editLine = newAnchor.AddComponent<EditLine>();
+		editLine.IsEditable = toolManager.IsLocal;
+		editLine.ObjectId = historyIndex+1;
+		editLine.Edit = GetEdit();
+		editLine.Line = currentLine;
+		editLine.Edit = GetEdit();
+		newAnchor.transform.position = GetAnchorPosition((FigureLine)editLine.Line);	
 		newAnchor.SetActiveRecursively(true);
-		eo.Init();
+		editLine.Init();
         
-        RegisterInHistory(eo);
+        RegisterInHistory(editLine);
 	}
 	
 	private void OnDrawGizmos() {
 		Util.DrawRect(rect, Color.red);
 	}
 	
-	private Vector3 GetAnchorPosition(FigureLine obj) {
-	    Vector2 p = Map.Instance.transform.position;
-		Vector2 s = Map.Instance.Size;
+	private Vector3 GetAnchorPosition(FigureLine line) {
+	    Vector2 mapPosition = Map.Instance.transform.position;
+		Vector2 mapSize = Map.Instance.Size;
 		
-		rect = new Rect(p.x - s.x/2, p.y - s.y/2, s.x, s.y);
+		rect = new Rect(mapPosition.x - mapSize.x/2, mapPosition.y - mapSize.y/2, mapSize.x, mapSize.y);
 		
 		for(int i = 0; i < System.Enum.GetNames(typeof(FigureLine.AnchorPosition)).Length; i++) {
-			Vector3 pos = obj.GetAnchorPosition((FigureLine.AnchorPosition)i);
+			Vector3 pos = line.GetAnchorPosition((FigureLine.AnchorPosition)i);
 			if(rect.Contains(pos)) {
 				return pos;
 			}
@@ -231,8 +231,8 @@ public class FigureTool : ToolBase {
 		CreateFigure(true, true, position);
 	}	
 
-    private void RegisterInHistory(EditObject obj) { 
-        figures.Add(obj); 
+    private void RegisterInHistory(EditObject editObject) { 
+        figures.Add(editObject); 
         lines[figures.Count-1].IsDrawn = isVisible;
         historyIndex++;
     }
