@@ -219,13 +219,13 @@ public class LineToolGL : ToolBase {
 	/// </summary>
 	private void CreateAnchor()
 	{
-		GameObject obj = Instantiate(anchorModel) as GameObject;
-		obj.transform.parent = ObjectParent.transform;
-		Vector3 pts = currentLine.Points[0];
-		pts.z = Camera.main.transform.position.z + 1.0f;
-		obj.transform.position = pts;
-		obj.SetActiveRecursively(isVisible);
-		AddEditObject(obj);
+		GameObject anchor = Instantiate(anchorModel) as GameObject;
+		anchor.transform.parent = ObjectParent.transform;
+		Vector3 position = currentLine.Points[0];
+		position.z = Camera.main.transform.position.z + 1.0f;
+		anchor.transform.position = position;
+		anchor.SetActiveRecursively(isVisible);
+		AddEditObject(anchor);
 	}
 
 	/// <summary>
