@@ -13,7 +13,7 @@ public class History : MonoBehaviour
     public delegate void HistoryChangedHandler(HistoryDirection direction);
     public event HistoryChangedHandler HistoryChanged;
 
-    private Dictionary<ToolType, IHistorable> tools2 = new Dictionary<ToolType, IHistorable>();
+    private Dictionary<ToolType, IHistorable> toolsByType = new Dictionary<ToolType, IHistorable>();
     private List<IHistorable> tools = new List<IHistorable>();
     private List<int> actions = new List<int>();
     private int historyIndex = -1;
@@ -43,10 +43,10 @@ public class History : MonoBehaviour
             {
                 tools.Add(item as IHistorable);
                 (item as IHistorable).ActionDone += HandleActionDone;
-                ToolType t;
-                if (ToolManager.typeMap.TryGetValue(item.GetType(), out t))
+                ToolType type;
+                if (ToolManager.typeMap.TryGetValue(item.GetType(), out type))
                 {
-                    tools2[t] = item as IHistorable;
+                    toolsByType[type] = item as IHistorable;
                 }
             }
         }
