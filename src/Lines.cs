@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public static class Lines
 {
-    public static int state = 0;
-    public static int state2 = 0;
+    public static int straightCount = 0;
+    public static int curveCount = 0;
 
 	/// <summary>
 	/// Creates the curve.
@@ -30,12 +30,12 @@ public static class Lines
 
 		if (density == 0)
         {
-            state++;
+            straightCount++;
             return new List<Vector2> { start, control };
         }
         else
         {
-            state2++;
+            curveCount++;
         }
 
 		float t = 0.0f;
