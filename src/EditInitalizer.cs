@@ -25,7 +25,7 @@ public class EditInitalizer : MonoBehaviour
 		where T : ToolBase
 	{
 		GameObjectEdit edit = gameObject.AddComponent<GameObjectEdit>();
-		edit.toolBase = (T)GetComponent<T>();
+		edit.toolBase = GetComponent<T>();
 		edit.toolType = typeof(T);
 	}
 }
