@@ -94,9 +94,9 @@ public class IconToolMenuButton : IconToolButton
 		slider.gameObject.SetActiveRecursively(true);
 		foreach(ObserverCollider c in slider.GetComponentsInChildren<ObserverCollider>())
 		{
-			IconToolButton b = c.gameObject.AddComponent<IconToolButton>();
-			b.ToolButtonEnabled += HandleElementTouchUp;
-			b.ToolButtonDisabled += HandleElementDisabled;
+			IconToolButton button = c.gameObject.AddComponent<IconToolButton>();
+			button.ToolButtonEnabled += HandleElementTouchUp;
+			button.ToolButtonDisabled += HandleElementDisabled;
 			if(c.animation2D.CurrentEvent == anim.CurrentEvent)
 			{
 				currentTool = c;
