@@ -133,13 +133,13 @@ public class ToolManager : MonoBehaviour
 
     static ToolManager()
     {
-        Dictionary<Type, ToolType> d = new Dictionary<Type, ToolType>();
-        d.Add(typeof(LineToolGL), ToolType.Drawing);
-        d.Add(typeof(FigureTool), ToolType.Figure);
-        d.Add(typeof(IconTool), ToolType.Icon);
-        d.Add(typeof(TextTool), ToolType.Text);
-        d.Add(typeof(WaypointTool), ToolType.Waypoint);
-        typeMap = d;
+        Dictionary<Type, ToolType> map = new Dictionary<Type, ToolType>();
+        map.Add(typeof(LineToolGL), ToolType.Drawing);
+        map.Add(typeof(FigureTool), ToolType.Figure);
+        map.Add(typeof(IconTool), ToolType.Icon);
+        map.Add(typeof(TextTool), ToolType.Text);
+        map.Add(typeof(WaypointTool), ToolType.Waypoint);
+        typeMap = map;
     }
 
     #region Unity callbacks
