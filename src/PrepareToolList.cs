@@ -49,7 +49,7 @@ public class PrepareToolList : MonoBehaviour
 		
 		float screenFrustumRatio = Config.SCREEN_WIDTH / Config.SCREEN_HEIGHT;
 		
-		float achivedCS = GUICamera.Instance.camera.orthographicSize * 2;
+		float guiViewHeight = GUICamera.Instance.camera.orthographicSize * 2;
 	
 		
 		Vector3 listSize = slideList.ColliderSize;
@@ -57,12 +57,12 @@ public class PrepareToolList : MonoBehaviour
 		listSize.x = bigSize;
 		slideList.ColliderSize = listSize;
 		
-		if(slideList.ColliderSize.x > achivedCS * screenFrustumRatio - Menu.Instance.SidebarWidth - bubble.gizmo.renderer.bounds.size.x - submenu.margin.x)
+		if(slideList.ColliderSize.x > guiViewHeight * screenFrustumRatio - Menu.Instance.SidebarWidth - bubble.gizmo.renderer.bounds.size.x - submenu.margin.x)
 		{	
 				
 			
 			listSize = slideList.ColliderSize;
-			listSize.x = achivedCS * screenFrustumRatio - Menu.Instance.SidebarWidth - bubble.gizmo.renderer.bounds.size.x - (bubble.TileSize) * 2;
+			listSize.x = guiViewHeight * screenFrustumRatio - Menu.Instance.SidebarWidth - bubble.gizmo.renderer.bounds.size.x - (bubble.TileSize) * 2;
 			slideList.ColliderSize = listSize;
 			
 				
