@@ -198,20 +198,20 @@ public class CategoryLoader : MonoBehaviour
 	{
 		List<Entry> maps = new List<Entry>();
 		foreach (string line in text.Split('\n')) {
-			string[] f = line.TrimEnd('\r').Split('\t');
-			if (f[0] == "category") {
-				int rgb = int.Parse(f[2], NumberStyles.HexNumber);
-				colors[f[1]] = new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
-			} else if (f[0] == "map") {
+			string[] fields = line.TrimEnd('\r').Split('\t');
+			if (fields[0] == "category") {
+				int rgb = int.Parse(fields[2], NumberStyles.HexNumber);
+				colors[fields[1]] = new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
+			} else if (fields[0] == "map") {
 				Entry e = new Entry();
-				e.category = f[1];
-				e.game = f[2];
-				e.version = int.Parse(f[6]);
+				e.category = fields[1];
+				e.game = fields[2];
+				e.version = int.Parse(fields[6]);
 				e.info = new MapInfo();
-				e.info.mapid = f[3];
-				e.info.mapname = f[4];
-				e.info.credit = f[5];
-				e.info.thumbnail = thumbFolder + f[3] + "_thumb.png";
+				e.info.mapid = fields[3];
+				e.info.mapname = fields[4];
+				e.info.credit = fields[5];
+				e.info.thumbnail = thumbFolder + fields[3] + "_thumb.png";
 				maps.Add(e);
 			}
 		}
