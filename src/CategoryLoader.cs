@@ -75,11 +75,11 @@ public class CategoryLoader : MonoBehaviour
 	}
 
 	// The categories (Lists.Categories) or the games of the category NAME (Lists.Games). A shop list not yet downloaded
-	// gives null and starts the download; error is called when it ends, with null or the error.
-	public List<Category> GetCategoryList(string name, Lists type, bool isLocal, Action<string> error)
+	// gives null and starts the download; onLoaded is called when it ends, with null or the error.
+	public List<Category> GetCategoryList(string name, Lists type, bool isLocal, Action<string> onLoaded)
 	{
 		Dictionary<string, Color> colors;
-		List<Entry> maps = isLocal ? ReadInstalled(out colors) : GetShop(out colors, error);
+		List<Entry> maps = isLocal ? ReadInstalled(out colors) : GetShop(out colors, onLoaded);
 		if (maps == null) {
 			return null;
 		}
@@ -219,12 +219,12 @@ public class CategoryLoader : MonoBehaviour
 	}
 
 	// The shop maps not installed in their latest version (an older installed one is marked updated); null while downloading.
-	private List<Entry> GetShop(out Dictionary<string, Color> colors, Action<string> error)
+	private List<Entry> GetShop(out Dictionary<string, Color> colors, Action<string> onLoaded)
 	{
 		colors = shopColors;
 		if (shopMaps == null) {
-			if (error != null) {
-				loaded += error;
+			if (onLoaded != null) {
+				loaded += onLoaded;
 			}
 			if (loading == null) {
 				loading = StartCoroutine(DownloadShop());
