@@ -90,8 +90,7 @@ public class MapListElement : ListElement, IDeletable
 		yield return www;
 		if(www.error == null && gameObject)
 		{	
-			Texture2D tex = www.textureNonReadable;
-			SetTexture(tex);
+			SetTexture(www.textureNonReadable);
 		}
 		www.Dispose();
 		
