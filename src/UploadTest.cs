@@ -23,7 +23,7 @@ public class UploadTest : MonoBehaviour
 			}
 			else
 			{
-				Photon.Gameplan.MessageUniqueID mess = new Photon.Gameplan.MessageUniqueID();
+				new Photon.Gameplan.MessageUniqueID();
 			}
 		}
 	}
@@ -32,7 +32,7 @@ public class UploadTest : MonoBehaviour
 	{
 		NetworkController.instance.EventInLobbyRoomOn -= LobbyOn;
 		
-		Photon.Gameplan.MessageUniqueID mess = new Photon.Gameplan.MessageUniqueID();
+		new Photon.Gameplan.MessageUniqueID();
 	}
 
 	void HandleGamePlanMessagesClassesinstanceEventUniqueID (Photon.Gameplan.MessageUniqueID Message)
