@@ -75,11 +75,11 @@ public class CategoryLoader : MonoBehaviour
 	}
 
 	// The categories (Lists.Categories) or the games of the category NAME (Lists.Games). A shop list not yet downloaded
-	// gives null and starts the download; error is called when it ends, with null or the error.
-	public List<Category> GetCategoryList(string name, Lists type, bool isLocal, Action<string> error)
+	// gives null and starts the download; onLoaded is called when it ends, with null or the error.
+	public List<Category> GetCategoryList(string name, Lists type, bool isLocal, Action<string> onLoaded)
 	{
 		Dictionary<string, Color> colors;
-		List<Entry> maps = isLocal ? ReadInstalled(out colors) : GetShop(out colors, error);
+		List<Entry> maps = isLocal ? ReadInstalled(out colors) : GetShop(out colors, onLoaded);
 		if (maps == null) {
 			return null;
 		}
@@ -198,20 +198,20 @@ public class CategoryLoader : MonoBehaviour
 	{
 		List<Entry> maps = new List<Entry>();
 		foreach (string line in text.Split('\n')) {
-			string[] f = line.TrimEnd('\r').Split('\t');
-			if (f[0] == "category") {
-				int rgb = int.Parse(f[2], NumberStyles.HexNumber);
-				colors[f[1]] = new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
-			} else if (f[0] == "map") {
+			string[] fields = line.TrimEnd('\r').Split('\t');
+			if (fields[0] == "category") {
+				int rgb = int.Parse(fields[2], NumberStyles.HexNumber);
+				colors[fields[1]] = new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
+			} else if (fields[0] == "map") {
 				Entry e = new Entry();
-				e.category = f[1];
-				e.game = f[2];
-				e.version = int.Parse(f[6]);
+				e.category = fields[1];
+				e.game = fields[2];
+				e.version = int.Parse(fields[6]);
 				e.info = new MapInfo();
-				e.info.mapid = f[3];
-				e.info.mapname = f[4];
-				e.info.credit = f[5];
-				e.info.thumbnail = thumbFolder + f[3] + "_thumb.png";
+				e.info.mapid = fields[3];
+				e.info.mapname = fields[4];
+				e.info.credit = fields[5];
+				e.info.thumbnail = thumbFolder + fields[3] + "_thumb.png";
 				maps.Add(e);
 			}
 		}
@@ -219,12 +219,12 @@ public class CategoryLoader : MonoBehaviour
 	}
 
 	// The shop maps not installed in their latest version (an older installed one is marked updated); null while downloading.
-	private List<Entry> GetShop(out Dictionary<string, Color> colors, Action<string> error)
+	private List<Entry> GetShop(out Dictionary<string, Color> colors, Action<string> onLoaded)
 	{
 		colors = shopColors;
 		if (shopMaps == null) {
-			if (error != null) {
-				loaded += error;
+			if (onLoaded != null) {
+				loaded += onLoaded;
 			}
 			if (loading == null) {
 				loading = StartCoroutine(DownloadShop());
