@@ -43,9 +43,9 @@ namespace Photon.Chat
 		{
 			GUILayout.BeginArea(new Rect(5,35,chatWidnowSize.width-10,chatWidnowSize.height-40));//Txt box with chat log
 			scrollView=GUILayout.BeginScrollView(scrollView);//Сам лог чата
-			for(int iCec=0;iCec<messageList.Count;iCec++)//List of chat messages
+			for(int i=0;i<messageList.Count;i++)//List of chat messages
 			{		
-				GUILayout.Label(messageList[iCec].messageText);
+				GUILayout.Label(messageList[i].messageText);
 			}
 			GUILayout.EndScrollView();
 

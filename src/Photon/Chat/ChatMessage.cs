@@ -7,9 +7,9 @@ namespace Photon.Chat
 		public string messageText;
 		public float reciveTime;
 		
-		public ChatMessage(string MessageTime)
+		public ChatMessage(string MessageText)
 		{
-			messageText=MessageTime;
+			messageText=MessageText;
 			reciveTime=Time.time;
 		}
 
