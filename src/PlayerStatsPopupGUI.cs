@@ -37,12 +37,12 @@ public class PlayerStatsPopupGUI : MonoBehaviour {
             FriendsDisplay.Initialize(Message.playerInfo.FriendsNames);
 
             /* Player ranking */
-            Globalanking.Text = string.Empty + (int)Message.playerInfo.PlayerGlobalRating;
-            Ranking2Players.Text = string.Empty + (int)Message.playerInfo.Player2;
-            Ranking3Players.Text = string.Empty + (int)Message.playerInfo.Player3;
-            Ranking4Players.Text = string.Empty + (int)Message.playerInfo.Player4;
-            Ranking5Players.Text = string.Empty + (int)Message.playerInfo.Player5;
-            Ranking6Players.Text = string.Empty + (int)Message.playerInfo.Player6;
+            Globalanking.Text = string.Empty + Message.playerInfo.PlayerGlobalRating;
+            Ranking2Players.Text = string.Empty + Message.playerInfo.Player2;
+            Ranking3Players.Text = string.Empty + Message.playerInfo.Player3;
+            Ranking4Players.Text = string.Empty + Message.playerInfo.Player4;
+            Ranking5Players.Text = string.Empty + Message.playerInfo.Player5;
+            Ranking6Players.Text = string.Empty + Message.playerInfo.Player6;
         }
     }
 
