@@ -12,11 +12,11 @@ public class PlayerInfo
     public string[] FriendsNames;
 
     public int PlayerGlobalRating;
-    public int Player2;
-    public int Player3;
-    public int Player4;
-    public int Player5;
-    public int Player6;
+    public int Ranking2Players;
+    public int Ranking3Players;
+    public int Ranking4Players;
+    public int Ranking5Players;
+    public int Ranking6Players;
 
     public PlayerInfo(Hashtable PlayerData)
     {
@@ -25,10 +25,10 @@ public class PlayerInfo
         playerDisplayName = (string)PlayerData[(byte)PlayerParameterType.playerDisplayName];
         FriendsNames = (string[])PlayerData[(byte)PlayerParameterType.friends];
         PlayerGlobalRating = (int)PlayerData[(byte)PlayerParameterType.rankingGlobal];
-        Player2 = (int)PlayerData[(byte)PlayerParameterType.ranking2];
-        Player3 = (int)PlayerData[(byte)PlayerParameterType.ranking3];
-        Player4 = (int)PlayerData[(byte)PlayerParameterType.ranking4];
-        Player5 = (int)PlayerData[(byte)PlayerParameterType.ranking5];
-        Player6 = (int)PlayerData[(byte)PlayerParameterType.ranking6];
+        Ranking2Players = (int)PlayerData[(byte)PlayerParameterType.ranking2];
+        Ranking3Players = (int)PlayerData[(byte)PlayerParameterType.ranking3];
+        Ranking4Players = (int)PlayerData[(byte)PlayerParameterType.ranking4];
+        Ranking5Players = (int)PlayerData[(byte)PlayerParameterType.ranking5];
+        Ranking6Players = (int)PlayerData[(byte)PlayerParameterType.ranking6];
     }
 }

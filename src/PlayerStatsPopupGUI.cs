@@ -38,11 +38,11 @@ public class PlayerStatsPopupGUI : MonoBehaviour {
 
             /* Player ranking */
             Globalanking.Text = string.Empty + Message.playerInfo.PlayerGlobalRating;
-            Ranking2Players.Text = string.Empty + Message.playerInfo.Player2;
-            Ranking3Players.Text = string.Empty + Message.playerInfo.Player3;
-            Ranking4Players.Text = string.Empty + Message.playerInfo.Player4;
-            Ranking5Players.Text = string.Empty + Message.playerInfo.Player5;
-            Ranking6Players.Text = string.Empty + Message.playerInfo.Player6;
+            Ranking2Players.Text = string.Empty + Message.playerInfo.Ranking2Players;
+            Ranking3Players.Text = string.Empty + Message.playerInfo.Ranking3Players;
+            Ranking4Players.Text = string.Empty + Message.playerInfo.Ranking4Players;
+            Ranking5Players.Text = string.Empty + Message.playerInfo.Ranking5Players;
+            Ranking6Players.Text = string.Empty + Message.playerInfo.Ranking6Players;
         }
     }
 
