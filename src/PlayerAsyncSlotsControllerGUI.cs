@@ -99,7 +99,7 @@ public class PlayerAsyncSlotsControllerGUI : MonoBehaviour {
 
         int maxSlots = Mathf.Max(PlayersNames.Count, PlayersAmount.PlayersAmount);
 
-        new MessageStartAsyncGame(gameName, tempPlayerNames, hostName, Convert.ToInt32(maxSlots));
+        new MessageStartAsyncGame(gameName, tempPlayerNames, hostName, maxSlots);
 
         BaseMenuGUI.instance.menuState = MenuGUIState.GameLobby;
 

@@ -76,8 +76,8 @@ public class PlayerSlotGUI : MonoBehaviour {
             slot.slotState = (SlotState)((int)slot.slotState % (System.Enum.GetNames(typeof(SlotState)).Length - 1) + 1);
 
             var parameters = new Dictionary<RoomsParameters, string>();
-            parameters.Add(slot.MyEnumValue, Convert.ToString((int)slot.slotState + string.Empty));
-            parameters.Add(RoomsParameters.maxPlayers, Convert.ToString(NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty));
+            parameters.Add(slot.MyEnumValue, (int)slot.slotState + string.Empty);
+            parameters.Add(RoomsParameters.maxPlayers, NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty);
 
             NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);
         }
@@ -103,13 +103,13 @@ public class PlayerSlotGUI : MonoBehaviour {
             Debug.Log("ok");
             if (slot.SlotPlayer.parameters.GetIntParameter(PlayerParameter.ready) == 0) {
                 var parameters = new Dictionary<PlayerParameter, string>();
-                parameters.Add(PlayerParameter.ready, Convert.ToString(1 + string.Empty));
+                parameters.Add(PlayerParameter.ready, 1 + string.Empty);
 
                 slot.SlotPlayer.parameters.UpdateParametersAndBroadcast(parameters);
             }
             else {
                 var parameters = new Dictionary<PlayerParameter, string>();
-                parameters.Add(PlayerParameter.ready, Convert.ToString(0 + string.Empty));
+                parameters.Add(PlayerParameter.ready, 0 + string.Empty);
 
                 slot.SlotPlayer.parameters.UpdateParametersAndBroadcast(parameters);
             }
@@ -245,7 +245,7 @@ public class PlayerSlotGUI : MonoBehaviour {
 
                             playerName = slot.SlotPlayer.playerDisplayName + " HOST";
 
-                            SetPlayerColor(Convert.ToInt32(slot.SlotPlayer.parameters.GetIntParameter(PlayerParameter.color)));
+                            SetPlayerColor(slot.SlotPlayer.parameters.GetIntParameter(PlayerParameter.color));
 
                         } else {
                             playerName = string.Empty;
@@ -262,7 +262,7 @@ public class PlayerSlotGUI : MonoBehaviour {
 
                             playerName = slot.SlotPlayer.playerDisplayName;
 
-                            SetPlayerColor(Convert.ToInt32(slot.SlotPlayer.parameters.GetIntParameter(PlayerParameter.color)));
+                            SetPlayerColor(slot.SlotPlayer.parameters.GetIntParameter(PlayerParameter.color));
 
 
                         } else {

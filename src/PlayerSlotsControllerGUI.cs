@@ -33,8 +33,8 @@ public class PlayerSlotsControllerGUI : MonoBehaviour {
         roomSlot.slotState = state;
 
         var parameters = new Dictionary<RoomsParameters, string>();
-        parameters.Add(roomSlot.MyEnumValue, Convert.ToString((int)roomSlot.slotState + string.Empty));
-        parameters.Add(RoomsParameters.maxPlayers, Convert.ToString(NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty));
+        parameters.Add(roomSlot.MyEnumValue, (int)roomSlot.slotState + string.Empty);
+        parameters.Add(RoomsParameters.maxPlayers, NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty);
 
         NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);
 
