@@ -27,9 +27,7 @@ public class PlayerSlotsControllerGUI : MonoBehaviour {
 
     public void ChangeSlotState(PlayerSlotGUI playerSlot, SlotState state) {
 
-        PlayerSlotGUI slot = playerSlot;
-
-        RoomSlot roomSlot = NetworkController.instance.Room.slots[slot.slotID];
+        RoomSlot roomSlot = NetworkController.instance.Room.slots[playerSlot.slotID];
         roomSlot.slotState = state;
 
         var parameters = new Dictionary<RoomsParameters, string>();
@@ -38,7 +36,7 @@ public class PlayerSlotsControllerGUI : MonoBehaviour {
 
         NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);
 
-        slot.UpdateSlotState();
+        playerSlot.UpdateSlotState();
     }
 
     /// <summary>
@@ -64,19 +62,19 @@ public class PlayerSlotsControllerGUI : MonoBehaviour {
 
         if (NetworkController.instance.Room.IsPlayerIDHost(NetworkController.instance.MyPlayer.playerID)) {
 
-            bool returnVal = true;
+            bool allReady = true;
 
-            foreach (KeyValuePair<int, NetworkPlayer> i in NetworkController.instance.Room.players) {
-                if (i.Value.playerID != NetworkController.instance.MyPlayer.playerID) {
-                    if (i.Value.parameters.GetIntParameter(PlayerParameter.ready) == 0) {
-                        returnVal = false;
+            foreach (KeyValuePair<int, NetworkPlayer> player in NetworkController.instance.Room.players) {
+                if (player.Value.playerID != NetworkController.instance.MyPlayer.playerID) {
+                    if (player.Value.parameters.GetIntParameter(PlayerParameter.ready) == 0) {
+                        allReady = false;
                     }
                 }
             }
 
-            Debug.Log(returnVal);
+            Debug.Log(allReady);
 
-            return returnVal;
+            return allReady;
         }
 
         return false;
