@@ -614,7 +614,7 @@ public class BaseMenuGUI : MonoBehaviour
                         {
                             slot.slotState = (SlotState)(((int)slot.slotState + 1) % Enum.GetNames(typeof(SlotState)).Length);
                             Dictionary<RoomsParameters, string> parameters = new Dictionary<RoomsParameters, string>();
-                            parameters.Add(slot.MyEnumValue, (int)slot.slotState + string.Empty);
+                            parameters.Add(slot.StateParameter, (int)slot.slotState + string.Empty);
                             parameters.Add(RoomsParameters.maxPlayers, NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty);
                             NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);
                         }
@@ -626,7 +626,7 @@ public class BaseMenuGUI : MonoBehaviour
                         {
                             slot.slotState = (SlotState)(((int)slot.slotState + 1) % Enum.GetNames(typeof(SlotState)).Length);
                             Dictionary<RoomsParameters, string> parameters = new Dictionary<RoomsParameters, string>();
-                            parameters.Add(slot.MyEnumValue, (int)slot.slotState + string.Empty);
+                            parameters.Add(slot.StateParameter, (int)slot.slotState + string.Empty);
                             parameters.Add(RoomsParameters.maxPlayers, NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty);
                             NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);
                         }
@@ -638,7 +638,7 @@ public class BaseMenuGUI : MonoBehaviour
                     {
                         slot.slotState = (SlotState)(((int)slot.slotState + 1) % Enum.GetNames(typeof(SlotState)).Length);
                         Dictionary<RoomsParameters, string> parameters = new Dictionary<RoomsParameters, string>();
-                        parameters.Add(slot.MyEnumValue, (int)slot.slotState + string.Empty);
+                        parameters.Add(slot.StateParameter, (int)slot.slotState + string.Empty);
                         parameters.Add(RoomsParameters.maxPlayers, NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty);
                         NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);
                     }

@@ -76,7 +76,7 @@ public class PlayerSlotGUI : MonoBehaviour {
             slot.slotState = (SlotState)((int)slot.slotState % (System.Enum.GetNames(typeof(SlotState)).Length - 1) + 1);
 
             var parameters = new Dictionary<RoomsParameters, string>();
-            parameters.Add(slot.MyEnumValue, (int)slot.slotState + string.Empty);
+            parameters.Add(slot.StateParameter, (int)slot.slotState + string.Empty);
             parameters.Add(RoomsParameters.maxPlayers, NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty);
 
             NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);

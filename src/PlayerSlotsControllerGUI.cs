@@ -31,7 +31,7 @@ public class PlayerSlotsControllerGUI : MonoBehaviour {
         roomSlot.slotState = state;
 
         var parameters = new Dictionary<RoomsParameters, string>();
-        parameters.Add(roomSlot.MyEnumValue, (int)roomSlot.slotState + string.Empty);
+        parameters.Add(roomSlot.StateParameter, (int)roomSlot.slotState + string.Empty);
         parameters.Add(RoomsParameters.maxPlayers, NetworkController.instance.Room.GetOpenSlotsAmount() + string.Empty);
 
         NetworkController.instance.Room.roomParameters.UpdateParametersAndBroadcast(parameters);

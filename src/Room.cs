@@ -50,9 +50,9 @@ public class Room : BaseRoom
         {
             for (int i = 0; i < MaxPlayers; i++)
             {
-                if (roomParameters.GetStringParameter(slots[i].MyEnumValue) != "-")
+                if (roomParameters.GetStringParameter(slots[i].StateParameter) != "-")
                 {
-                    slots[i].slotState = (SlotState)Convert.ToInt32(roomParameters.GetStringParameter(slots[i].MyEnumValue));
+                    slots[i].slotState = (SlotState)Convert.ToInt32(roomParameters.GetStringParameter(slots[i].StateParameter));
                 }
             }
         }

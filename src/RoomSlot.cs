@@ -4,7 +4,7 @@ public class RoomSlot
 {
     int slotID;
     Room myRoom;
-    public RoomsParameters MyEnumValue;
+    public RoomsParameters StateParameter;
 
     SlotState SlotState;
 
@@ -12,7 +12,7 @@ public class RoomSlot
     {
         slotID = SlotID;
         myRoom = MyRoom;
-        MyEnumValue = (RoomsParameters)(SlotID + 2);
+        StateParameter = (RoomsParameters)(SlotID + 2);
     }
 
     public SlotState slotState
