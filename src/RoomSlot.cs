@@ -6,25 +6,25 @@ public class RoomSlot
     Room myRoom;
     public RoomsParameters StateParameter;
 
-    SlotState SlotState;
+    SlotState state;
 
     public RoomSlot(int SlotID, Room MyRoom)
     {
         slotID = SlotID;
         myRoom = MyRoom;
-        StateParameter = (RoomsParameters)(SlotID + 2);
+        StateParameter = RoomsParameters.slot1State + SlotID;
     }
 
     public SlotState slotState
     {
         get
         {
-            return this.SlotState;
+            return this.state;
         }
 
         set
         {
-            this.SlotState = value;
+            this.state = value;
             if (PlayerSlotsControllerGUI.instance != null)  PlayerSlotsControllerGUI.instance.SetupSlotsStates(slotID);
         }
     }
@@ -56,7 +56,7 @@ public class RoomSlot
         get
         {
             int Result = 0;
-            foreach (RoomSlot Slot in myRoom.slots) if (Slot.SlotState == SlotState.open) Result++;
+            foreach (RoomSlot Slot in myRoom.slots) if (Slot.state == SlotState.open) Result++;
             return Result;
         }
     }
@@ -67,7 +67,7 @@ public class RoomSlot
             int Result = slotID;
             for (int i = 0; i < slotID; i++)
             {
-                if (myRoom.slots[i].SlotState != SlotState.open) Result--;
+                if (myRoom.slots[i].state != SlotState.open) Result--;
             }
             return Result;
         }
