@@ -52,7 +52,7 @@ public class BaseMenuGUI : MonoBehaviour
 
     private string gameID = "0";
 
-    private string myName2 = "test";
+    private string movePlayerName = "test";
 
     private string saveName = "test name";
 
@@ -62,7 +62,7 @@ public class BaseMenuGUI : MonoBehaviour
 
     private string playerName = string.Empty;
 
-    private string playerName2 = string.Empty;
+    private string friendName = string.Empty;
 
     private string description = "game description";
 
@@ -299,7 +299,7 @@ public class BaseMenuGUI : MonoBehaviour
         int id;
         if (GUILayout.Button("make move") && int.TryParse(gameID, out id))
         {
-            EMakeMoveResult Result = AsyncGames.instance.MakeMove(id, newMove, newState, myName2);
+            EMakeMoveResult Result = AsyncGames.instance.MakeMove(id, newMove, newState, movePlayerName);
             switch (Result)
             {
                 case EMakeMoveResult.Ok:
@@ -326,7 +326,7 @@ public class BaseMenuGUI : MonoBehaviour
         newState = GUILayout.TextArea(newState);
 
         GUILayout.Label("new move: ");
-        myName2 = GUILayout.TextArea(myName2);
+        movePlayerName = GUILayout.TextArea(movePlayerName);
 
         GUILayout.EndVertical();
         GUILayout.EndHorizontal();
@@ -368,10 +368,10 @@ public class BaseMenuGUI : MonoBehaviour
         }
 
         GUILayout.Label("friend to add: ");
-        playerName2 = GUILayout.TextArea(playerName2);
+        friendName = GUILayout.TextArea(friendName);
         if (GUILayout.Button("Add friend"))
         {
-            new MessageAddFriend(playerName, playerName2);
+            new MessageAddFriend(playerName, friendName);
         }
         if (GUILayout.Button("Back"))
         {
@@ -601,8 +601,7 @@ public class BaseMenuGUI : MonoBehaviour
             if (slot.slotState == SlotState.open && id == 0)
             {
                 GUILayout.Box(slot.SlotPlayer.playerDisplayName + " HOST", GUILayout.MinHeight(ButtonsSize.y));
-                Color c = slot.SlotPlayer.PlayerColor;
-                GUILayout.Box(c.ToString());
+                GUILayout.Box(slot.SlotPlayer.PlayerColor.ToString());
             }
             else
             {
@@ -711,19 +710,19 @@ public class BaseMenuGUI : MonoBehaviour
         displayName = GUILayout.TextArea(displayName);
         GUILayout.EndHorizontal();
 
-        string taken_Fields = string.Empty;
+        string registerErrors = string.Empty;
         if (email != repeatEmail)
         {
-            taken_Fields += "email and repeated email don't match\n";
+            registerErrors += "email and repeated email don't match\n";
         }
         if (password != repeatPassword)
         {
-            taken_Fields += "password and repeated password don't match\n";
+            registerErrors += "password and repeated password don't match\n";
         }
 
-        taken_Fields += lastServerError;
+        registerErrors += lastServerError;
 
-        GUILayout.Label(taken_Fields);
+        GUILayout.Label(registerErrors);
 
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("REGISTER", GUILayout.MinWidth(ButtonsSize.x), GUILayout.MinHeight(ButtonsSize.y)) && email == repeatEmail && password == repeatPassword)
