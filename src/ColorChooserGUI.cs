@@ -7,7 +7,7 @@ public class ColorChooserGUI : MonoBehaviour {
     public GameObject ColorPanel;
     bool colorPanelEnabled = false;
     
-    Transform tempTrans = null;
+    Transform pendingColorButton = null;
     Transform ColorToChange = null;
 
     void Start() {
@@ -21,7 +21,7 @@ public class ColorChooserGUI : MonoBehaviour {
             if (colorPanelEnabled) {
                 colorPanelEnabled = false;
                 ColorPanelManager.Dismiss();
-                tempTrans = UIManager.FocusTransform;
+                pendingColorButton = UIManager.FocusTransform;
                 Invoke("ButtonCollorDelayed", 0.4f);
             } else {
                 ColorToChange = UIManager.FocusTransform;
@@ -33,10 +33,10 @@ public class ColorChooserGUI : MonoBehaviour {
     }
 
     private void ButtonCollorDelayed() {
-        if (tempTrans != null && tempTrans.gameObject.active == true) {
-            ColorToChange = tempTrans;
+        if (pendingColorButton != null && pendingColorButton.gameObject.active == true) {
+            ColorToChange = pendingColorButton;
             colorPanelEnabled = true;
-            ColorPanel.transform.position = new Vector3(tempTrans.position.x, tempTrans.position.y, ColorPanel.transform.position.z);
+            ColorPanel.transform.position = new Vector3(pendingColorButton.position.x, pendingColorButton.position.y, ColorPanel.transform.position.z);
             ColorPanelManager.BringIn("ColorChoose");
         }
     }
