@@ -61,8 +61,8 @@ public class FriendsDisplayGUI : MonoBehaviour {
 
     public void Clear() {
 
-        foreach (SpriteText i in FriendsList) {
-            Destroy(i.gameObject);
+        foreach (SpriteText friendText in FriendsList) {
+            Destroy(friendText.gameObject);
         }
 
         FriendsList.Clear();

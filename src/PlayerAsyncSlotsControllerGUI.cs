@@ -53,17 +53,17 @@ public class PlayerAsyncSlotsControllerGUI : MonoBehaviour {
     /* Add friend button clicked */
     public void AddFriend() {
 
-        string name = string.Empty;
+        string friendName = string.Empty;
 
-        name = FriendsGUI.ChoosedFriend;
+        friendName = FriendsGUI.ChoosedFriend;
 
         foreach (PlayerAsyncSlotGUI slot in slots) {
-            if (slot.playerName == name) {
+            if (slot.playerName == friendName) {
                 Debug.Log("this player allready is in this game");
 
                 break;
             } else if (slot.slotState == AsyncSlotState.Empty) {
-                slot.playerName = name;
+                slot.playerName = friendName;
                 slot.SetupSlot(AsyncSlotState.Player);
 
                 break;
