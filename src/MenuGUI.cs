@@ -527,8 +527,7 @@ public class MenuGUI : BaseMenuGUI
 
     public void ShowAsyncWindowInGame()
     {
-        AudioListener MainAudioListener = Helper2.instance.myMainCamera.transform.GetComponent<AudioListener>();
-        MainAudioListener.enabled = false;
+        Helper2.instance.myMainCamera.transform.GetComponent<AudioListener>().enabled = false;
 
         Helper2.instance.myMainCamera.gameObject.active = true;
         panelManager.BringIn("MyAsyncPopup");
@@ -538,8 +537,7 @@ public class MenuGUI : BaseMenuGUI
 
     public void CloseAsyncWindowInGame()
     {
-        AudioListener MainAudioListener = Helper2.instance.myMainCamera.transform.GetComponent<AudioListener>();
-        MainAudioListener.enabled = true;
+        Helper2.instance.myMainCamera.transform.GetComponent<AudioListener>().enabled = true;
         Helper2.instance.myMainCamera.gameObject.active = false;
         panelManager.Dismiss();
     }

@@ -33,8 +33,7 @@ public class PlayerAsyncSlotGUI : MonoBehaviour {
                 PlayerName.active = true;
                 AddPlayerText.active = false;
 
-                SpriteText nameText = PlayerName.GetComponent<SpriteText>();
-                nameText.Text = playerName;
+                PlayerName.GetComponent<SpriteText>().Text = playerName;
 
                 break;
             case AsyncSlotState.Disabled:

@@ -70,8 +70,7 @@ public class PlayerAsyncSlotsControllerGUI : MonoBehaviour {
             }
         }
 
-        MenuGUI menu = (MenuGUI)BaseMenuGUI.instance;
-        menu.CloseChooseFriendPopup();
+        ((MenuGUI)BaseMenuGUI.instance).CloseChooseFriendPopup();
 
 
     }

@@ -21,20 +21,17 @@ public class TestScript : MonoBehaviour
         {
             Helper.instance.myMainCamera.gameObject.active = true;
             Helper.instance.myMainCamera.gameObject.GetComponent<AudioListener>().enabled = true;
-            MenuGUI tempMenu = (MenuGUI)MenuGUI.instance;
-            tempMenu.ShowNormalMenu();
+            ((MenuGUI)MenuGUI.instance).ShowNormalMenu();
             Application.LoadLevel("PhotonMenu");
         }
 
         if (GUILayout.Button("show chooser"))
         {
-            MenuGUI tempMenu = (MenuGUI)MenuGUI.instance;
-            tempMenu.ShowAsyncWindowInGame();
+            ((MenuGUI)MenuGUI.instance).ShowAsyncWindowInGame();
         }
         if (GUILayout.Button("close chooser"))
         {
-            MenuGUI tempMenu = (MenuGUI)MenuGUI.instance;
-            tempMenu.CloseAsyncWindowInGame();
+            ((MenuGUI)MenuGUI.instance).CloseAsyncWindowInGame();
         }
         if (GUILayout.Button("gameplan Test"))
         {
