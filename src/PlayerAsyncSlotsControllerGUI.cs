@@ -53,25 +53,24 @@ public class PlayerAsyncSlotsControllerGUI : MonoBehaviour {
     /* Add friend button clicked */
     public void AddFriend() {
 
-        string name = string.Empty;
+        string friendName = string.Empty;
 
-        name = FriendsGUI.ChoosedFriend;
+        friendName = FriendsGUI.ChoosedFriend;
 
         foreach (PlayerAsyncSlotGUI slot in slots) {
-            if (slot.playerName == name) {
+            if (slot.playerName == friendName) {
                 Debug.Log("this player allready is in this game");
 
                 break;
             } else if (slot.slotState == AsyncSlotState.Empty) {
-                slot.playerName = name;
+                slot.playerName = friendName;
                 slot.SetupSlot(AsyncSlotState.Player);
 
                 break;
             }
         }
 
-        MenuGUI menu = (MenuGUI)BaseMenuGUI.instance;
-        menu.CloseChooseFriendPopup();
+        ((MenuGUI)BaseMenuGUI.instance).CloseChooseFriendPopup();
 
 
     }
@@ -99,7 +98,7 @@ public class PlayerAsyncSlotsControllerGUI : MonoBehaviour {
 
         int maxSlots = Mathf.Max(PlayersNames.Count, PlayersAmount.PlayersAmount);
 
-        new MessageStartAsyncGame(gameName, tempPlayerNames, hostName, Convert.ToInt32(maxSlots));
+        new MessageStartAsyncGame(gameName, tempPlayerNames, hostName, maxSlots);
 
         BaseMenuGUI.instance.menuState = MenuGUIState.GameLobby;
 
