@@ -38,7 +38,7 @@ public class AlhambraMessagesClasses : ApplicationClass
     {
         //unwrapping and debuging
         MessageType messageType = (MessageType)NewMessageType;
-        if (PhotonMessageClasses.instance.DebugAllMessagesToConsole && NewMessageType != 1 && NewMessageType != 90)
+        if (PhotonMessageClasses.instance.DebugAllMessagesToConsole && NewMessageType != MessageCodes.REQUEST_ALIVE && NewMessageType != MessageCodes.ALIVE_RESPONCE)
             Debug.Log("Recived message: " + messageType.ToString());
         //start proper action
         switch (messageType)

@@ -155,7 +155,7 @@ public class GamePlanMessagesClasses:  ApplicationClass
 		MessageType newMessageType = (MessageType) NewMessageType;
 
 		if (PhotonMessageClasses.instance.DebugAllMessagesToConsole == true)
-			if (NewMessageType != 1 && NewMessageType != 90)
+			if (NewMessageType != MessageCodes.REQUEST_ALIVE && NewMessageType != MessageCodes.ALIVE_RESPONCE)
 				Debug.Log("Recived message: "+ newMessageType.ToString());
 
 		if ((queueEvents == true || holdEvents == true) && this.IsQueeueable(newMessageType)) {

@@ -62,7 +62,7 @@ public class NavegadorMessagesClasses : ApplicationClass
 
         MessageType msgType = (MessageType)NewMessageType;
 
-        if (PhotonMessageClasses.instance.DebugAllMessagesToConsole && NewMessageType != 1 && NewMessageType != 90)
+        if (PhotonMessageClasses.instance.DebugAllMessagesToConsole && NewMessageType != MessageCodes.REQUEST_ALIVE && NewMessageType != MessageCodes.ALIVE_RESPONCE)
         {
             UnityEngine.Debug.Log("Recived message: " + msgType.ToString());
         }
@@ -179,7 +179,7 @@ public class NavegadorMessagesClasses : ApplicationClass
                 break;
            
             default:
-                if (NewMessageType != 1 && NewMessageType != 90)
+                if (NewMessageType != MessageCodes.REQUEST_ALIVE && NewMessageType != MessageCodes.ALIVE_RESPONCE)
                 UnityEngine.Debug.Log("unrecognized message: " + NewMessageType);
                 break;
         }
