@@ -42,19 +42,19 @@ public class AirlinesMessagesClasses: ApplicationClass
     public void StartEvent(byte NewMessageType, Hashtable eventHash)
     {
         
-        MessageType baseMessageType = (MessageType)NewMessageType;
+        MessageType messageType = (MessageType)NewMessageType;
         if (PhotonMessageClasses.instance.DebugAllMessagesToConsole)
         {
             if (NewMessageType != MessageCodes.REQUEST_ALIVE
                 && NewMessageType != MessageCodes.ALIVE_RESPONCE)
-            { Debug.Log("Recived message: " + baseMessageType.ToString()); }
+            { Debug.Log("Recived message: " + messageType.ToString()); }
         }
         
-        switch (baseMessageType)
+        switch (messageType)
         {
             #region event takeCard
             case MessageType.takeCard:
-                if (EventTakeCard == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventTakeCard == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                 {
                     EventTakeCard(new MessageTakeCard(eventHash));
@@ -62,43 +62,43 @@ public class AirlinesMessagesClasses: ApplicationClass
                 break;
             #endregion
             case MessageType.buyPlane:
-                if (EventBuyPlane == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventBuyPlane == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                 {
                     EventBuyPlane(new MessageBuyPlane(eventHash));
                 }
                 break;
             case MessageType.bonus:
-                if (EventBonus == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventBonus == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                 {
                     EventBonus(new MessageBonus(eventHash));
                 }
                 break;
             case MessageType.activateCard:
-                if (EventActivateCard == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventActivateCard == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else { EventActivateCard(new MessageActivateCard(eventHash)); }
                 break;
             case MessageType.changeForAirAbaccus:
-                if (EventChangeToAirArbaccus == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventChangeToAirArbaccus == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else { EventChangeToAirArbaccus(new MessageChangeToAirArbaccus(eventHash)); }
                 break;
             case MessageType.takeMoney:
-                if (EventTakeMoney == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventTakeMoney == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else { EventTakeMoney(new MessageTakeMoney(eventHash)); }
                 break;
             case MessageType.endTurn:
-                if (EventEndTurn == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventEndTurn == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else { EventEndTurn(new MessageEndTurn(eventHash)); }
                 break;
             #region other
             case MessageType.setupPhase:
-                if (EventSetupPhase == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventSetupPhase == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else { EventSetupPhase(new MessageSetupPhase(eventHash)); }
                 break;
             case MessageType.sendInit:
                 if (EventIncomeInit != null) { EventIncomeInit(new MessageSendInit(eventHash)); }
-                else { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                else { Debug.Log("no function connected to event" + messageType.ToString()); }
                 break;
             default:
                 if (NewMessageType != MessageCodes.REQUEST_ALIVE && NewMessageType != MessageCodes.ALIVE_RESPONCE)

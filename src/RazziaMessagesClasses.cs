@@ -38,48 +38,48 @@ public class RazziaMessagesClasses : ApplicationClass
     public void StartEvent(byte NewMessageType, Hashtable eventHash)
     {
 
-        MessageType baseMessageType = (MessageType)NewMessageType;
+        MessageType messageType = (MessageType)NewMessageType;
         if (PhotonMessageClasses.instance.DebugAllMessagesToConsole)
         {
             if (NewMessageType != MessageCodes.REQUEST_ALIVE
                 && NewMessageType != MessageCodes.ALIVE_RESPONCE)
-            { Debug.Log("Recived message: " + baseMessageType.ToString()); }
+            { Debug.Log("Recived message: " + messageType.ToString()); }
         }
 
-        switch (baseMessageType)
+        switch (messageType)
         {
             #region event Call
 
             case MessageType.CallAuction:
-                if (EventCallAuction == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventCallAuction == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                 {
                     EventCallAuction(new MessageCallAuction(eventHash));
                 }
                 break;
             case MessageType.CallCardFromStack:
-                if (EventCallCardFromStack == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventCallCardFromStack == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                 {
                     EventCallCardFromStack(new MessageCallCardFromStack(eventHash));
                 }
                 break;
             case MessageType.CallCheckToAuction:
-                if (EventCallCheckToAuction == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventCallCheckToAuction == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                     {
                     EventCallCheckToAuction(new MessageCallCheckToAuction(eventHash));
                     }
                 break;
             case MessageType.CallPass:
-                if (EventCallPass == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventCallPass == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                     {
                     EventCallPass(new MessageCallPass(eventHash));
                     }
                 break;
             case MessageType.CallThiefExchangeForTablesCard:
-                if (EventCallThiefExchangeForTablesCard == null) { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                if (EventCallThiefExchangeForTablesCard == null) { Debug.Log("no function connected to event" + messageType.ToString()); }
                 else
                 {
                     EventCallThiefExchangeForTablesCard(new MessageCallThiefExchangeForTablesCard(eventHash));
@@ -89,7 +89,7 @@ public class RazziaMessagesClasses : ApplicationClass
             #region other
             case MessageType.sendInit:
                 if (EventIncomeInit != null) { EventIncomeInit(new MessageSendInit(eventHash)); }
-                else { Debug.Log("no function connected to event" + baseMessageType.ToString()); }
+                else { Debug.Log("no function connected to event" + messageType.ToString()); }
                 break;
             default:
                 if (NewMessageType != MessageCodes.REQUEST_ALIVE && NewMessageType != MessageCodes.ALIVE_RESPONCE)
