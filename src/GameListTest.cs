@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GameListTest : MonoBehaviour 
 {
-    private int name = 0;
+    private int gameNumber = 0;
 
     private string inputTxt = "10";
     private string removeIndes = "0";
@@ -48,8 +48,8 @@ public class GameListTest : MonoBehaviour
 
     private void CreateGame()
     {
-        IGame game = new PhotonGame(name.ToString());
-        name++;
+        IGame game = new PhotonGame(gameNumber.ToString());
+        gameNumber++;
         PhotonServerService.Instance.OnServerFound(game);
     }
 }

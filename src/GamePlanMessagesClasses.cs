@@ -188,9 +188,9 @@ public class GamePlanMessagesClasses:  ApplicationClass
 				return;
 			}
 
-			MessageSimple message2 = new MessageSimple (eventHash);
+			MessageSimple simpleMessage = new MessageSimple (eventHash);
 			bool ignore = false;
-			if (ignoredPlayers.TryGetValue (message2.senderID, out ignore)) {
+			if (ignoredPlayers.TryGetValue (simpleMessage.senderID, out ignore)) {
 				if (ignore)
 					return;
 			} else

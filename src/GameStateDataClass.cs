@@ -70,9 +70,9 @@ public class GameStateData
     {
         try
         {
-            XmlSerializer x = new XmlSerializer(typeof(GameStateData));
+            XmlSerializer serializer = new XmlSerializer(typeof(GameStateData));
             TextWriter textWrite = new StringWriter();
-            x.Serialize(textWrite, this);
+            serializer.Serialize(textWrite, this);
             string text = textWrite.ToString();
             textWrite.Close();
 
@@ -85,13 +85,13 @@ public class GameStateData
     {
         try
         {
-	       	XmlSerializer x = new XmlSerializer(typeof(GameStateData));
+	       	XmlSerializer serializer = new XmlSerializer(typeof(GameStateData));
         	TextReader textReader = new StringReader(gameState);
         	XmlReaderSettings settings = new XmlReaderSettings();
         	settings.ProhibitDtd = true;
         	settings.XmlResolver = null;
         	XmlReader xmlReader = XmlReader.Create(textReader, settings);
-	       	GameStateData tempData = (GameStateData)x.Deserialize(xmlReader);
+	       	GameStateData tempData = (GameStateData)serializer.Deserialize(xmlReader);
         	xmlReader.Close();
     	   	textReader.Close();
     	   	

@@ -26,7 +26,7 @@ public class MessageList : ScalingList
 		Above = 1
 	}
 	
-	int i=0;
+	int testMessageNumber=0;
 	
 	protected override void AwakeAction ()
 	{
@@ -78,9 +78,9 @@ public class MessageList : ScalingList
 		{
 			if(Util.IsInEditor())
 			{
-				AddMessage(NetworkController.instance.MyPlayer.playerDisplayName + ": testowy text asd"+i);
-				OnMessageCreated(NetworkController.instance.MyPlayer.playerDisplayName + ": testowy text asd" + i);
-				++i;
+				AddMessage(NetworkController.instance.MyPlayer.playerDisplayName + ": testowy text asd"+testMessageNumber);
+				OnMessageCreated(NetworkController.instance.MyPlayer.playerDisplayName + ": testowy text asd" + testMessageNumber);
+				++testMessageNumber;
 			}
 		}
 	}

@@ -39,7 +39,7 @@ public class NetworkLobby : MonoBehaviour {
 
             GameList.Clear();
 
-            int i1 = 0;
+            int row = 0;
 
             //Список загруженных комнат
             foreach (KeyValuePair<string, RoomParameters> kvp in NetworkController.instance.Lobby.roomlist) {
@@ -48,7 +48,7 @@ public class NetworkLobby : MonoBehaviour {
                 Transform clone = Instantiate(RoomPrefab) as Transform;
                 clone.parent = RoomsParent.transform;
                 clone.localPosition = localSpawnPosition;
-                clone.position -= new Vector3(0, i1 * 9, 0);
+                clone.position -= new Vector3(0, row * 9, 0);
                 clone.name = kvp.Key;
 
                 //Вызываем метод обновления у каждой созданной комнаты
@@ -60,7 +60,7 @@ public class NetworkLobby : MonoBehaviour {
                 UIButton btn = clone.GetComponent<UIButton>();
                 btn.scriptWithMethodToInvoke = scriptWithMethodToInvoke;
 
-                i1++;
+                row++;
             }
         }
     }

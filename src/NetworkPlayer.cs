@@ -24,8 +24,8 @@ public class NetworkPlayer
     {
         get
         {
-            int Param = this.parameters.GetIntParameter(PlayerParameter.color);
-            if (Param > 0 && Param < BaseMenuGUI.instance.colorsList.Length) return BaseMenuGUI.instance.colorsList[Param];
+            int colorIndex = this.parameters.GetIntParameter(PlayerParameter.color);
+            if (colorIndex > 0 && colorIndex < BaseMenuGUI.instance.colorsList.Length) return BaseMenuGUI.instance.colorsList[colorIndex];
             return BaseMenuGUI.instance.colorsList[0];
        }
     }

@@ -50,12 +50,12 @@ public class PhotonGame : IGame
     }
 
 
-    public override bool Equals(object b)
+    public override bool Equals(object other)
     {
-        if (b is PhotonGame)
+        if (other is PhotonGame)
         {
-            PhotonGame game2 = (PhotonGame)b;
-            return this.Name.Equals(game2.Name);
+            PhotonGame game = (PhotonGame)other;
+            return this.Name.Equals(game.Name);
         }
         return false;
     }

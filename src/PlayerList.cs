@@ -21,9 +21,9 @@ public class PlayerList : ScalingList
 	{
 		base.AwakeAction ();
 		
-		GameController.Instance.ToolCreated += HandlePlayerControllerInstanceToolCreated;
-		GameController.Instance.ToolDestroyed += HandlePlayerControllerInstanceToolDestroyed;
-		GameController.Instance.PlayerIDUpdated += HandlePlayerControllerInstancePlayerIDUpdated;
+		GameController.Instance.ToolCreated += HandleGameControllerInstanceToolCreated;
+		GameController.Instance.ToolDestroyed += HandleGameControllerInstanceToolDestroyed;
+		GameController.Instance.PlayerIDUpdated += HandleGameControllerInstancePlayerIDUpdated;
 		
 		PhotonPlayersService.Instance.PlayerTimeout += HandlePhotonPlayersServiceInstancePlayerTimeout;
 		
@@ -48,13 +48,13 @@ public class PlayerList : ScalingList
 		base.Start ();
 	}
 	
-	private void HandlePlayerControllerInstancePlayerIDUpdated (int oldID, int newID)
+	private void HandleGameControllerInstancePlayerIDUpdated (int oldID, int newID)
 	{
 		UpdateElementID(oldID,newID);
 	}
 
 	
-	private void HandlePlayerControllerInstanceToolCreated (int playerID, ToolManager tool)
+	private void HandleGameControllerInstanceToolCreated (int playerID, ToolManager tool)
 	{		
 		if (NetworkController.instance.GetNetworkState() == ChatPhotonClient.ChatStateOption.InChatRoom)
 		{
@@ -69,7 +69,7 @@ public class PlayerList : ScalingList
 	}
 	
 	
-	private void HandlePlayerControllerInstanceToolDestroyed (int playerID, ToolManager tool)
+	private void HandleGameControllerInstanceToolDestroyed (int playerID, ToolManager tool)
 	{
 		RemoveElement(playerID);
 	}

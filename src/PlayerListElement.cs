@@ -65,7 +65,7 @@ public class PlayerListElement : Button {
 		set {
 			Debug.Log( "APP VERSION " + value );
 			appVersion = value;
-			if( appVersion >= 0 && appVersion == 1 ) {
+			if( appVersion >= 0 && appVersion == (int)AppVersion.Lite ) {
 				icon.gameObject.renderer.enabled = false;
 				liteIcon.gameObject.renderer.enabled = true;
 				Debug.Log( "ERE" );
