@@ -49,13 +49,13 @@ namespace Photon.Navegador
 		public override void PackParametersToHashtable()
 		{
 			MessageBody = new Hashtable();
-			MessageBody.Add((byte)154, startBool);
+			MessageBody.Add((byte)ParametrType.startBool, startBool);
 
 		}
 
 		public override void UnpackParametersToHashtable()
 		{
-			startBool = (bool)MessageBody[(byte)154];
+			startBool = (bool)MessageBody[(byte)ParametrType.startBool];
 		}
 	}
 
@@ -83,13 +83,13 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 
-			MessageBody.Add((byte)164, numberOfPlayers);
+			MessageBody.Add((byte)ParametrType.numberOfPlayers, numberOfPlayers);
 			
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			numberOfPlayers = (int)MessageBody[(byte)164];
+			numberOfPlayers = (int)MessageBody[(byte)ParametrType.numberOfPlayers];
 
 		}
 	}
@@ -120,15 +120,15 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 
-			MessageBody.Add((byte)185, rMove);
-			MessageBody.Add((byte)184, rOpen);
+			MessageBody.Add((byte)ParametrType.rMove, rMove);
+			MessageBody.Add((byte)ParametrType.rOpen, rOpen);
 			
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			rOpen = (bool)MessageBody[(byte)184];
-			rMove = (int)MessageBody[(byte)185];
+			rOpen = (bool)MessageBody[(byte)ParametrType.rOpen];
+			rMove = (int)MessageBody[(byte)ParametrType.rMove];
 		}
 	}
 
@@ -156,12 +156,12 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)188, navegadorUse);
+			MessageBody.Add((byte)ParametrType.navegadorUse, navegadorUse);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			navegadorUse = (bool)MessageBody[(byte)188];
+			navegadorUse = (bool)MessageBody[(byte)ParametrType.navegadorUse];
 		}
 	}
 
@@ -182,7 +182,7 @@ namespace Photon.Navegador
 		
 		public override void UnpackParametersToHashtable()
 		{
-			PlayersOrder = (int[])MessageBody[(byte)153];
+			PlayersOrder = (int[])MessageBody[(byte)ParametrType.playersOrder];
 		}
 	}
 
@@ -211,14 +211,14 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)160, action);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.action, action);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			action = (bool)MessageBody[(byte)160];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			action = (bool)MessageBody[(byte)ParametrType.action];
 		}
 	}
 
@@ -252,21 +252,21 @@ namespace Photon.Navegador
 		public override void PackParametersToHashtable()
 		{
 			MessageBody = new Hashtable();
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)161, name);
-			MessageBody.Add((byte)162, color);
-			MessageBody.Add((byte)163, type);
-			MessageBody.Add((byte)164, numberOfPlayers);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.name, name);
+			MessageBody.Add((byte)ParametrType.color, color);
+			MessageBody.Add((byte)ParametrType.type, type);
+			MessageBody.Add((byte)ParametrType.numberOfPlayers, numberOfPlayers);
 
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			name = (string)MessageBody[(byte)161];
-			color = (string)MessageBody[(byte)162];
-			type = (string)MessageBody[(byte)163];
-			numberOfPlayers = (int)MessageBody[(byte)164];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			name = (string)MessageBody[(byte)ParametrType.name];
+			color = (string)MessageBody[(byte)ParametrType.color];
+			type = (string)MessageBody[(byte)ParametrType.type];
+			numberOfPlayers = (int)MessageBody[(byte)ParametrType.numberOfPlayers];
 		}
 	}
 
@@ -295,14 +295,14 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)165, prices);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.prices, prices);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			prices = (int[][])MessageBody[(byte)165];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			prices = (int[][])MessageBody[(byte)ParametrType.prices];
 		}
 	}
 
@@ -333,16 +333,16 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)166, open);
-			MessageBody.Add((byte)167, move);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.open, open);
+			MessageBody.Add((byte)ParametrType.move, move);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			open = (bool)MessageBody[(byte)166];
-			move = (int)MessageBody[(byte)167];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			open = (bool)MessageBody[(byte)ParametrType.open];
+			move = (int)MessageBody[(byte)ParametrType.move];
 		}
 	}
 
@@ -371,14 +371,14 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)168, buildingName);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.buildingName, buildingName);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			buildingName = (string)MessageBody[(byte)168];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			buildingName = (string)MessageBody[(byte)ParametrType.buildingName];
 		}
 	}
 
@@ -415,22 +415,22 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)169, shipNr);
-			MessageBody.Add((byte)170, destination);
-			MessageBody.Add((byte)171, posX);
-			MessageBody.Add((byte)172, posY);
-			MessageBody.Add((byte)187, posZ);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.shipNr, shipNr);
+			MessageBody.Add((byte)ParametrType.destination, destination);
+			MessageBody.Add((byte)ParametrType.posX, posX);
+			MessageBody.Add((byte)ParametrType.posY, posY);
+			MessageBody.Add((byte)ParametrType.posZ, posZ);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			shipNr = (int)MessageBody[(byte)169];
-			destination = (int)MessageBody[(byte)170];
-			posX = (float)MessageBody[(byte)171];
-			posY = (float)MessageBody[(byte)172];
-			posZ = (float)MessageBody[(byte)187];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			shipNr = (int)MessageBody[(byte)ParametrType.shipNr];
+			destination = (int)MessageBody[(byte)ParametrType.destination];
+			posX = (float)MessageBody[(byte)ParametrType.posX];
+			posY = (float)MessageBody[(byte)ParametrType.posY];
+			posZ = (float)MessageBody[(byte)ParametrType.posZ];
 		}
 	}
 
@@ -459,14 +459,14 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)173, addRemoveWorker);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.addRemoveWorker, addRemoveWorker);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			addRemoveWorker = (bool)MessageBody[(byte)173];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			addRemoveWorker = (bool)MessageBody[(byte)ParametrType.addRemoveWorker];
 		}
 	}
 
@@ -499,18 +499,18 @@ namespace Photon.Navegador
 		{
 			MessageBody = new Hashtable();
 			
-			MessageBody.Add((byte)159, OriginPlayerID);
-			MessageBody.Add((byte)174, setSellProcess);
-			MessageBody.Add((byte)175, addRemoveAmount);
-			MessageBody.Add((byte)176, okResetMarket);
+			MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
+			MessageBody.Add((byte)ParametrType.setSellProcess, setSellProcess);
+			MessageBody.Add((byte)ParametrType.addRemoveAmount, addRemoveAmount);
+			MessageBody.Add((byte)ParametrType.okResetMarket, okResetMarket);
 		}
 		
 		public override void UnpackParametersToHashtable()
 		{
-			OriginPlayerID = (int)MessageBody[(byte)159];
-			setSellProcess = (string)MessageBody[(byte)174];
-			addRemoveAmount = (string)MessageBody[(byte)175];
-			okResetMarket = (bool)MessageBody[(byte)176];
+			OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+			setSellProcess = (string)MessageBody[(byte)ParametrType.setSellProcess];
+			addRemoveAmount = (string)MessageBody[(byte)ParametrType.addRemoveAmount];
+			okResetMarket = (bool)MessageBody[(byte)ParametrType.okResetMarket];
 
 		}
 	}

@@ -28,15 +28,15 @@ namespace Photon.Navegador
         {
 
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)159, OriginPlayerID);
+            MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
 
-            MessageBody.Add((byte)177, colonyNr);
+            MessageBody.Add((byte)ParametrType.colonyNr, colonyNr);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            OriginPlayerID = (int)MessageBody[(byte)159];
-            colonyNr = (int)MessageBody[(byte)177];
+            OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+            colonyNr = (int)MessageBody[(byte)ParametrType.colonyNr];
         }
 
     }
@@ -65,16 +65,16 @@ namespace Photon.Navegador
         {
 
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)159, OriginPlayerID);
+            MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
 
-            MessageBody.Add((byte)178, privilageNr);
+            MessageBody.Add((byte)ParametrType.privilageNr, privilageNr);
 
         }
 
         public override void UnpackParametersToHashtable()
         {
-            OriginPlayerID = (int)MessageBody[(byte)159];
-            privilageNr = (string)MessageBody[(byte)178];
+            OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+            privilageNr = (string)MessageBody[(byte)ParametrType.privilageNr];
         }
 
     }
@@ -105,18 +105,18 @@ namespace Photon.Navegador
         {
 
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)159, OriginPlayerID);
+            MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
 
-            MessageBody.Add((byte)179, addRemoveShip);
-            MessageBody.Add((byte)180, okResetShips);
+            MessageBody.Add((byte)ParametrType.addRemoveShip, addRemoveShip);
+            MessageBody.Add((byte)ParametrType.okResetShips, okResetShips);
 
         }
 
         public override void UnpackParametersToHashtable()
         {
-            OriginPlayerID = (int)MessageBody[(byte)159];
-            addRemoveShip = (bool)MessageBody[(byte)179];
-            okResetShips = (bool)MessageBody[(byte)180];
+            OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+            addRemoveShip = (bool)MessageBody[(byte)ParametrType.addRemoveShip];
+            okResetShips = (bool)MessageBody[(byte)ParametrType.okResetShips];
         }
 
     }
@@ -147,17 +147,17 @@ namespace Photon.Navegador
         {
 
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)159, OriginPlayerID);
+            MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
 
-            MessageBody.Add((byte)181, takeShipNr);
-            MessageBody.Add((byte)186, takeShipDestination);
+            MessageBody.Add((byte)ParametrType.takeShipNr, takeShipNr);
+            MessageBody.Add((byte)ParametrType.takeShipDestination, takeShipDestination);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            OriginPlayerID = (int)MessageBody[(byte)159];
-            takeShipNr = (int)MessageBody[(byte)181];
-            takeShipDestination = (int)MessageBody[(byte)186];
+            OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+            takeShipNr = (int)MessageBody[(byte)ParametrType.takeShipNr];
+            takeShipDestination = (int)MessageBody[(byte)ParametrType.takeShipDestination];
         }
 
     }
@@ -187,16 +187,16 @@ namespace Photon.Navegador
         {
 
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)159, OriginPlayerID);
+            MessageBody.Add((byte)ParametrType.playerId, OriginPlayerID);
 
-            MessageBody.Add((byte)183, kingsPrivilageNr);
+            MessageBody.Add((byte)ParametrType.kingsPrivilageNr, kingsPrivilageNr);
 
         }
 
         public override void UnpackParametersToHashtable()
         {
-            OriginPlayerID = (int)MessageBody[(byte)159];
-            kingsPrivilageNr = (int)MessageBody[(byte)183];
+            OriginPlayerID = (int)MessageBody[(byte)ParametrType.playerId];
+            kingsPrivilageNr = (int)MessageBody[(byte)ParametrType.kingsPrivilageNr];
         }
 
     }
