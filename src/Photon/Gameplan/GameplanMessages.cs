@@ -28,13 +28,13 @@ namespace Photon.Gameplan
 		public override void PackParametersToHashtable()
 		{
 			MessageBody = new Hashtable();
-			MessageBody.Add((byte)152, senderID);
+			MessageBody.Add((byte)ParametrType.playerId, senderID);
 			MessageBody.Add((byte)166, colorID);
 		}
 
 		public override void UnpackParametersToHashtable()
 		{
-			senderID = (int)MessageBody[(byte)152];
+			senderID = (int)MessageBody[(byte)ParametrType.playerId];
 			colorID = (int)MessageBody[(byte)166];
 		}
 	}
@@ -65,16 +65,16 @@ namespace Photon.Gameplan
 		public override void PackParametersToHashtable()
 		{
 			MessageBody = new Hashtable();
-			MessageBody.Add((byte)152, senderID);
-			MessageBody.Add((byte)177, playerID);
-			MessageBody.Add((byte)155, colorID);
+			MessageBody.Add((byte)ParametrType.playerId, senderID);
+			MessageBody.Add((byte)ParametrType.targetPlayerId, playerID);
+			MessageBody.Add((byte)ParametrType.color, colorID);
 		}
 
 		public override void UnpackParametersToHashtable()
 		{
-			senderID = (int)MessageBody[(byte)152];
-			playerID = (int)MessageBody[(byte)177];
-			colorID = (int)MessageBody[(byte)155];
+			senderID = (int)MessageBody[(byte)ParametrType.playerId];
+			playerID = (int)MessageBody[(byte)ParametrType.targetPlayerId];
+			colorID = (int)MessageBody[(byte)ParametrType.color];
 		}
 	}
 
@@ -102,14 +102,14 @@ namespace Photon.Gameplan
 		public override void PackParametersToHashtable()
 		{
 			MessageBody = new Hashtable();
-			MessageBody.Add((byte)152, senderID);
-			MessageBody.Add((byte)173, requestID);
+			MessageBody.Add((byte)ParametrType.playerId, senderID);
+			MessageBody.Add((byte)ParametrType.requestID, requestID);
 		}
 
 		public override void UnpackParametersToHashtable()
 		{
-			senderID = (int)MessageBody[(byte)152];
-			requestID = (int)MessageBody[(byte)173];
+			senderID = (int)MessageBody[(byte)ParametrType.playerId];
+			requestID = (int)MessageBody[(byte)ParametrType.requestID];
 		}
 	}
 
@@ -137,14 +137,14 @@ namespace Photon.Gameplan
 		public override void PackParametersToHashtable()
 		{
 			MessageBody = new Hashtable();
-			MessageBody.Add((byte)152, senderID);
-			MessageBody.Add((byte)173, requestID);
+			MessageBody.Add((byte)ParametrType.playerId, senderID);
+			MessageBody.Add((byte)ParametrType.requestID, requestID);
 		}
 
 		public override void UnpackParametersToHashtable()
 		{
-			senderID = (int)MessageBody[(byte)152];
-			requestID = (int)MessageBody[(byte)173];
+			senderID = (int)MessageBody[(byte)ParametrType.playerId];
+			requestID = (int)MessageBody[(byte)ParametrType.requestID];
 		}
 	}
 
@@ -174,16 +174,16 @@ namespace Photon.Gameplan
 		public override void PackParametersToHashtable()
 		{
 			MessageBody = new Hashtable();
-			MessageBody.Add((byte)152, senderID);
-			MessageBody.Add((byte)171, receiverID);
-			MessageBody.Add((byte)170, gameState);
+			MessageBody.Add((byte)ParametrType.playerId, senderID);
+			MessageBody.Add((byte)ParametrType.receiverID, receiverID);
+			MessageBody.Add((byte)ParametrType.gameState, gameState);
 		}
 
 		public override void UnpackParametersToHashtable()
 		{
-			senderID = (int)MessageBody[(byte)152];
-			receiverID = (int)MessageBody[(byte)171];
-			gameState = (string)MessageBody[(byte)170];
+			senderID = (int)MessageBody[(byte)ParametrType.playerId];
+			receiverID = (int)MessageBody[(byte)ParametrType.receiverID];
+			gameState = (string)MessageBody[(byte)ParametrType.gameState];
 		}
 	}
 }
