@@ -61,14 +61,14 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)50, email);
-            MessageBody.Add((byte)51, password);
+            MessageBody.Add((byte)BaseParametrType.email, email);
+            MessageBody.Add((byte)BaseParametrType.password, password);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            email    = (string)MessageBody[(byte)50];
-            password = (string)MessageBody[(byte)51];
+            email    = (string)MessageBody[(byte)BaseParametrType.email];
+            password = (string)MessageBody[(byte)BaseParametrType.password];
         }
     }
     public class MessageRegisterResponce : BaseMessage  //pouzivatel sa zaregistroval
@@ -90,8 +90,8 @@ namespace Photon.BaseMessages
 
         public override void UnpackParametersToHashtable()
         {
-            registerSuccesfull = (bool)MessageBody[(byte)56];
-            registerError = (string)MessageBody[(byte)57];
+            registerSuccesfull = (bool)MessageBody[(byte)BaseParametrType.registerSuccesfull];
+            registerError = (string)MessageBody[(byte)BaseParametrType.registerError];
         }
     }
 
@@ -133,8 +133,8 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)1, gameID);
-            MessageBody.Add((byte)8, playerName);
+            MessageBody.Add(PhotonMessageParameterCodes.GameListID, gameID);
+            MessageBody.Add(PhotonMessageParameterCodes.PlayerName, playerName);
         }
 
         public override void UnpackParametersToHashtable()
@@ -160,8 +160,8 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)58, myName);
-            MessageBody.Add((byte)55, friendToAddName);
+            MessageBody.Add((byte)BaseParametrType.playerName, myName);
+            MessageBody.Add((byte)BaseParametrType.displayName, friendToAddName);
         }
 
         public override void UnpackParametersToHashtable()
@@ -187,8 +187,8 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)1, gameID);
-            MessageBody.Add((byte)21, gameState);
+            MessageBody.Add(PhotonMessageParameterCodes.GameListID, gameID);
+            MessageBody.Add((byte)AsyncGameParameter.gameStates1, gameState);
             
         }
 
@@ -217,9 +217,9 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)66, gameName);
-            MessageBody.Add((byte)67, data);
-            MessageBody.Add((byte)68, timestamp);
+            MessageBody.Add((byte)BaseParametrType.gameName, gameName);
+            MessageBody.Add((byte)BaseParametrType.data, data);
+            MessageBody.Add((byte)BaseParametrType.timestamp, timestamp);
         }
 
         public override void UnpackParametersToHashtable()
@@ -261,9 +261,9 @@ namespace Photon.BaseMessages
         {
             MessageBody = new Hashtable();
             if (playerUniqueID != -1)
-                MessageBody.Add((byte)69, playerUniqueID);
+                MessageBody.Add((byte)BaseParametrType.id, playerUniqueID);
             if (playerName != string.Empty)
-                MessageBody.Add((byte)55, playerName);
+                MessageBody.Add((byte)BaseParametrType.displayName, playerName);
         }
 
         public override void UnpackParametersToHashtable()
@@ -298,10 +298,10 @@ namespace Photon.BaseMessages
 
         public override void UnpackParametersToHashtable()
         {
-            int[] GameIds = (int[])MessageBody[(byte)69];
-            string[] gameNames = (string[])MessageBody[(byte)66];
-            string[] gameData = (string[])MessageBody[(byte)67];
-            string[] timestamps = (string[])MessageBody[(byte)68];
+            int[] GameIds = (int[])MessageBody[(byte)BaseParametrType.id];
+            string[] gameNames = (string[])MessageBody[(byte)BaseParametrType.gameName];
+            string[] gameData = (string[])MessageBody[(byte)BaseParametrType.data];
+            string[] timestamps = (string[])MessageBody[(byte)BaseParametrType.timestamp];
             saveList = new List<SaveDebug>();
             for(int i = 0; i < GameIds.Length; i++)
             {
@@ -332,12 +332,12 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)54, parameters);   //v Hashtable ktora je v MessageBody sa bude nachadzat pod nazvom "parameters" to co je v parameters
+            MessageBody.Add((byte)BaseParametrType.roomParameters, parameters);   //v Hashtable ktora je v MessageBody sa bude nachadzat pod nazvom "parameters" to co je v parameters
         }
 
         public override void UnpackParametersToHashtable()
         {
-            parameters = (Hashtable)MessageBody[(byte)54];
+            parameters = (Hashtable)MessageBody[(byte)BaseParametrType.roomParameters];
         }
     }
 
@@ -366,13 +366,13 @@ namespace Photon.BaseMessages
         {
             MessageBody = new Hashtable();
             MessageBody.Add((byte)54, parameters);   //v Hashtable ktora je v MessageBody sa bude nachadzat pod nazvom "parameters" to co je v parameters
-            MessageBody.Add((byte)53, serverPlayerIDToChange);
+            MessageBody.Add((byte)BaseParametrType.playerId, serverPlayerIDToChange);
         }
 
         public override void UnpackParametersToHashtable()
         {
             parameters = (Hashtable)MessageBody[(byte)54];
-            serverPlayerIDToChange = (int)MessageBody[(byte)53];
+            serverPlayerIDToChange = (int)MessageBody[(byte)BaseParametrType.playerId];
         }
     }
 
@@ -399,13 +399,13 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)53, serverPlayerIDToChange);
+            MessageBody.Add((byte)BaseParametrType.playerId, serverPlayerIDToChange);
         }
 
         public override void UnpackParametersToHashtable()
         {
             parameters = (Hashtable)MessageBody[(byte)54];
-            serverPlayerIDToChange = (int)MessageBody[(byte)53];
+            serverPlayerIDToChange = (int)MessageBody[(byte)BaseParametrType.playerId];
         }
     }
 
@@ -431,13 +431,13 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)64, playersIDs); //IDcka hracov co hrali tu hru
+            MessageBody.Add((byte)BaseParametrType.playersIDArray, playersIDs); //IDcka hracov co hrali tu hru
             
         }
 
         public override void UnpackParametersToHashtable()
         {
-            playersIDs = (int[])MessageBody[(byte)64];
+            playersIDs = (int[])MessageBody[(byte)BaseParametrType.playersIDArray];
         }
     }
 
@@ -465,14 +465,14 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)58, playerName);
-            MessageBody.Add((byte)53, playerServerID);
+            MessageBody.Add((byte)BaseParametrType.playerName, playerName);
+            MessageBody.Add((byte)BaseParametrType.playerId, playerServerID);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            playerName = (string)MessageBody[(byte)58];
-            playerServerID = (int)MessageBody[(byte)53];
+            playerName = (string)MessageBody[(byte)BaseParametrType.playerName];
+            playerServerID = (int)MessageBody[(byte)BaseParametrType.playerId];
         }
     }
 
@@ -507,20 +507,20 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)62, reconnectingAllowed);
-            MessageBody.Add((byte)63, reconectingNotAllowedDesription);
-            MessageBody.Add((byte)61, reconnectingData);
-            MessageBody.Add((byte)58, playerName);
-            MessageBody.Add((byte)53, playerServerId);
+            MessageBody.Add((byte)BaseParametrType.reconnectingAllowed, reconnectingAllowed);
+            MessageBody.Add((byte)BaseParametrType.reconnectingDescription, reconectingNotAllowedDesription);
+            MessageBody.Add((byte)BaseParametrType.reconnectingData, reconnectingData);
+            MessageBody.Add((byte)BaseParametrType.playerName, playerName);
+            MessageBody.Add((byte)BaseParametrType.playerId, playerServerId);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            reconnectingAllowed = (bool)MessageBody[(byte)62];
-            reconectingNotAllowedDesription = (string)MessageBody[(byte)63];
-            reconnectingData = (Hashtable)MessageBody[(byte)61];
-            playerName = (string)MessageBody[(byte)58];
-            playerServerId = (int)MessageBody[(byte)53];
+            reconnectingAllowed = (bool)MessageBody[(byte)BaseParametrType.reconnectingAllowed];
+            reconectingNotAllowedDesription = (string)MessageBody[(byte)BaseParametrType.reconnectingDescription];
+            reconnectingData = (Hashtable)MessageBody[(byte)BaseParametrType.reconnectingData];
+            playerName = (string)MessageBody[(byte)BaseParametrType.playerName];
+            playerServerId = (int)MessageBody[(byte)BaseParametrType.playerId];
         }
     }
 
@@ -547,12 +547,12 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)58, votedPlayerName);
+            MessageBody.Add((byte)BaseParametrType.playerName, votedPlayerName);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            votedPlayerName = (string)MessageBody[(byte)58];
+            votedPlayerName = (string)MessageBody[(byte)BaseParametrType.playerName];
         }
     }
 
@@ -579,12 +579,12 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)59, messageText);
+            MessageBody.Add((byte)BaseParametrType.chatText, messageText);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            messageText = (string)MessageBody[(byte)59];
+            messageText = (string)MessageBody[(byte)BaseParametrType.chatText];
         }
     }
 
@@ -612,14 +612,14 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)53, OriginPlayerID);
-            MessageBody.Add((byte)58, playerDisplayName);
+            MessageBody.Add((byte)BaseParametrType.playerId, OriginPlayerID);
+            MessageBody.Add((byte)BaseParametrType.playerName, playerDisplayName);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            playerDisplayName = (string)MessageBody[(byte)58];
-            imageID = (int)MessageBody[(byte)60];
+            playerDisplayName = (string)MessageBody[(byte)BaseParametrType.playerName];
+            imageID = (int)MessageBody[(byte)BaseParametrType.imageID];
         }
     }
 
@@ -642,16 +642,16 @@ namespace Photon.BaseMessages
         public override void PackParametersToHashtable()
         {
             MessageBody = new Hashtable();
-            MessageBody.Add((byte)50, email);
-            MessageBody.Add((byte)51, password);
-            MessageBody.Add((byte)55, displayName);
+            MessageBody.Add((byte)BaseParametrType.email, email);
+            MessageBody.Add((byte)BaseParametrType.password, password);
+            MessageBody.Add((byte)BaseParametrType.displayName, displayName);
         }
 
         public override void UnpackParametersToHashtable()
         {
-            email = (string)MessageBody[(byte)50];
-            password = (string)MessageBody[(byte)51];
-            displayName = (string)MessageBody[(byte)55];
+            email = (string)MessageBody[(byte)BaseParametrType.email];
+            password = (string)MessageBody[(byte)BaseParametrType.password];
+            displayName = (string)MessageBody[(byte)BaseParametrType.displayName];
         }
     }
 
@@ -701,8 +701,8 @@ namespace Photon.BaseMessages
 
         public override void UnpackParametersToHashtable()
         {
-            loginSuccesfull = (int)MessageBody[(byte)52];
-            playerName = (string)MessageBody[(byte)58];
+            loginSuccesfull = (int)MessageBody[(byte)BaseParametrType.LoginSuccesfull];
+            playerName = (string)MessageBody[(byte)BaseParametrType.playerName];
         }
     }
 
