@@ -155,7 +155,7 @@ public class GamePlanMessagesClasses:  ApplicationClass
 		MessageType newMessageType = (MessageType) NewMessageType;
 
 		if (PhotonMessageClasses.instance.DebugAllMessagesToConsole == true)
-			if (NewMessageType != 1 && NewMessageType != 90)
+			if (NewMessageType != MessageCodes.REQUEST_ALIVE && NewMessageType != MessageCodes.ALIVE_RESPONCE)
 				Debug.Log("Recived message: "+ newMessageType.ToString());
 
 		if ((queueEvents == true || holdEvents == true) && this.IsQueeueable(newMessageType)) {
@@ -188,9 +188,9 @@ public class GamePlanMessagesClasses:  ApplicationClass
 				return;
 			}
 
-			MessageSimple message2 = new MessageSimple (eventHash);
+			MessageSimple simpleMessage = new MessageSimple (eventHash);
 			bool ignore = false;
-			if (ignoredPlayers.TryGetValue (message2.senderID, out ignore)) {
+			if (ignoredPlayers.TryGetValue (simpleMessage.senderID, out ignore)) {
 				if (ignore)
 					return;
 			} else
